@@ -1,0 +1,45 @@
+/*
+ * Opens a web address through the shell and reports the outcome as a return code instead of an
+ * exception.
+ */
+using System;
+using System.Diagnostics;
+using System.ComponentModel;
+
+namespace Telvibex.Common.Wpf
+{
+    public abstract class Internet
+    {
+        private const int E_FAIL = unchecked((int)0x80004005);
+
+        /// <returns>0 bei Erfolg, -2 bei Win32Exceptions, ansonsten -1</returns>
+        public static int OpenBrowser(string url, out string result)
+        {
+            result = null;
+
+            try
+            {
+                // On .NET Framework, Process.Start(string) goes through the shell, so a URL opens
+                // in the default browser.
+                Process.Start(url);
+                return 0;
+            }
+            catch (Win32Exception wExc)
+            {
+                if (wExc.ErrorCode == E_FAIL)
+                {
+                    // The message is returned only for E_FAIL. Other Win32 errors give -2 with
+                    // result left null.
+                    result = wExc.Message;
+                }
+
+                return -2;
+            }
+            catch (Exception ex)
+            {
+                result = ex.Message;
+                return -1;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telvibex.Common.App.Interaction
+{
+    public static class KeysHelper
+    {
+        public static string WpfToolKitKey { get; set; }
+    }
+}

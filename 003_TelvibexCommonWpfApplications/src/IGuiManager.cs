@@ -1,0 +1,10 @@
+namespace Telvibex.Common.Wpf.Applications
+{
+    /// <summary>
+    /// Language setting contract; the value format is left to implementers.
+    /// </summary>
+    public interface IGuiManager
+    {
+        string CurrentLanguage { get; set; }
+    }
+}
