@@ -1,0 +1,39 @@
+using Prism.Ioc;
+using Unity;
+
+namespace Telvibex.PrismServices
+{
+    /// <summary>
+    /// The program's service locator. It holds a Unity container of its own until the bootstrapper
+    /// binds it to the Prism container (<see cref="InitializeServiceLocator"/>); registrations and
+    /// resolves then go to that container.
+    /// </summary>
+    public class PrismServiceManager
+    {
+        private static readonly PrismServiceManager _instance = new PrismServiceManager();
+
+        private PrismServiceManager()
+        {
+        }
+
+        public static PrismServiceManager Instance => _instance;
+
+        public IUnityContainer Container { get; private set; } = new UnityContainer();
+
+        public void InitializeServiceLocator(IContainerProvider containerProvider)
+        {
+            if (containerProvider is IContainerExtension<IUnityContainer> unity)
+                Container = unity.Instance;
+        }
+
+        public T Resolve<T>() => Container.Resolve<T>();
+
+        public void RegisterInstance<T>(T instance) => Container.RegisterInstance(instance);
+    }
+
+    public static class UnityExtensions
+    {
+        public static void InitializeServiceLocator(this PrismServiceManager manager, IContainerProvider containerProvider)
+            => manager.InitializeServiceLocator(containerProvider);
+    }
+}
