@@ -689,7 +689,13 @@ namespace Telvibex.Constants
     {
       Default = 1,
 
-      ManualSettings = 2
+      ManualSettings = 2,
+
+      Proxy_DefaultProxyServer = Default,
+
+      Proxy_Explicit = ManualSettings,
+
+      UserLogIn = 3
     }
 
     /// <summary>

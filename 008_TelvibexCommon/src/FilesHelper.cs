@@ -32,7 +32,7 @@ namespace Telvibex.Common
 
                 File.Create(filePathCalculations).Close();
 
-                FileSecurity fileSecurity = File.GetAccessControl(filePathCalculations);
+                FileSecurity fileSecurity = new FileInfo(filePathCalculations).GetAccessControl();
                 fileSecurity.AddAccessRule(new FileSystemAccessRule(
                                                new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null),
                                                FileSystemRights.FullControl,
@@ -43,7 +43,7 @@ namespace Telvibex.Common
                                            FileSystemRights.FullControl,
                                            AccessControlType.Allow));
 
-                File.SetAccessControl(filePathCalculations, fileSecurity);
+                new FileInfo(filePathCalculations).SetAccessControl(fileSecurity);
             }
             catch (Exception exception)
             {
@@ -68,7 +68,7 @@ namespace Telvibex.Common
 
                 File.Create(filePathCalculations).Close();
 
-                FileSecurity fileSecurity = File.GetAccessControl(filePathCalculations);
+                FileSecurity fileSecurity = new FileInfo(filePathCalculations).GetAccessControl();
                 fileSecurity.AddAccessRule(
                     new FileSystemAccessRule(
                         new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null),
@@ -81,7 +81,7 @@ namespace Telvibex.Common
                         FileSystemRights.FullControl,
                         AccessControlType.Allow));
 
-                File.SetAccessControl(filePathCalculations, fileSecurity);
+                new FileInfo(filePathCalculations).SetAccessControl(fileSecurity);
             }
             catch (Exception exception)
             {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Reflection;
-using Telvibex.Constants.Enums;
+using static Telvibex.Constants.Enums;
 using Telvibex.LoggingService;
 using Telvibex.PrismServices;
 using Newtonsoft.Json;
@@ -218,9 +218,10 @@ namespace Telvibex.Common
 					Directory.CreateDirectory(path);
 				}
 
-				// Only the Telvibex folder is created, not the softwareName subfolder, so saving
-				// fails if that subfolder does not exist yet.
-				return Path.Combine(path, $@"{softwareName}\{ProxySettingsFileName}");
+				path = Path.Combine(path, softwareName);
+				Directory.CreateDirectory(path);
+
+				return Path.Combine(path, ProxySettingsFileName);
 			}
 			catch (Exception exception)
 			{

@@ -10,6 +10,7 @@ namespace Telvibex.Datamodel.Common
         {
             Undef=0,
             geschaeftlich=1,
+            Firma = geschaeftlich,
         }
 
         public enum ETypKontext
@@ -18,7 +19,13 @@ namespace Telvibex.Datamodel.Common
             Rechnung=1,
             Lieferung=2,
             SoftwareUser=10,
-            MaschinenHersteller=20
+            MaschinenHersteller=20,
+            RechnungsEMpfaenger = Rechnung,
+            ERechnungsempfaenger = Rechnung,
+            RechnungsAnschrift = Rechnung,
+            Software = SoftwareUser,
+            Vertragspartner = 30,
+            Arbeit = 40
         }
         #endregion
 

@@ -12,7 +12,8 @@ namespace Telvibex.Datamodel.Common
 		public enum EGeschlecht
 		{
 			Maennlich = 10,
-			Weiblich = 20
+			Weiblich = 20,
+			maennlich = Maennlich
 		}
 
 		public enum EPersonTyp

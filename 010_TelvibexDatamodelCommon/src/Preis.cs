@@ -13,7 +13,8 @@ namespace Telvibex.Datamodel.Common
 		{
 			UnbegrenzteLizenz = 10,
 			JahresLizenz = 30,
-			JahresLizenzVerlaengerung = 40
+			JahresLizenzVerlaengerung = 40,
+			Verlaengerung = JahresLizenzVerlaengerung
 		}
 
 		private bool _active;

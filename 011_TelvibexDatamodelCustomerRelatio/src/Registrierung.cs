@@ -18,6 +18,7 @@ namespace Telvibex.Datamodel.CustomerRelation
         {
             PolTolerances   = 10,
             PolTolerancesAC = 15,
+            PolTolerancesAc = PolTolerancesAC,
             PolGear         = 20,
             PolSelec        = 30,
             PolCycleTime    = 40,

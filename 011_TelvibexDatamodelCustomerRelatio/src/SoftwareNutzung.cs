@@ -17,6 +17,10 @@ namespace Telvibex.Datamodel.CustomerRelation
             TelvibexDeveloper = 20,
             BezahlUser = 30,
             DemoUser = 40,
+            EndUserCurrentVersion = 50,
+            EndUserUpToDate = 60,
+            Support = 70,
+            TemporärerTestnutzer = 80,
         }
         public enum ETypeOfUsing : int
         {
@@ -24,6 +28,9 @@ namespace Telvibex.Datamodel.CustomerRelation
             VollVersionUnbegrenzt = 20,
             DemoVersionZeitlichBegrenzt = 30,
             DemoVersionUnbegrenzt = 40,
+            OnlineLizenz = 50,
+            OfflineLizenz = 60,
+            Demo = DemoVersionUnbegrenzt,
         }
 
         private DateTime? _begrenztBis;
