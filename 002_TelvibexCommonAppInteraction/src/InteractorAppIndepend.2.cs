@@ -100,6 +100,7 @@ namespace Telvibex.Common.App.Interaction
             catch (Exception exc)
             {
                 _loggingService?.ErrorFormat(GetType(), MethodBase.GetCurrentMethod()?.Name + ": " + exc.Message);
+                failedInfo = exc.Message;
                 return false;
             }
         }
@@ -259,6 +260,11 @@ namespace Telvibex.Common.App.Interaction
         {
             WebProxyManager.Instance.ReadManualSettingsAndCreateProxyServerUri(_softwareName, out var proxySettings);
             return proxySettings;
+        }
+
+        public bool? IsLicenseFileExists()
+        {
+            return _licenseProvider.IsLicenseFileExists();
         }
 
         public void PublishLicenseCheckedResult(out bool vollVersion)

@@ -10,7 +10,6 @@ using Telvibex.Common.Language.Properties;
 using Telvibex.Common.Wpf;
 using Telvibex.Common.Wpf.Applications;
 using Telvibex.Common.Wpf.Helper;
-using Telvibex.Common.Wpf.Internet;
 using Telvibex.LoggingService;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.ViewModels;
@@ -84,6 +83,18 @@ public abstract class ProgramBase
         if (!isAvailable && onConnectionNotAvailable != null)
         { onConnectionNotAvailable(proxySettings); }
     }
+    /// <summary>
+    /// Tests the connection with the saved proxy settings and shows the result in the UI. On
+    /// failure the callback receives the same settings, so a connection dialog can start from
+    /// them. The licence pre-check runs whether or not the connection succeeded, and only after
+    /// the callback has returned.
+    /// </summary>
+    protected static void CheckServiceConnectionAndLicenseFile(LicenseProvider licenseProvider, Action<ProxySettings> onConnectionNotAvailable)
+    {
+        CheckServiceConnection(onConnectionNotAvailable);
+
+        licenseProvider.LicenseFilePreCheck();
+    }
     protected static void CreateFolderIfNotExists(string folder)
     {
         try
@@ -118,7 +129,7 @@ public abstract class ProgramBase
         PrismServiceManager.Instance.RegisterInstance<HpMainViewModel>(hpMainViewModel);
         // The callback fires when the trade-product module has loaded, and it releases the wait in
         // PublishLicenseChecked_AfterHandelsprodukteLoaded.
-        HpModulInteractorUi.InitAsync(loggingService, language,
+        HpMainView.InitAsync(loggingService, language,
             () => { HandelsprodukteLoadingFinished = true; });
 
         // Handlers for the "note was shown" setting are attached after InitAsync has been started,
@@ -267,10 +278,9 @@ public abstract class ProgramBase
             };
             ui.OnActivateLicense += (activation, sourceLicenseFile) =>
             {
-                interactorAppIndepend.ActivateLicense(activation, sourceLicenseFile, out string errorMsg, onActivationOk);
-                if (!string.IsNullOrWhiteSpace(errorMsg))
+                if (!interactorAppIndepend.ActivateLicense(activation, sourceLicenseFile, out string errorMsg, onActivationOk))
                 {
-                    MessageBox.Show(Resources.Die_Lizenz_konnte_nicht_aktiviert_werden, Resources.LizenzAktivieren, MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show(Resources.Die_Lizenz_konnte_nicht_aktiviert_werden + "\n\n" + errorMsg, Resources.LizenzAktivieren, MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 else
                 {
@@ -280,6 +290,10 @@ public abstract class ProgramBase
                 // licence state is only read again on the next start.
                 ForceClosing = true;
                 Shutdown();
+            };
+            ui.OnIsLicenseActivated += () =>
+            {
+                return interactorAppIndepend.IsLicenseFileExists();
             };
             ui.OnResetLicense += () =>
             {

@@ -208,7 +208,7 @@ public class LicenseProvider
     {
         try
         {
-            var filePath = GetFilePathIfLicensefileExists(_softwareSpecificFolder);
+            var filePath = GetFilePathIfLicensefileExists(_softwareSpecificFolder ??= CreateFolderIfNotExists());
             if (!string.IsNullOrWhiteSpace(filePath)) File.Delete(filePath);
         }
         catch (Exception e)
@@ -219,7 +219,7 @@ public class LicenseProvider
 
     public bool? IsLicenseFileExists()
     {
-        return GetFilePathIfLicensefileExists(_softwareSpecificFolder) != null;
+        return GetFilePathIfLicensefileExists(_softwareSpecificFolder ??= CreateFolderIfNotExists()) != null;
     }
 
     public void LicenseFilePreCheck()

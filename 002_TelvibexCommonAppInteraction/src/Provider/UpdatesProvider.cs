@@ -241,6 +241,9 @@ public class UpdatesProvider : IDisposable
                 OnDownloadAbortedByUser?.Invoke(byApplicationStart);
                 return;
             }
+            _loggingService?.ErrorFormat(GetType(), MethodBase.GetCurrentMethod()?.Name + ": " + ex.Message);
+            onError?.Invoke();
+            return;
         }
 
         _loggingService?.InfoFormat(GetType(), MethodBase.GetCurrentMethod()?.Name + ": task finished");
