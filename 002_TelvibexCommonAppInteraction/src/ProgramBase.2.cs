@@ -402,6 +402,7 @@ public abstract class ProgramBase
                 if (!downloadWasOk)
                 {
                     MessageBox.Show(Resources.FehlerDownload, Resources.Software_Update, MessageBoxButton.OK, MessageBoxImage.Error);
+                    onContinueAfterDownloadFinished?.Invoke(byApplicationStart);
                 }
                 else if (interactorAppIndepend.ExtractAndInstall(targetFilePath, () =>
                     {
