@@ -31,7 +31,7 @@ namespace WebServiceStandIn
 {
     public record Release(string Software, string Version, DateTime Date, string SetupZip);
 
-    public record Licence(string KundenNummer, string EMail, string SoftwareName, DateTime? BegrenztVon, DateTime? BegrenztBis);
+    public record Licence(string KundenNummer, string SwUserEMail, string SoftwareName, DateTime? BegrenztVon, DateTime? BegrenztBis);
 
     public record User(string SwUserEMail, string Name, string KundenNummer, bool WantsNews);
 
@@ -195,7 +195,7 @@ namespace WebServiceStandIn
                 var due = ReadCustomers(dataFolder).Licences
                     .Where(l => l.BegrenztBis > now && l.BegrenztBis <= now.AddDays(cfg.GetValue("ReminderDays", 30))).ToList();
                 foreach (var l in due)
-                    RecordMail(mailsFile, l.EMail, null, "Your licence of " + l.SoftwareName + " ends on " + l.BegrenztBis.Value.ToString("yyyy-MM-dd"),
+                    RecordMail(mailsFile, l.SwUserEMail, null, "Your licence of " + l.SoftwareName + " ends on " + l.BegrenztBis.Value.ToString("yyyy-MM-dd"),
                         "Customer no. " + l.KundenNummer + ": the licence ends on " + l.BegrenztBis.Value.ToString("yyyy-MM-dd") + ".");
                 return Results.Json(due.Count + " reminder(s) recorded");
             });
