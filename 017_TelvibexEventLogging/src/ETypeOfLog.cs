@@ -1,0 +1,9 @@
+namespace Telvibex.EventLogging
+{
+    public enum ETypeOfLog
+    {
+        Info,
+        Warn,
+        Error
+    }
+}

@@ -1,0 +1,6 @@
+using Prism.Events;
+
+namespace Telvibex.EventLogging
+{
+    public class LoggingEvent : PubSubEvent<PayloadLogging> { }
+}

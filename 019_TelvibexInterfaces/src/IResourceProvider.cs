@@ -1,0 +1,7 @@
+namespace Telvibex.Interfaces
+{
+    public interface IResourceProvider
+    {
+        T GetResource<T>(string key);
+    }
+}
