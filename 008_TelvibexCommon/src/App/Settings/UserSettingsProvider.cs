@@ -49,7 +49,7 @@ namespace Telvibex.Common.App.Settings
         /// <summary>
         /// The licence settings stored under "AppUserSettings", decrypted and read.
         /// </summary>
-        /// <returns>null if none are stored or the checksum fails</returns>
+        /// <returns>null if none are stored or they cannot be decrypted</returns>
         public static AppUserSettings GetAppUserSettings()
         {
             var json = GetAppUserSettingsAsString();
@@ -61,16 +61,25 @@ namespace Telvibex.Common.App.Settings
         /// ends with a two-character checksum, which is checked and cut off, as the licence
         /// provider does with the licence file.
         /// </summary>
-        /// <returns>null if none are stored or the checksum fails</returns>
+        /// <returns>null if none are stored or they cannot be decrypted</returns>
         public static string GetAppUserSettingsAsString()
         {
             var encrypted = GetValue("AppUserSettings");
             if (string.IsNullOrWhiteSpace(encrypted))
                 return null;
-            var decrypted = StringEncryptor.Instance.DecryptStringFromString_Aes(encrypted);
-            if (string.IsNullOrEmpty(decrypted) || !StringEncryptor.CheckEasyCheckSum(decrypted))
+            try
+            {
+                var decrypted = StringEncryptor.Instance.DecryptStringFromString_Aes(encrypted);
+                if (string.IsNullOrEmpty(decrypted) || !StringEncryptor.CheckEasyCheckSum(decrypted))
+                    return null;
+                return decrypted.Substring(0, decrypted.Length - 2);
+            }
+            catch (Exception)
+            {
+                // As the licence provider's DecryptAppSettings: a text that cannot be decrypted
+                // reads as no settings.
                 return null;
-            return decrypted.Substring(0, decrypted.Length - 2);
+            }
         }
     }
 }
