@@ -1,0 +1,31 @@
+using Telvibex.Datamodel.Common;
+
+namespace Telvibex.Datamodel.Campus
+{
+    /// <summary>
+    /// SVG image of a product; BinaryData holds the UTF-8 SVG markup.
+    /// </summary>
+    public class CampusImage : ObjBase
+    {
+        public enum ETypeOfImage
+        {
+            Svg = 10,
+            Diagramm = 20,
+            ChartPropertyImageSvg = 30
+        }
+
+        public byte[] BinaryData { get; set; }
+
+        public string Description { get; set; }
+
+        public string DescriptionEn { get; set; }
+
+        public string Designation { get; set; }
+
+        public string DesignationEn { get; set; }
+
+        public CampusProduct Product { get; set; }
+
+        public ETypeOfImage TypeOfImage { get; set; }
+    }
+}
