@@ -573,8 +573,9 @@ namespace Telvibex.ProducerProducts.DataService
                             {
                                 // The parse results are discarded, and the raw Value strings are
                                 // what get compared below.
-                                CampusPropertyValue.ParseTrockenUndKonditioniertValues(x.Value, out _, out _, out _,
-                                    out _);
+                                double? dry1 = null, dry2 = null, cond1 = null, cond2 = null;
+                                CampusPropertyValue.ParseTrockenUndKonditioniertValues(x.Value, ref dry1, ref dry2, ref cond1,
+                                    ref cond2);
 
                                 return x.Value;
                             })

@@ -1,6 +1,6 @@
 using System.Data.Entity;
 using Telvibex.Datamodel.Campus;
-using Telvibex.Datamodel.Common.ObjBase;
+using static Telvibex.Datamodel.Common.ObjBase;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity.Infrastructure.Annotations;
 
@@ -27,6 +27,7 @@ namespace Telvibex.ProducerProducts.DataService
         private static Devart.Data.SQLite.SQLiteConnection BuildConnection()
         {
             string sqliteConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ProducersProducts"].ConnectionString;
+            SampleDatabase.CreateIfMissing(sqliteConnection);
             // The password and licence key are read from the static fields each time a context is
             // built, so both must be set before the first parameterless context is created;
             // changing them later affects only contexts created afterwards.
