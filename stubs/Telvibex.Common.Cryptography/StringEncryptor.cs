@@ -1,35 +1,36 @@
-// Stand-in for the in-house StringEncryptor (Telvibex.Common.Cryptography): its key comes from the
-// native library behind FnWrapper, which is not here. It decrypts nothing, so every encrypted text
-// (e.g. a licence file) reads as invalid; only the members the program calls.
+// Stand-in for Telvibex.Common.Cryptography.StringEncryptor. The real class takes its AES key from
+// the native library behind FnWrapper (FN.Dll.dll), which is not here. This stand-in has no key and
+// decrypts nothing: every licence file and every encrypted setting reads as invalid, so the program
+// runs as the demo version. It holds no key and no rule that lets any text pass.
+using System.Security.Cryptography;
+
 namespace Telvibex.Common.Cryptography
 {
     public class StringEncryptor
     {
         private static readonly StringEncryptor _instance = new StringEncryptor();
 
-        private byte[] _key;
+        private StringEncryptor()
+        {
+        }
 
         public static StringEncryptor Instance => _instance;
 
         /// <summary>
-        /// Without the decrypted text no checksum can be confirmed.
+        /// Takes the key material; here it is not kept, since nothing is ever decrypted.
         /// </summary>
-        public static bool CheckEasyCheckSum(string decryptedText)
+        public void Init(byte[] key)
         {
-            return false;
+        }
+
+        public string DecryptStringFromString_Aes(string encryptedText)
+        {
+            throw new CryptographicException("No key: the encryption library is not available.");
         }
 
         /// <summary>
-        /// Returns null: there is no key to decrypt with.
+        /// The checksum rule lives in the missing library: no text passes it here.
         /// </summary>
-        public string DecryptStringFromString_Aes(string encryptedText)
-        {
-            return null;
-        }
-
-        public void Init(byte[] key)
-        {
-            _key = key;
-        }
+        public static bool CheckEasyCheckSum(string text) => false;
     }
 }
