@@ -9,9 +9,10 @@ namespace Telvibex.Datamodel.Campus
     {
         public enum ETypeOfImage
         {
-            Svg = 10,
             Diagramm = 20,
-            ChartPropertyImageSvg = 30
+            ChartPropertyImageSvg = 30,
+            // The data sheet's SVG images are the property chart images the data service reads.
+            Svg = ChartPropertyImageSvg
         }
 
         public byte[] BinaryData { get; set; }
