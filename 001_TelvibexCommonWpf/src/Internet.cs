@@ -19,9 +19,8 @@ namespace Telvibex.Common.Wpf
 
             try
             {
-                // On .NET Framework, Process.Start(string) goes through the shell, so a URL opens
-                // in the default browser.
-                Process.Start(url);
+                // Going through the shell opens a URL in the default browser.
+                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
                 return 0;
             }
             catch (Win32Exception wExc)

@@ -259,8 +259,9 @@ namespace Telvibex.Common.Wpf
           // lines.
           lines.Add("<SEPARATOR> --------------------- " + fileName);
           var encodingName = string.Empty;
-          // Files are read with code page 1252.
-          var items = TextFileHelper.ReadCurrentLinesFromTextfile(fileName, encoding: Encoding.GetEncoding(1252), encodingName: ref encodingName);
+          // Files are read with code page 1252, which .NET offers only once the code-page provider is registered.
+          Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+          var items = TextFileHelper.ReadCurrentLinesFromTextfile(fileName, null, Encoding.GetEncoding(1252), ref encodingName);
           lines.AddRange(items);
         }
         return lines.ToArray();
@@ -494,7 +495,7 @@ namespace Telvibex.Common.Wpf
           else
           {
             // Read current(!) trace lines from logging content owner.
-            _loggingContentOwner?.ReadTraces(_useLocalTraces, out fromDataSource);
+            _loggingContentOwner?.ReadTraces(_useLocalTraces, ref fromDataSource);
           }
           // Prepare and filter current trace lines
           PrepareAndFilterTraces(fromDataSource);

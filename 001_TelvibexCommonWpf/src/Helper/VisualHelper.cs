@@ -3,7 +3,7 @@ using System.Windows.Media;
 
 namespace Telvibex.Common.Wpf.Helper;
 
-public abstract class VisualHelper
+public static class VisualHelper
 {
     //vom child das nächste parent vom typ T holen
     public static T? FindParent<T>(DependencyObject child) where T : DependencyObject
@@ -22,7 +22,7 @@ public abstract class VisualHelper
         return null;
     }
     //vom parent das erste child vom typ T holen
-    public static T? FindVisualChild<T>(DependencyObject parent) where T : DependencyObject
+    public static T? FindVisualChild<T>(this DependencyObject parent) where T : DependencyObject
     {
         // Depth-first, so a T deep in an earlier branch wins over a shallower one in a later
         // branch.

@@ -289,7 +289,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                         // Once the "don't ask again" box is ticked, the flag stays set for the
                         // lifetime of this view model. Later unfiltered queries then run without
                         // asking.
-                        var result = MessageBoxDontAskMeAgain.Show(Properties.Resources.HinweisAnfrageDauer, Properties.Resources.Hinweis, MessageBoxButton.YesNo, Properties.Resources.HinweisAnfrageNichtErneutFragen, ref _dontAskAgainAboutPolymerFamilyFilter);
+                        var result = MessageBoxDontAskMeAgain.Show(Properties.Resources.HinweisAnfrageDauer, Properties.Resources.Hinweis, MessageBoxButton.YesNo, Properties.Resources.HinweisAnfrageNichtErneutFragen, out _dontAskAgainAboutPolymerFamilyFilter);
                         if (result == MessageBoxResult.No)
                         {
                             return;
