@@ -32,7 +32,7 @@ namespace Telvibex.Common.Wpf.Applications
             PrismServiceManager.Instance.RegisterInstance(eventAggregator);
 
             // LoggingService, Singleton
-            ILoggingService loggingService = LoggingService.Instance;
+            ILoggingService loggingService = LoggingService.LoggingService.Instance;
             PrismServiceManager.Instance.RegisterInstance(loggingService);
         }
 

@@ -6,7 +6,7 @@
  */
 using Telvibex.LoggingService;
 using Telvibex.Common;
-using Telvibex.Constants.Enums;
+using static Telvibex.Constants.Enums;
 using Telvibex.PrismServices;
 using System;
 using System.Net;
@@ -120,7 +120,7 @@ namespace Telvibex.Common.Wpf.Applications
                 // whatever the probe writes into returnValue is replaced by the URL itself, and if
                 // the loop falls through the result is null.
                 foreach (var webServiceUrl in WebServiceUrls)
-                    if (WebService.ServiceExists(webServiceUrl, webProxy, ref returnValue))
+                    if (WebService.ServiceExists(webServiceUrl, webProxy, out returnValue))
                     {
                         _loggingService?.InfoFormat(GetType(),
                $"{MethodBase.GetCurrentMethod()?.Name}: using WebService-URL: {webServiceUrl}");

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Telvibex.Common.App.DataExchange;
+using Telvibex.Common.App.Dto;
 using Telvibex.Common.App.UI;
 using Telvibex.Common.App.UI.ViewModels;
 using Telvibex.Common.App.UI.Views;
@@ -271,6 +271,9 @@ namespace Telvibex.Common.App.Startup
 
     public abstract class Logging
     {
+        // .NET (Core) knows code page 1252, in which the log is read, only once this provider is registered.
+        static Logging() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+
         public static System.Collections.Generic.List<string> ReadLogFileFirstAndLastLinesFromCurrentFile(ILoggingService loggingService, int countFirstLines, int countLastLines)
         {
             try

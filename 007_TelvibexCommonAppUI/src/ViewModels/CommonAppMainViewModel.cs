@@ -275,6 +275,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 			}
 
 			string lastWriteTimeUtc = null;
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 			var ret = TextFileHelper.ReadCurrentLinesFromTextfile(path, null, Encoding.GetEncoding(1252), ref lastWriteTimeUtc);
 			traces = ret;
 			return 0;

@@ -7,7 +7,7 @@
  */
 using System;
 using System.Windows.Input;
-using Telvibex.Common.App.DataExchange;
+using Telvibex.Common.App.Dto;
 using Telvibex.Common.App.Interfaces;
 using Telvibex.MVVM;
 using Microsoft.Win32;

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Markup;
-using Telvibex.Common.App.DataExchange;
+using Telvibex.Common.App.Dto;
 using Telvibex.Common.App.Interfaces;
 using Telvibex.Common.App.UI.ViewModels;
 using Telvibex.LoggingService;
