@@ -78,6 +78,7 @@ namespace Telvibex.Common.App.UI.Views
 
         public Action<Key> OnHelpKeyPressed { get; set; }
         public Action<LicenseActivation, string> OnActivateLicense { get; set; }
+        public Func<bool?> OnIsLicenseActivated { get; set; }
         public Action<string> OnLanguageChanged { get; set; }
         public Action OnNextWithoutInternetConnection { get; set; }
         public Action OnResetLicense { get; set; }
