@@ -36,7 +36,7 @@ namespace Telvibex.ProducerProducts.Wpf.Provider
 
         public List<CampusProduct> ReadAllHandelsprodukte()
         {
-            return ProducerProductsDS.Instance.ReadHerstellerProdukte();
+            return ProducerProductsDS.Instance.ReadHerstellerProdukte(null);
         }
 
         public List<long> ReadAllHerstellerProdukteIDs()

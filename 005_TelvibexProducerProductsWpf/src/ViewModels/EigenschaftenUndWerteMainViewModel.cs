@@ -351,8 +351,8 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                 {
                     var pair = taskResult.pair;
                     item.GroeserMaxPossible = pair.GroeserMaxPossible;
-                    item.WerteBereichVonValue = pair.Value1;
-                    item.WerteBereichBisValue = pair.Value2;
+                    item.WerteBereichVonValue = (double?)pair.Value1;
+                    item.WerteBereichBisValue = (double?)pair.Value2;
 
                     // A property with either bound missing is unselected, so the value search
                     // skips it. A null pair leaves the item's values as they were, but

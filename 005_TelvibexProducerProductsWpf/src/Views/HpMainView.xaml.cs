@@ -26,7 +26,7 @@ using Xceed.Wpf.Toolkit;
 
 namespace Telvibex.ProducerProducts.Wpf.Views;
 
-public partial class HpMainView : UserControl, IHpInteractorUi
+public partial class HpMainView : UserControl, IHpModulInteractorUi
 {
     readonly HpMainViewModel _viewModel;
     LicenseCheckedPayload? _licenseCheckedPayload;
@@ -37,7 +37,7 @@ public partial class HpMainView : UserControl, IHpInteractorUi
 
         try
         {
-            PrismServiceManager.Instance.RegisterInstance<IHpInteractorUi>(this);
+            PrismServiceManager.Instance.RegisterInstance<IHpModulInteractorUi>(this);
             _viewModel = PrismServiceManager.Instance.Resolve<HpMainViewModel>();
             _viewModel.InteractorUi = this;
             DataContext = _viewModel;
@@ -107,6 +107,8 @@ public partial class HpMainView : UserControl, IHpInteractorUi
 
     public string GetCurrentLanguage() => Interactor.GetLanguage();
 
+    public string GetSpezielleSymboleHelpString() => Interactor.GetSpezielleSymboleHelpString();
+
     List<long> ExcludeNotUseableIDs(List<long> allHerstellerProductIDs, bool allUseable)
         => allHerstellerProductIDs.Where(m => allUseable || m % 20 == 0).ToList();
 
@@ -134,7 +136,7 @@ public partial class HpMainView : UserControl, IHpInteractorUi
         var familieNames = Interactor.GetPolymerFamilies();
         var producers = Interactor.GetProducers();
         var propertyGroups = Interactor.GetPropertyGroups();
-        _viewModel.LicenseChecked(payload, allHandelsprodukte, filteredProductIDs, familieNames, producers, propertyGroups, this);
+        _viewModel.LicenseChecked(allHandelsprodukte, filteredProductIDs, familieNames, producers, propertyGroups, this);
         // Not awaited; calls GetOnlyPropertiesWithNumberValues for both values of the flag that
         // the UI passes as dry.
         Task.Run(() =>
@@ -142,6 +144,15 @@ public partial class HpMainView : UserControl, IHpInteractorUi
             Interactor.GetOnlyPropertiesWithNumberValues(true);
             Interactor.GetOnlyPropertiesWithNumberValues(false);
         });
+
+        // The tabs for diagrams and for property values get their view models with the base data
+        // and the licence's Plus flag.
+        var searchChartsViewModel = new SearchChartsViewModel(Interactor.GetLanguage());
+        searchChartsViewModel.Init(this, GetBaseData(), payload.PlusUsable);
+        SearchChartsView.DataContext = searchChartsViewModel;
+        var eigenschaftenUndWerteMainViewModel = new EigenschaftenUndWerteMainViewModel();
+        eigenschaftenUndWerteMainViewModel.SetMembersAndCreatePossiblePropertyItems(GetBaseData(), payload.PlusUsable);
+        EigenschaftenUndWerteMainView.DataContext = eigenschaftenUndWerteMainViewModel;
     }
 
     void OnProductDetailsShow(long productId)
