@@ -10,6 +10,7 @@ using Telvibex.Common.Language.Properties;
 using Telvibex.Common.Wpf;
 using Telvibex.Common.Wpf.Applications;
 using Telvibex.Common.Wpf.Helper;
+using Telvibex.Datamodel.CustomerRelation;
 using Telvibex.LoggingService;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.ViewModels;
@@ -23,6 +24,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
+using LicenseProvider = Telvibex.Common.App.Interaction.Provider.LicenseProvider;
 
 namespace Telvibex.Common.App.Interaction;
 public abstract class ProgramBase
