@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Linq;
+using Telvibex.ProducerProducts.Wpf.DataExchange;
+using Xunit;
+
+namespace ProducerProducts.Tests
+{
+    /// <summary>
+    /// J0 start-up, J1 product filter, J2 polymer families, J3 details, with the demo licence.
+    /// </summary>
+    public class ProductListTests : IClassFixture<SampleDatabaseFixture>
+    {
+        private readonly ModuleHost _host = new ModuleHost();
+
+        public ProductListTests()
+        {
+            _host.LicenseChecked(ModuleHost.Demo);
+        }
+
+        [Fact]
+        public void J0_StartUp_PreloadsFamiliesProducersGroupsAndProperties()
+        {
+            var baseData = _host.GetBaseData();
+
+            Assert.Equal(new[] { "PA", "PC", "PP" }, _host.Interactor.GetPolymerFamilies());
+            Assert.Equal(new[] { "Acme Polymers", "Beta Plast", "Gamma Resins" }, _host.Interactor.GetProducers().Select(m => m.Name));
+            // top-level groups only
+            Assert.Equal(new[] { "Mechanik", "Physik", "Chemikalienbeständigkeit", "Brandverhalten" }, _host.Interactor.GetPropertyGroups().Select(m => m.Name));
+            Assert.Contains("Zugfestigkeit", baseData.PropertiesDistinctByName.Select(m => m.Name));
+            Assert.Equal(new[] { "Wasseraufnahme" }, baseData.PropertiesWithoutValues.Select(m => m.Name));
+            Assert.Equal(7, _host.AllProducts.Count);
+        }
+
+        [Fact]
+        public void J1_Filter_ByNameProducerAndUsable()
+        {
+            var producer = _host.Interactor.GetProducers().Single(m => m.Name == "Acme Polymers");
+            var filter = new DexFilter { HandelsnameSuchtext = "ACMAMID", Producer = producer, UseableProductIDs = _host.UseableProductIDs };
+
+            Assert.Equal(new[] { "Acmamid A30", "Acmamid A60 GF15", "Acmamid B50 GF30" }, _host.OnFilterUpdated(filter).Select(m => m.Name));
+
+            filter.OnlyUseable = true;
+            Assert.Equal(new long[] { 60 }, _host.OnFilterUpdated(filter).Select(m => m.Id));
+        }
+
+        [Fact]
+        public void J2_PolymerFamilies_FilterListValuesAndSearch()
+        {
+            _host.OnPolymerFamiliesSelected(new List<string> { "PP" });
+
+            Assert.Equal(new[] { "PP" }, _host.GetBaseData().SelectedPolymerFamilies);
+            var filter = new DexFilter { PolymerFamilyNames = new List<string> { "PP" }, UseableProductIDs = _host.UseableProductIDs };
+            Assert.Equal(new long[] { 3, 20 }, _host.OnFilterUpdated(filter).Select(m => m.Id).OrderBy(m => m));
+            // values only of usable products of the chosen families
+            Assert.Equal(new long[] { 20 }, _host.OnGetPropertyValues("Zugfestigkeit", "de").Select(m => m.Product.Id));
+        }
+
+        [Fact]
+        public void J3_Details_ValuesDataSheetAndCache()
+        {
+            var product = _host.AllProducts.Single(m => m.Id == 1);
+
+            var details = _host.OnMainViewProductSelected(product);
+
+            Assert.Equal(new long[] { 1, 2, 3, 16 }, details.PropertyValues.Select(m => m.Id).OrderBy(m => m));
+            Assert.Single(details.SvgImages);
+            Assert.Equal("Salzsäure 10%", Assert.Single(details.Resistances).Medium.Medium);
+            // the second selection is served from the cache
+            Assert.Same(details, _host.OnMainViewProductSelected(product));
+        }
+    }
+}
