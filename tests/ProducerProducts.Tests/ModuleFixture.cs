@@ -67,7 +67,7 @@ namespace ProducerProducts.Tests
 
             // HpMainView.InitAsync
             Interactor.Init(language[..2].ToLower());
-            Interactor.SetSpezielleSymboleHelpString("Symbole");
+            Interactor.SetSpezielleSymboleHelpString(Telvibex.ProducerProducts.Wpf.Properties.Resources.HilfeSymbole);
             Interactor.ReadEigenschaftenDistinctAsync();
 
             // HpMainView.RegisterForUiActions

@@ -268,7 +268,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
         private async void CmdSelectProperties_Execute(object obj)
         {
             var window = new SelectPropertiesWindow();
-            var viewModel = new SelectPropertiesViewModel();
+            var viewModel = new SelectPropertiesViewModel { Language = Language };
 
             var busyIndicator = BusyIndicator.Start();
 
