@@ -245,9 +245,10 @@ namespace Telvibex.ProducerProducts.Wpf
 			List<string> selectedPolymerFamilies = _stateProvider.SelectedPolymerFamilies;
 			var useableProductIDs = _stateProvider.AllUseableProductIDs;
 			// A product is kept only if its ID is useable. If families are selected, its family
-			// must also be among them; a null or empty selection keeps every useable product.
+			// must also be among them; a null or empty selection keeps every useable product. A
+			// failed search (null) stays null, which the view model checks for.
 			return foundProducts
-				 .Where(m =>
+				 ?.Where(m =>
 				  {
 					  if (useableProductIDs.Contains(m.Id))
 					  {

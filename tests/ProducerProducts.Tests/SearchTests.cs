@@ -124,5 +124,20 @@ namespace ProducerProducts.Tests
             });
             Assert.Equal(new long[] { 40, 60 }, found.Select(m => m.Id).OrderBy(m => m));
         }
+
+        [Fact]
+        public void RangeSearch_OverAnUnparsableValue_FindsNothing()
+        {
+            // ">50" is stored as a number value of Bruchdehnung; the data service's search fails on it
+            var property = _host.OnGetOnlyPropertiesWithNumberValues(true).Single(m => m.Name == "Bruchdehnung");
+
+            var found = _host.OnSearchByValues(new DexSeachByValues
+            {
+                Dry = true,
+                PropertyValues = new[] { (property, (double?)10, (double?)100) }
+            });
+
+            Assert.Null(found);
+        }
     }
 }

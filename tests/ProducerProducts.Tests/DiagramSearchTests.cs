@@ -1,0 +1,54 @@
+using System.Data.SQLite;
+using System.Linq;
+using Telvibex.ProducerProducts.Wpf.ViewModels;
+using Xunit;
+
+namespace ProducerProducts.Tests
+{
+    /// <summary>
+    /// J6 diagram search by description, including the question asked above 200 diagrams (own
+    /// class: it adds diagrams to its database).
+    /// </summary>
+    public class DiagramSearchTests : IClassFixture<SampleDatabaseFixture>
+    {
+        private readonly SampleDatabaseFixture _database;
+        private readonly ModuleHost _host = new ModuleHost();
+
+        public DiagramSearchTests(SampleDatabaseFixture database)
+        {
+            _database = database;
+            _host.LicenseChecked(ModuleHost.Demo);
+        }
+
+        [Fact]
+        public void J6_SearchDiagrams_ByDescription_AskingAbove200()
+        {
+            var viewModel = new SearchChartsViewModel("de");
+            viewModel.Init(_host, _host.GetBaseData(), false);
+            Assert.Equal(new[] { "Spannung-Dehnung", "Viskosität-Schergeschwindigkeit" }, viewModel.AllChartPropertyItemsDistinct);
+            Assert.False(viewModel.PlusUseable);
+
+            // CmdSearch_Execute, case-insensitive description
+            Assert.Equal(new long[] { 1, 1, 3 }, _host.OnGetProductImagesByDescription("SPANNUNG-DEHNUNG", "de").Select(m => m.Product.Id).OrderBy(m => m));
+
+            using (var connection = new SQLiteConnection("Data Source=" + _database.DatabaseFile))
+            {
+                connection.Open();
+                using var command = connection.CreateCommand();
+                command.CommandText = "INSERT INTO Images (TypeOfImage, BinaryData, Description, DescriptionEn, Product_Id) " +
+                                      "SELECT 20, BinaryData, Description, DescriptionEn, 20 FROM Images WHERE Id = 1";
+                for (var i = 0; i < 198; i++)
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+
+            int? asked = null;
+            _host.AnswerManyDiagrams = count => { asked = count; return false; };
+            Assert.Null(_host.OnGetProductImagesByDescription("Spannung-Dehnung", "de"));
+            Assert.Equal(201, asked);
+            _host.AnswerManyDiagrams = count => true;
+            Assert.Equal(201, _host.OnGetProductImagesByDescription("Spannung-Dehnung", "de").Count);
+        }
+    }
+}
