@@ -299,7 +299,11 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 		}
 	}
 
-	public IHpModulInteractorUi InteractorUi { get; set; }
+	/// <summary>
+	/// The same interactor as _interactorUi, so the view's assignment serves the compare, chart and
+	/// help commands too, and LicenseChecked's serves the filters.
+	/// </summary>
+	public IHpModulInteractorUi InteractorUi { get => _interactorUi; set => _interactorUi = value; }
 
 	public bool LupeVerwenden
 	{
