@@ -243,6 +243,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
 
             if (results == null)
             {
+                busyIndicator?.Close();
                 return;
             }
 
