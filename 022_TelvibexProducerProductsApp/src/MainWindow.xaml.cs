@@ -21,11 +21,18 @@ namespace Telvibex.ProducerProducts.App
             DataContext = _appIndependentViewModel;
             MainViewControl.DataContext = _shellMenuViewModel;
             RegisterForBaseViewModelActions(_appIndependentViewModel);
-            _shellMenuViewModel.Init(softwareName, OnIsLicenseActivated?.Invoke() == true);
             OnHelpKeyPressed = key => _shellMenuViewModel.CmdLocalHelp.Execute(null);
         }
 
         public MainView MainView => MainViewControl;
+
+        /// <summary>
+        /// Once the program has wired OnIsLicenseActivated, the menus learn whether a licence is activated.
+        /// </summary>
+        public void InitMenus(string softwareName)
+        {
+            _shellMenuViewModel.Init(softwareName, OnIsLicenseActivated?.Invoke() == true);
+        }
 
         private void StatusBar_OnScaleFactorChanged(object sender, RoutedEventArgs e)
         {

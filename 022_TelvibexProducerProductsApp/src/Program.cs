@@ -103,6 +103,7 @@ namespace Telvibex.ProducerProducts.App
             RegisterForBaseMainWindowUiActions(interactorUi, SaveLanguage, SaveEncryptedLicense);
             RegisterForAppIndependMainViewActions(mainWindow.MainView, mainWindow, SoftwareName, language, SaveLanguage);
             RegisterForCloseAndClosing(mainWindow);
+            mainWindow.InitMenus(SoftwareName);
 
             Application.Current.MainWindow = mainWindow;
             mainWindow.Show();
