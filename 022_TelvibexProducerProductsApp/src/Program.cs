@@ -47,7 +47,7 @@ namespace Telvibex.ProducerProducts.App
             AppStartUp.SelectLanguageIfNecessary(hiddenWindow, UserSettingsProvider.GetValue(LanguageSettingKey), SoftwareName, true, SaveLanguage);
             string language = Thread.CurrentThread.CurrentUICulture.Name;
 
-            var splashScreen = new SplashScreen("Resources/splash.png");
+            var splashScreen = new SplashScreen("src/Resources/splash.png");
 
             var updatesProvider = new UpdatesProvider(SoftwareName);
             var licenseProvider = StartInteraction(updatesProvider);
