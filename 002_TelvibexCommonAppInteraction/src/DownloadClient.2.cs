@@ -39,9 +39,18 @@ namespace Telvibex.Common.App.Interaction
             _webClient?.Dispose();
         }
 
-        public Task DownloadFileTaskAsync(string updateUrl, string targetPath)
+        public async Task DownloadFileTaskAsync(string updateUrl, string targetPath)
         {
-            return _webClient.DownloadFileTaskAsync(updateUrl, targetPath);
+            try
+            {
+                await _webClient.DownloadFileTaskAsync(updateUrl, targetPath);
+            }
+            catch (OperationCanceledException)
+            {
+                // On .NET (Core) a download cancelled by CancelAndDispose ends as a cancelled task;
+                // the caller reports the WebException RequestCanceled as aborted by the user.
+                throw new WebException("The request was canceled.", WebExceptionStatus.RequestCanceled);
+            }
         }
 
         public Stream OpenRead(string updateUrl)

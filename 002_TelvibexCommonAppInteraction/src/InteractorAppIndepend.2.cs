@@ -66,8 +66,11 @@ namespace Telvibex.Common.App.Interaction
                 _loggingService?.InfoFormat(GetType(), MethodBase.GetCurrentMethod()?.Name + ": " + restFulApiServiceBaseUrl);
                 if (string.IsNullOrWhiteSpace(restFulApiServiceBaseUrl) || (!restFulApiServiceBaseUrl.ToLower().Contains("localhost") && !restFulApiServiceBaseUrl.ToLower().Contains("telvibex.eu")))
                 {
-                    MessageBox.Show("Check the RESTFul service URL", GetType().ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                    ShowUrlWarning();
                 }
+                // The warning box is a method of its own: a body naming a WPF type cannot be compiled
+                // where WPF is absent (the tests), and the constructor has to run there.
+                void ShowUrlWarning() => MessageBox.Show("Check the RESTFul service URL", GetType().ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 _restFulServiceProvider = new RestFulServiceProvider(restFulApiServiceBaseUrl, drowSsap, manualProxySettings);
                 _softwareVersionProvider = demoVersionProvider;
                 _updatesProvider = updatesProvider;

@@ -66,7 +66,7 @@ namespace Telvibex.ProducerProducts.App
         /// Creates the interactor with the web service's URL and password from the configuration and
         /// starts it (licence provider, connection watch).
         /// </summary>
-        internal static LicenseProvider StartInteraction(UpdatesProvider updatesProvider)
+        public static LicenseProvider StartInteraction(UpdatesProvider updatesProvider)
         {
             loggingService ??= PrismServiceManager.Instance.Resolve<ILoggingService>();
             eventAggregator ??= PrismServiceManager.Instance.Resolve<IEventAggregator>();

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using Telvibex.Common.App.Dto;
+using Telvibex.Common.Language.Properties;
+using Telvibex.PrismEvents;
+using Xunit;
+
+namespace AppInteraction.Tests
+{
+    /// <summary>
+    /// The licence jobs of the shell: the pre-check at start with the program's wiring, activation and
+    /// reset. The encryption stand-in decrypts nothing, so no licence file is ever valid here.
+    /// </summary>
+    [Collection("Shell")]
+    public class LicenceTests : IDisposable
+    {
+        private readonly StandInFixture _server;
+        private readonly string _softwareName = "AppInteractionTests" + Guid.NewGuid().ToString("N");
+
+        public LicenceTests(StandInFixture server) => _server = server;
+
+        private string LicenceFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Telvibex", _softwareName);
+
+        private string LicenceFile => Path.Combine(LicenceFolder, _softwareName + ".lic");
+
+        public void Dispose()
+        {
+            if (Directory.Exists(LicenceFolder)) Directory.Delete(LicenceFolder, true);
+        }
+
+        [Theory]
+        [InlineData("no file")]
+        [InlineData("unreadable file")]
+        [InlineData("file that cannot be decrypted")]
+        public void PreCheck_RunsAsDemo_AndKeepsTheFile(string licenceFile)
+        {
+            var interactor = _server.StartInteractor(_softwareName, out var licenseProvider, out var versionProvider);
+            var ui = new UiDouble();
+            ShellProgram.RegisterLicenceCheck(ui, licenseProvider, _softwareName);
+            LicenseCheckedPayload published = null;
+            _server.Events.GetEvent<LicenseCheckedEvent>().Subscribe(p => { if (p.SoftwareName == _softwareName) published = p; });
+
+            Directory.CreateDirectory(LicenceFolder);
+            if (licenceFile != "no file")
+                File.WriteAllText(LicenceFile, "not an encrypted licence");
+            using (var locked = licenceFile == "unreadable file" ? new FileStream(LicenceFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None) : null)
+            {
+                if (locked != null)
+                    Assert.Throws<IOException>(() => File.ReadAllText(LicenceFile));
+                licenseProvider.LicenseFilePreCheck();
+            }
+            interactor.PublishLicenseCheckedResult(out bool fullVersion);
+
+            Assert.Equal((1, 0), (ui.DemoShown, ui.FullShown));
+            Assert.True(versionProvider.IsDemoVersion);
+            Assert.False(fullVersion);
+            Assert.False(published.FullVersion);
+            // A file that cannot be read or decrypted is an undefined error: demo, and the file stays.
+            Assert.Equal(licenceFile != "no file", File.Exists(LicenceFile));
+        }
+
+        [Fact]
+        public void Activation_OfAFileThatCannotBeDecrypted_IsRefusedWithTheReason()
+        {
+            var interactor = _server.StartInteractor(_softwareName, out _, out _);
+            string source = Path.Combine(Path.GetTempPath(), _softwareName + ".lic");
+            File.WriteAllText(source, "not an encrypted licence");
+            var activation = new LicenseActivation { UserName = "user", Password = "pw", EMail = "user@firm.example", KundenNummer = "10001", Lizenznehmer = "Firm" };
+            string activated = null;
+            try
+            {
+                Assert.False(interactor.ActivateLicense(activation, source, out string reason, encrypted => activated = encrypted));
+
+                Assert.Equal(Resources.LizAktivierungFehlerUserDaten, reason);
+                Assert.Null(activated);
+                Assert.False(interactor.IsLicenseFileExists());
+            }
+            finally
+            {
+                File.Delete(source);
+            }
+        }
+
+        [Fact]
+        public void Reset_DeletesTheLicenceFile_WithoutAPreCheck()
+        {
+            var interactor = _server.StartInteractor(_softwareName, out _, out _);
+            Directory.CreateDirectory(LicenceFolder);
+            File.WriteAllText(LicenceFile, "a licence file");
+
+            interactor.DeleteTheLicenseFile();
+
+            Assert.False(File.Exists(LicenceFile));
+            Assert.False(interactor.IsLicenseFileExists());
+        }
+    }
+}

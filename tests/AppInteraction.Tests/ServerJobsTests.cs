@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using log4net;
+using log4net.Appender;
+using Telvibex.Common.App.Interaction;
+using Telvibex.Common.App.Interaction.Provider;
+using Telvibex.LoggingService;
+using Telvibex.Web.RestFulServices.Provider;
+using Xunit;
+
+namespace AppInteraction.Tests
+{
+    /// <summary>The shell's jobs that talk to the web service, run against the stand-in.</summary>
+    [Collection("Shell")]
+    public class ServerJobsTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(60);
+        private readonly StandInFixture _server;
+
+        public ServerJobsTests(StandInFixture server) => _server = server;
+
+        [Fact]
+        public void ConnectionCheck_ReportsTheStatus_AndOffersTheSettingsOnFailure()
+        {
+            var ui = new UiDouble();
+            ShellProgram.Ui = ui;
+            var offered = new List<string>();
+
+            _server.StartInteractor("PolSelec", out _, out _);
+            ShellProgram.CheckConnection(proxySettings => offered.Add("right password"));
+            _server.StartInteractor("PolSelec", out _, out _, password: "wrong-password");
+            ShellProgram.CheckConnection(proxySettings => offered.Add("wrong password"));
+
+            Assert.Equal(new[] { true, false }, ui.ServiceConnection);
+            Assert.Equal(new[] { "wrong password" }, offered);
+        }
+
+        [Fact]
+        public void PeriodicConnectionCheck_AsksAgainAfterEachCheck()
+        {
+            var interactor = _server.StartInteractor("PolSelec", out _, out _);
+            var answers = new List<bool>();
+            var twice = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            using var watch = new ServiceConnectionWatchProvider(1);
+            // The program's check up to its status update (the dispatcher call is WPF).
+            watch.OnConnectionHaveToCheck = () =>
+            {
+                interactor.CheckServiceConnection(interactor.GetSavedProxySettingsIfExists(), out bool available);
+                lock (answers)
+                {
+                    answers.Add(available);
+                    if (answers.Count == 2) twice.TrySetResult(true);
+                }
+            };
+
+            watch.Start();
+
+            Assert.True(twice.Task.Wait(Timeout));
+            lock (answers) Assert.All(answers.Take(2), Assert.True);
+        }
+
+        [Fact]
+        public async Task UpdateCheck_FindsTheNewerRelease_WhoseSetupZipDownloadsWithProgressAndExtracts()
+        {
+            var updatesProvider = new UpdatesProvider("PolSelec");
+            _server.StartInteractor("PolSelec", out _, out _, updatesProvider: updatesProvider);
+
+            Assert.Equal(InteractorAppIndepend.EReturn.UpdateAvailable, ShellProgram.Interactor.CheckSoftwareUpdateAvailability());
+            var info = updatesProvider.GetUpdateInfo();
+            Assert.Equal(("2.1.0.0", new DateTime(2024, 5, 1)), (info.ReleaseVersion, info.ReleaseDate));
+
+            // DownloadTheSoftwareUpdate shows the progress window (WPF) first, and the provider's
+            // download ends in a callback that hides it: its steps are run here one by one.
+            using var rest = new RestFulServiceProvider(_server.BaseUrl, StandInFixture.Password, null);
+            string updateUrl = rest.GetUpdateUrl("PolSelec");
+            string zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            var complete = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var client = new DownloadClient(new WebClient());
+            client.DownloadProgressChanged += (sender, e) => { if (e.ProgressPercentage == 100) complete.TrySetResult(true); };
+            try
+            {
+                await client.DownloadFileTaskAsync(updateUrl, zip).WaitAsync(Timeout);
+                await complete.Task.WaitAsync(Timeout);
+
+                string setup = updatesProvider.ExtractTheZipFile(zip);
+
+                Assert.Equal("setup.exe", Path.GetFileName(setup));
+                Assert.True(File.Exists(setup));
+            }
+            finally
+            {
+                File.Delete(zip);
+            }
+        }
+
+        [Fact]
+        public async Task Download_CancelledByTheUser_IsReportedAsAborted_NotAsFinished()
+        {
+            // A server that sends the first half of the zip, and the rest only once the user has cancelled.
+            var cancelled = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    var connection = await listener.AcceptTcpClientAsync();
+                    _ = Task.Run(async () =>
+                    {
+                        using (connection)
+                        {
+                            var stream = connection.GetStream();
+                            await stream.ReadAsync(new byte[4096]);
+                            await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2000\r\n\r\n"));
+                            await stream.WriteAsync(new byte[1000]);
+                            await cancelled.Task.WaitAsync(Timeout);
+                            await stream.WriteAsync(new byte[1000]);
+                        }
+                    });
+                }
+            });
+            string softwareName = "AppInteractionTests" + Guid.NewGuid().ToString("N");
+            var updatesProvider = new UpdatesProvider(softwareName);
+            var aborted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            bool finished = false;
+            updatesProvider.OnDownloadFinished = (path, byApplicationStart, ok) => finished = true;
+            updatesProvider.OnDownloadAbortedByUser = byApplicationStart => aborted.TrySetResult(byApplicationStart);
+            updatesProvider.OnDownloadProgress = percent =>
+            {
+                // What the download window's Cancel does (UpdatesProvider.ShowDownloadWindow).
+                var client = (DownloadClient)typeof(UpdatesProvider).GetField("_downloadWebClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(updatesProvider);
+                client.CancelAndDispose();
+                cancelled.TrySetResult(true);
+            };
+            try
+            {
+                updatesProvider.DownloadTheSetupZipFile("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/Setup.zip", softwareName, true);
+
+                Assert.True(await aborted.Task.WaitAsync(Timeout));
+                Assert.False(finished);
+            }
+            finally
+            {
+                listener.Stop();
+                File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), softwareName + ".zip"));
+            }
+        }
+
+        [Fact]
+        public void LogUpload_ReachesTheServicesLogFile()
+        {
+            // The program's log file, pointed at a file of this test's own.
+            var appender = LogManager.GetRepository("Telvibex").GetAppenders().OfType<FileAppender>().Single();
+            string previous = appender.File;
+            appender.File = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".log");
+            appender.ActivateOptions();
+            string line = "upload " + Guid.NewGuid();
+            try
+            {
+                LoggingService.Instance.InfoFormat(typeof(ServerJobsTests), line);
+
+                _server.StartInteractor("PolSelec", out _, out _).TryToTransferTheLogLines();
+
+                // Posted with the context "<software>;<customer no.>", here without a customer number.
+                string uploaded = File.ReadAllText(Path.Combine(_server.WorkFolder, "logs", "PolSelec_.log"));
+                Assert.Contains(line, uploaded);
+                Assert.Contains(": Version=", uploaded);
+            }
+            finally
+            {
+                string used = appender.File;
+                appender.File = previous;
+                appender.ActivateOptions();
+                File.Delete(used);
+            }
+        }
+    }
+}
