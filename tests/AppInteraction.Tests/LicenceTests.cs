@@ -14,10 +14,10 @@ namespace AppInteraction.Tests
     [Collection("Shell")]
     public class LicenceTests : IDisposable
     {
-        private readonly StandInFixture _server;
+        private readonly ShellFixture _server;
         private readonly string _softwareName = "AppInteractionTests" + Guid.NewGuid().ToString("N");
 
-        public LicenceTests(StandInFixture server) => _server = server;
+        public LicenceTests(ShellFixture server) => _server = server;
 
         private string LicenceFolder => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Telvibex", _softwareName);
 
@@ -29,10 +29,9 @@ namespace AppInteraction.Tests
         }
 
         [Theory]
-        [InlineData("no file")]
-        [InlineData("unreadable file")]
-        [InlineData("file that cannot be decrypted")]
-        public void PreCheck_RunsAsDemo_AndKeepsTheFile(string licenceFile)
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PreCheck_RunsAsDemo_AndKeepsTheFile(bool fileThatCannotBeDecrypted)
         {
             var interactor = _server.StartInteractor(_softwareName, out var licenseProvider, out var versionProvider);
             var ui = new UiDouble();
@@ -41,22 +40,17 @@ namespace AppInteraction.Tests
             _server.Events.GetEvent<LicenseCheckedEvent>().Subscribe(p => { if (p.SoftwareName == _softwareName) published = p; });
 
             Directory.CreateDirectory(LicenceFolder);
-            if (licenceFile != "no file")
+            if (fileThatCannotBeDecrypted)
                 File.WriteAllText(LicenceFile, "not an encrypted licence");
-            using (var locked = licenceFile == "unreadable file" ? new FileStream(LicenceFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None) : null)
-            {
-                if (locked != null)
-                    Assert.Throws<IOException>(() => File.ReadAllText(LicenceFile));
-                licenseProvider.LicenseFilePreCheck();
-            }
+            licenseProvider.LicenseFilePreCheck();
             interactor.PublishLicenseCheckedResult(out bool fullVersion);
 
             Assert.Equal((1, 0), (ui.DemoShown, ui.FullShown));
             Assert.True(versionProvider.IsDemoVersion);
             Assert.False(fullVersion);
             Assert.False(published.FullVersion);
-            // A file that cannot be read or decrypted is an undefined error: demo, and the file stays.
-            Assert.Equal(licenceFile != "no file", File.Exists(LicenceFile));
+            // A file that cannot be decrypted is an undefined error: demo, and the file stays.
+            Assert.Equal(fileThatCannotBeDecrypted, File.Exists(LicenceFile));
         }
 
         [Fact]

@@ -15,9 +15,9 @@ namespace AppInteraction.Tests
     [Collection("Shell")]
     public class ProgramStartTests
     {
-        private readonly StandInFixture _server;
+        private readonly ShellFixture _server;
 
-        public ProgramStartTests(StandInFixture server) => _server = server;
+        public ProgramStartTests(ShellFixture server) => _server = server;
 
         [Fact]
         public async Task Start_FindsTheNewerRelease_AndRunsAsDemo()

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using log4net;
 using log4net.Appender;
@@ -23,9 +22,9 @@ namespace AppInteraction.Tests
     public class ServerJobsTests
     {
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(60);
-        private readonly StandInFixture _server;
+        private readonly ShellFixture _server;
 
-        public ServerJobsTests(StandInFixture server) => _server = server;
+        public ServerJobsTests(ShellFixture server) => _server = server;
 
         [Fact]
         public void ConnectionCheck_ReportsTheStatus_AndOffersTheSettingsOnFailure()
@@ -44,7 +43,7 @@ namespace AppInteraction.Tests
         }
 
         [Fact]
-        public void PeriodicConnectionCheck_AsksAgainAfterEachCheck()
+        public async Task PeriodicConnectionCheck_AsksAgainAfterEachCheck()
         {
             var interactor = _server.StartInteractor("PolSelec", out _, out _);
             var answers = new List<bool>();
@@ -63,23 +62,17 @@ namespace AppInteraction.Tests
 
             watch.Start();
 
-            Assert.True(twice.Task.Wait(Timeout));
+            await twice.Task.WaitAsync(Timeout);
             lock (answers) Assert.All(answers.Take(2), Assert.True);
         }
 
         [Fact]
-        public async Task UpdateCheck_FindsTheNewerRelease_WhoseSetupZipDownloadsWithProgressAndExtracts()
+        public async Task UpdateDownload_WithProgress_ExtractsTheSetup()
         {
-            var updatesProvider = new UpdatesProvider("PolSelec");
-            _server.StartInteractor("PolSelec", out _, out _, updatesProvider: updatesProvider);
-
-            Assert.Equal(InteractorAppIndepend.EReturn.UpdateAvailable, ShellProgram.Interactor.CheckSoftwareUpdateAvailability());
-            var info = updatesProvider.GetUpdateInfo();
-            Assert.Equal(("2.1.0.0", new DateTime(2024, 5, 1)), (info.ReleaseVersion, info.ReleaseDate));
-
-            // DownloadTheSoftwareUpdate shows the progress window (WPF) first, and the provider's
-            // download ends in a callback that hides it: its steps are run here one by one.
-            using var rest = new RestFulServiceProvider(_server.BaseUrl, StandInFixture.Password, null);
+            // After the update check (ProgramStartTests): DownloadTheSoftwareUpdate shows the progress
+            // window (WPF) first, and the provider's download ends in a callback that hides it: its
+            // steps are run here one by one.
+            using var rest = new RestFulServiceProvider(_server.BaseUrl, ShellFixture.Password, null);
             string updateUrl = rest.GetUpdateUrl("PolSelec");
             string zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
             var complete = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -90,9 +83,9 @@ namespace AppInteraction.Tests
                 await client.DownloadFileTaskAsync(updateUrl, zip).WaitAsync(Timeout);
                 await complete.Task.WaitAsync(Timeout);
 
-                string setup = updatesProvider.ExtractTheZipFile(zip);
+                string setup = new UpdatesProvider("PolSelec").ExtractTheZipFile(zip);
 
-                Assert.Equal("setup.exe", Path.GetFileName(setup));
+                Assert.Equal("setup.txt", Path.GetFileName(setup));
                 Assert.True(File.Exists(setup));
             }
             finally

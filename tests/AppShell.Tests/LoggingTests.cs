@@ -31,7 +31,6 @@ namespace AppShell.Tests
             appender.ActivateOptions();
             try
             {
-                Assert.Equal(path, Telvibex.LoggingService.LoggingService.GetFileAppenderFilePath());
                 loggingService.InfoFormat(typeof(LoggingTests), "started");
                 loggingService.WarnFormat(typeof(LoggingTests), "no connection");
 

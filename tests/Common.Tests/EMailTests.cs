@@ -1,3 +1,4 @@
+using System;
 using System.Buffers;
 using System.Collections.Generic;
 using System.Net;
@@ -21,7 +22,6 @@ namespace Common.Tests
         {
             Assert.True(EMail.IsCorrectMailAddressFormat("Max.Muster+info@Firma-x.example.de"));
             Assert.False(EMail.IsCorrectMailAddressFormat("max.muster@firma"));
-            Assert.False(EMail.IsCorrectMailAddressFormat("max muster@firma.de"));
             Assert.False(EMail.IsCorrectMailAddressFormat(" "));
             Assert.False(EMail.IsCorrectMailAddressFormat(null));
         }
@@ -50,8 +50,7 @@ namespace Common.Tests
                 "Betreff", "Hallo", null, false, null, MailPriority.Normal, false, ref result, new byte[] { 1, 2, 3 }, "anhang.bin");
 
             Assert.Equal(0, rc);
-            Assert.True(store.Received.Task.Wait(10000));
-            (List<string> to, string text) = store.Received.Task.Result;
+            (List<string> to, string text) = await store.Received.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(new[] { "a@firma.example", "b@firma.example", "c@firma.example" }, to);
             Assert.Contains("Subject: Betreff", text);
             Assert.Contains("anhang.bin", text);

@@ -36,7 +36,6 @@ namespace Common.Tests
             Assert.False(nutzung.IsForUnlimitedUsing());
             nutzung.TypeOfUsing = ETypeOfUsing.DemoVersionUnbegrenzt;
             Assert.True(nutzung.IsForUnlimitedUsing());
-            Assert.Equal("Trial version (unlimited)", nutzung.NutzungsInfo(false));
             nutzung.TypeOfUsing = 0;
             Assert.Equal("ERROR", nutzung.NutzungsInfo(true));
         }

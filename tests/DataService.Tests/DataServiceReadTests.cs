@@ -21,39 +21,25 @@ namespace DataService.Tests
         }
 
         [Fact]
-        public void StartUpReads_GiveGroupsFamiliesProducersPropertiesAndProducts()
+        public void Reads_SubGroupsEnglishPropertiesAndProductsWithTheirProducer()
         {
-            var topGroups = _ds.ReadPropertyGroups(null);
-            Assert.True(File.Exists(_fixture.DatabaseFile));
-            Assert.Equal(new[] { "Brandverhalten", "Chemikalienbeständigkeit", "Mechanik", "Physik" }, topGroups.Select(m => m.Name).OrderBy(m => m));
+            // The module's start-up reads (families, producers, top groups, product IDs) run in its J0 and J10 tests.
             var subGroup = Assert.Single(_ds.ReadPropertyGroups(1));
+            Assert.True(File.Exists(_fixture.DatabaseFile));
             Assert.Equal("Zugversuch", subGroup.Name);
             Assert.Equal("Mechanik", subGroup.ParentGroup.Name);
 
-            Assert.Equal(new[] { "PA", "PC", "PP" }, _ds.ReadPolymerFamilies());
-            Assert.Equal(3, _ds.ReadProducers().Count);
-
             var propertiesEn = _ds.ReadPropertiesDistinctByName(null, "en");
-            Assert.Contains("Tensile strength", propertiesEn.Select(m => m.Name));
             Assert.Equal("Tensile test", propertiesEn.Single(m => m.Name == "Tensile strength").PropertyGroup.Name);
-            Assert.Equal("Wasseraufnahme", Assert.Single(_ds.ReadPropertiesWithoutValues()).Name);
 
-            var products = _ds.ReadHerstellerProdukte(null);
-            Assert.Equal(7, products.Count);
-            Assert.All(products, m => Assert.NotNull(m.Producer));
+            Assert.All(_ds.ReadHerstellerProdukte(null), m => Assert.NotNull(m.Producer));
             Assert.Equal(new[] { "Betalen P10", "Betalen P20 T20" }, _ds.ReadHerstellerProdukte("Beta Plast").Select(m => m.Name).OrderBy(m => m));
-            Assert.Equal(new long[] { 20, 40, 60 }, _ds.ReadHerstellerProduktIDs().Where(m => m % 20 == 0).OrderBy(m => m));
-
-            // The text property (flammability) has no number values.
-            Assert.Equal(new[] { "Bruchdehnung", "Dichte", "Zugfestigkeit" }, _ds.ReadOnlyPropertiesWithNumberValues(true).Select(m => m.Name).OrderBy(m => m));
         }
 
         [Fact]
         public void ProductValuesAndDataSheet_AreReadWithConditionsResistancesAndImages()
         {
-            var values = _ds.ReadPropertyValuesByProductId(1, "de");
-            Assert.Equal(4, values.Count);
-            var tensile = values.Single(m => m.Property.Name == "Zugfestigkeit");
+            var tensile = _ds.ReadPropertyValuesByProductId(1, "de").Single(m => m.Property.Name == "Zugfestigkeit");
             Assert.Equal(("80", "55"), (tensile.ValueDry, tensile.ValueCond));
             Assert.Equal("Prüfgeschwindigkeit", Assert.Single(tensile.PropertyConditionValues).PropertyCondition.Name);
 
@@ -94,20 +80,9 @@ namespace DataService.Tests
         }
 
         [Fact]
-        public void SearchByValues_WithAnUnparsableValue_ReturnsNull()
+        public void ImageSearch_InEnglish_FiltersByFamily()
         {
-            // Elongation at break holds ">50" as a number value, which the search cannot convert.
-            var elongation = _ds.ReadProperties("de").Single(m => m.Name == "Bruchdehnung");
-
-            Assert.Null(_ds.SearchByValues(new List<(CampusProperty, double?, double?)> { (elongation, 0, 1000) }, true));
-        }
-
-        [Fact]
-        public void ImageSearch_MatchesTheDescriptionIgnoringCase_AndFiltersByFamily()
-        {
-            Assert.Equal(new[] { "Spannung-Dehnung", "Viskosität-Schergeschwindigkeit" }, _ds.ReadProductImageDescriptionsDistinct("de").OrderBy(m => m));
-
-            Assert.Equal(3, _ds.ReadProductImagesByDescription("spannung-dehnung", null, "de", null).Count);
+            // The search in German without families runs in the module's J6 test.
             var pp = Assert.Single(_ds.ReadProductImagesByDescription("STRESS-STRAIN", "PP", "en", null));
             Assert.Equal(3, pp.Product.Id);
             Assert.Equal("Stress-strain", pp.Description);

@@ -11,14 +11,15 @@ namespace DataService.Tests
     /// <summary>
     /// A fresh sample database per test class: the database folder (|DataDirectory|) is set to a
     /// new empty folder, so the data service's first use there makes the file from the sample
-    /// script. The logger is registered as the program's bootstrapper does.
+    /// script. The logger is registered as the program's bootstrapper does. Also linked into
+    /// ProducerProducts.Tests.
     /// </summary>
     public class SampleDatabaseFixture : IDisposable
     {
         public SampleDatabaseFixture()
         {
             PrismServiceManager.Instance.RegisterInstance<ILoggingService>(LoggingService.Instance);
-            Folder = Path.Combine(Path.GetTempPath(), "DataService.Tests", Guid.NewGuid().ToString("N"));
+            Folder = Path.Combine(Path.GetTempPath(), "SampleDatabase", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             AppDomain.CurrentDomain.SetData("DataDirectory", Folder);
         }

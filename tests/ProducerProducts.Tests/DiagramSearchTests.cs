@@ -1,5 +1,6 @@
 using System.Data.SQLite;
 using System.Linq;
+using DataService.Tests;
 using Telvibex.ProducerProducts.Wpf.ViewModels;
 using Xunit;
 
@@ -17,7 +18,6 @@ namespace ProducerProducts.Tests
         public DiagramSearchTests(SampleDatabaseFixture database)
         {
             _database = database;
-            _host.LicenseChecked(ModuleHost.Demo);
         }
 
         [Fact]

@@ -1,21 +1,23 @@
 using System.Collections.Generic;
 using System.Linq;
+using DataService.Tests;
+using Prism.Events;
+using Telvibex.PrismEvents;
+using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.DataExchange;
+using Telvibex.ProducerProducts.Wpf.Provider;
+using Telvibex.ProducerProducts.Wpf.ViewModels;
 using Xunit;
 
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J0 start-up, J1 product filter, J2 polymer families, J3 details, with the demo licence.
+    /// The main view's jobs: J0 start-up, J1 product filter, J2 polymer families, J3 details, J9
+    /// symbols help, J10 demo notice and demo rule, J11 language change, with the demo licence.
     /// </summary>
     public class ProductListTests : IClassFixture<SampleDatabaseFixture>
     {
         private readonly ModuleHost _host = new ModuleHost();
-
-        public ProductListTests()
-        {
-            _host.LicenseChecked(ModuleHost.Demo);
-        }
 
         [Fact]
         public void J0_StartUp_PreloadsFamiliesProducersGroupsAndProperties()
@@ -67,6 +69,47 @@ namespace ProducerProducts.Tests
             Assert.Equal("Salzsäure 10%", Assert.Single(details.Resistances).Medium.Medium);
             // the second selection is served from the cache
             Assert.Same(details, _host.OnMainViewProductSelected(product));
+        }
+
+        [Fact]
+        public void J9_SymbolsHelp_FromTheModuleTexts()
+        {
+            var help = _host.GetSpezielleSymboleHelpString();
+
+            Assert.Contains("kond.", help);
+            Assert.Equal(help, new HpMainViewModel("de", false).RtfFormatedTextHilfeSymbole);
+        }
+
+        [Fact]
+        public void J10_Demo_OnlyIdsDivisibleBy20Usable_NoticeAndLimitedData()
+        {
+            // registered and initialised as the program's start does with the licence result
+            var demoVersionProvider = new ProducerProductsDemoVersionProvider();
+            demoVersionProvider.Init(ModuleHost.Demo);
+            PrismServiceManager.Instance.RegisterInstance(demoVersionProvider);
+
+            Assert.False(new HpMainViewModel("de", false).CanUseAllData);
+            Assert.True(demoVersionProvider.ShowThePlusNoticeIsPossible());
+            Assert.Equal(new long[] { 20, 40, 60 }, _host.UseableProductIDs);
+            Assert.Equal(new long[] { 20, 40, 60 }, _host.GetBaseData().UseableProducts.Select(m => m.Id).OrderBy(m => m));
+            Assert.Equal(new long[] { 20, 40, 60 }, _host.OnGetPropertyValues("Dichte", "de").Select(m => m.Product.Id).OrderBy(m => m));
+
+            // with the Plus licence every product is usable
+            var full = new LicenseCheckedPayload { FullVersion = true, PlusUsable = true };
+            demoVersionProvider.Init(full);
+            Assert.True(new HpMainViewModel("de", false).CanUseAllData);
+            _host.LicenseChecked(full);
+            Assert.Equal(7, _host.GetBaseData().UseableProducts.Count);
+        }
+
+        [Fact]
+        public void J11_LanguageChange_ModuleViewModelKeepsTwoLetters()
+        {
+            var viewModel = new HpMainViewModel("de", false);
+
+            PrismServiceManager.Instance.Resolve<IEventAggregator>().GetEvent<LanguageChangedEvent>().Publish("en-GB");
+
+            Assert.Equal("en", viewModel.Language);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using DataService.Tests;
 using Telvibex.Datamodel.Campus;
 using Telvibex.ProducerProducts.Wpf.DataExchange;
 using Telvibex.ProducerProducts.Wpf.ItemViewModels;
@@ -10,18 +11,13 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J4 compare, J5 distribution chart data, J7 values by property name, J8 range search, with
-    /// the demo licence (usable: products 20, 40, 60). The parts of the view models' commands that
+    /// J4 compare, J5 distribution chart data, J7 values by property name, J8 range search and the
+    /// rules of its property list and ranges, with the demo licence (usable: products 20, 40, 60). The parts of the view models' commands that
     /// need no WPF type (busy indicator, message boxes) are called as the commands call them.
     /// </summary>
     public class SearchTests : IClassFixture<SampleDatabaseFixture>
     {
         private readonly ModuleHost _host = new ModuleHost();
-
-        public SearchTests()
-        {
-            _host.LicenseChecked(ModuleHost.Demo);
-        }
 
         private static object Call(object viewModel, string method, params object[] args)
             => viewModel.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, args);
@@ -123,6 +119,17 @@ namespace ProducerProducts.Tests
                 PropertyValues = new[] { (item.DomainObject, item.MinForSearch, item.MaxForSearch) }
             });
             Assert.Equal(new long[] { 40, 60 }, found.Select(m => m.Id).OrderBy(m => m));
+        }
+
+        [Fact]
+        public void RangeSearch_NumberValuedPropertiesCachedPerState_TextPropertyHasNoRange()
+        {
+            var dry = _host.OnGetOnlyPropertiesWithNumberValues(true);
+
+            Assert.Same(dry, _host.OnGetOnlyPropertiesWithNumberValues(true));
+            Assert.NotSame(dry, _host.OnGetOnlyPropertiesWithNumberValues(false));
+            // Brennbarkeit (4) holds text values only
+            Assert.Null(_host.OnGetMinMaxOfProperty(4, true).Value1);
         }
 
         [Fact]

@@ -10,9 +10,10 @@ namespace WebServices.Tests
 {
     /// <summary>
     /// The web service stand-in, started in this process on a free loopback port (port 0) with its own
-    /// password and a fresh work folder; the clients are pointed at it by their base URL.
+    /// password and a fresh work folder; the clients are pointed at it by their base URL. Also
+    /// linked into AppInteraction.Tests, whose fixture builds on it.
     /// </summary>
-    public sealed class StandInFixture : IDisposable
+    public class StandInFixture : IDisposable
     {
         public const string Password = "test-password";
 
@@ -36,7 +37,7 @@ namespace WebServices.Tests
 
         public string Mails => File.Exists(Path.Combine(WorkFolder, "mails.txt")) ? File.ReadAllText(Path.Combine(WorkFolder, "mails.txt")) : "";
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             _app.StopAsync().GetAwaiter().GetResult();
             Directory.Delete(WorkFolder, true);

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Prism.Events;
 using Telvibex.Datamodel.Campus;
-using Telvibex.LoggingService;
 using Telvibex.PrismEvents;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf;
@@ -14,59 +12,26 @@ using Telvibex.ProducerProducts.Wpf.Interfaces;
 using Telvibex.ProducerProducts.Wpf.Provider;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// A fresh sample database per test class: the database folder (|DataDirectory|) is a new
-    /// empty folder, so the data service's first use there makes the file from the sample
-    /// script. Logger and event aggregator are registered as the program's bootstrapper does.
-    /// </summary>
-    public class SampleDatabaseFixture : IDisposable
-    {
-        public SampleDatabaseFixture()
-        {
-            PrismServiceManager.Instance.RegisterInstance<ILoggingService>(LoggingService.Instance);
-            PrismServiceManager.Instance.RegisterInstance<IEventAggregator>(new EventAggregator());
-            Folder = Path.Combine(Path.GetTempPath(), "ProducerProducts.Tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Folder);
-            AppDomain.CurrentDomain.SetData("DataDirectory", Folder);
-        }
-
-        public string Folder { get; }
-
-        public string DatabaseFile => Path.Combine(Folder, "ProducersProducts.db");
-
-        public void Dispose()
-        {
-            System.Data.SQLite.SQLiteConnection.ClearAllPools();
-            try
-            {
-                Directory.Delete(Folder, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
-    }
-
-    /// <summary>
     /// The module as HpMainView joins it, without its WPF parts: one Interactor, started as
     /// HpMainView.InitAsync does, the delegates wired as in HpMainView.RegisterForUiActions, and on
-    /// the licence result the usable products limited as in HpMainView.OnLicenseChecked. Registered
-    /// under IHpModulInteractorUi as HpMainView registers itself.
+    /// the licence result the usable products limited as in HpMainView.OnLicenseChecked; started
+    /// with the demo result. Registered under IHpModulInteractorUi as HpMainView registers itself,
+    /// with a fresh event aggregator as the program's bootstrapper registers one.
     /// </summary>
     public class ModuleHost : IHpModulInteractorUi
     {
         public readonly Interactor Interactor = new Interactor();
 
-        public ModuleHost(string language = "de-DE")
+        public ModuleHost()
         {
+            PrismServiceManager.Instance.RegisterInstance<IEventAggregator>(new EventAggregator());
             PrismServiceManager.Instance.RegisterInstance<IHpModulInteractorUi>(this);
 
-            // HpMainView.InitAsync
-            Interactor.Init(language[..2].ToLower());
+            // HpMainView.InitAsync, German
+            Interactor.Init("de");
             Interactor.SetSpezielleSymboleHelpString(Telvibex.ProducerProducts.Wpf.Properties.Resources.HilfeSymbole);
             Interactor.ReadEigenschaftenDistinctAsync();
 
@@ -81,6 +46,8 @@ namespace ProducerProducts.Tests
             OnGetProductImagesByDescription += (description, lang) => Interactor.GetProductImagesByDescription(description, lang, count => AnswerManyDiagrams(count));
             OnGetMinMaxOfProperty += (idProperty, dry) => Interactor.GetMinMaxOfProperty(idProperty, dry);
             OnSearchByValues += search => Interactor.SearchByValues(search);
+
+            LicenseChecked(Demo);
         }
 
         /// <summary>

@@ -2,53 +2,32 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
-using System.Linq;
-using Microsoft.AspNetCore.Builder;
 using Prism.Events;
 using Telvibex.Common;
 using Telvibex.Common.App.Dto;
 using Telvibex.Common.App.Interaction;
 using Telvibex.Common.App.Interaction.Provider;
 using Telvibex.Common.App.Interfaces;
-using Telvibex.LoggingService;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.App;
-using WebServiceStandIn;
+using WebServices.Tests;
 using Xunit;
 
 namespace AppInteraction.Tests
 {
     /// <summary>
-    /// The web service stand-in, started in this process on a free loopback port with a release
-    /// file of its own, and the program's configuration pointed at that port. The tests share the
+    /// The web service stand-in (its releases of PolSelec and of the program are 2.1.0.0, newer than
+    /// the 2.0.0.0 the interactors start with), and the program's configuration pointed at its port. The tests share the
     /// shell's static state (ProgramBase), so they run one after another in one collection.
     /// </summary>
-    public sealed class StandInFixture : IDisposable
+    public sealed class ShellFixture : StandInFixture
     {
-        /// <summary>The service password, as App.config gives it to the program's start.</summary>
-        public const string Password = "test-password";
-
-        private readonly WebApplication _app;
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "AppInteraction.Tests." + Guid.NewGuid().ToString("N"));
         private readonly List<ServiceConnectionWatchProvider> _watchProviders = new List<ServiceConnectionWatchProvider>();
 
-        public StandInFixture()
+        public ShellFixture()
         {
-            // What the program's bootstrapper registers.
-            PrismServiceManager.Instance.RegisterInstance<ILoggingService>(LoggingService.Instance);
+            // What the program's bootstrapper registers besides the logger.
             PrismServiceManager.Instance.RegisterInstance<IEventAggregator>(Events);
-
-            // Releases newer than the program (2.0.0.0) and than PolSelec 2.0.0.0; the setup zip holds setup.exe.
-            string data = Path.Combine(_folder, "data");
-            Directory.CreateDirectory(Path.Combine(data, "setups", "Setup"));
-            File.WriteAllText(Path.Combine(data, "setups", "Setup", "setup.exe"), "setup");
-            File.WriteAllText(Path.Combine(data, "releases.json"),
-                "[{\"Software\":\"PolSelec\",\"Version\":\"2.1.0.0\",\"Date\":\"2024-05-01T00:00:00\",\"SetupZip\":\"Setup.zip\"}," +
-                "{\"Software\":\"" + Program.SoftwareName + "\",\"Version\":\"2.1.0.0\",\"Date\":\"2024-05-01T00:00:00\",\"SetupZip\":\"Setup.zip\"}]");
-            WorkFolder = Path.Combine(_folder, "work");
-            _app = StandInServer.Create(new[] { "--port", "0", "--password", Password, "--data", data, "--work", WorkFolder });
-            _app.StartAsync().GetAwaiter().GetResult();
-            BaseUrl = "http://localhost:" + new Uri(_app.Urls.First()).Port;
 
             // The program's start reads the service URL from the configuration: this run's port.
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
@@ -61,10 +40,6 @@ namespace AppInteraction.Tests
                 Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
         }
 
-        public string BaseUrl { get; }
-
-        public string WorkFolder { get; }
-
         public IEventAggregator Events { get; } = new EventAggregator();
 
         /// <summary>
@@ -72,29 +47,27 @@ namespace AppInteraction.Tests
         /// first), started, and set as the shell's interactor.
         /// </summary>
         public InteractorAppIndepend StartInteractor(string softwareName, out LicenseProvider licenseProvider, out AppSoftwareVersionProvider versionProvider,
-            string password = Password, UpdatesProvider updatesProvider = null)
+            string password = Password)
         {
             var watchProvider = new ServiceConnectionWatchProvider();
             _watchProviders.Add(watchProvider);
             versionProvider = new AppSoftwareVersionProvider(softwareName);
             var interactor = new InteractorAppIndepend(softwareName, new Version(2, 0, 0, 0), password, BaseUrl, watchProvider,
-                versionProvider, updatesProvider ?? new UpdatesProvider(softwareName));
+                versionProvider, new UpdatesProvider(softwareName));
             interactor.Start(out licenseProvider);
             ShellProgram.Interactor = interactor;
             return interactor;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             // The interactor's own Dispose closes the download window (WPF): only its timers are stopped here.
             _watchProviders.ForEach(w => w.Dispose());
-            _app.StopAsync().GetAwaiter().GetResult();
-            Directory.Delete(_folder, true);
+            base.Dispose();
         }
     }
-
     [CollectionDefinition("Shell")]
-    public class ShellCollection : ICollectionFixture<StandInFixture>
+    public class ShellCollection : ICollectionFixture<ShellFixture>
     {
     }
 
