@@ -24,8 +24,6 @@ namespace Telvibex.ProducerProducts.App
             OnHelpKeyPressed = key => _shellMenuViewModel.CmdLocalHelp.Execute(null);
         }
 
-        public MainView MainView => MainViewControl;
-
         /// <summary>
         /// Once the program has wired OnIsLicenseActivated, the menus learn whether a licence is activated.
         /// </summary>

@@ -101,7 +101,7 @@ namespace Telvibex.ProducerProducts.App
 
             RegisterForLicenseProviderActions(interactorUi, licenseProvider, SoftwareName);
             RegisterForBaseMainWindowUiActions(interactorUi, SaveLanguage, SaveEncryptedLicense);
-            RegisterForAppIndependMainViewActions(mainWindow.MainView, mainWindow, SoftwareName, language, SaveLanguage);
+            RegisterForAppIndependMainViewActions(mainWindow.MainViewControl, mainWindow, SoftwareName, language, SaveLanguage);
             RegisterForCloseAndClosing(mainWindow);
             mainWindow.InitMenus(SoftwareName);
 

@@ -20,10 +20,5 @@ namespace Telvibex.ProducerProducts.App
         {
             HtmlHelpProvider.Instance.ShowHelp(BaseApp.GetlocalHelpFilePath(_loggingService, HelpFilePrefix, Language));
         }
-
-        protected override void CmdLocalHelpHandelsProdukteDb_Execute(object obj)
-        {
-            CmdLocalHelp_Execute(obj);
-        }
     }
 }
