@@ -1,6 +1,5 @@
 /*
- * Window showing a help text in markdown; the text is fetched each time the window is shown, so a
- * text set later (Interactor.SetSpezielleSymboleHelpString) appears on the next showing.
+ * Window showing a help text in markdown, fetched through the function given to the constructor.
  */
 using System;
 using System.Windows;
@@ -12,12 +11,6 @@ public partial class MarkdownHelpWindow : Window
     public MarkdownHelpWindow(Func<string> onGetHelpText)
     {
         InitializeComponent();
-        IsVisibleChanged += (_, args) =>
-        {
-            if ((bool)args.NewValue)
-            {
-                HelpTextBox.Text = onGetHelpText?.Invoke();
-            }
-        };
+        HelpTextBox.Text = onGetHelpText?.Invoke();
     }
 }
