@@ -280,10 +280,9 @@ public abstract class ProgramBase
             };
             ui.OnActivateLicense += (activation, sourceLicenseFile) =>
             {
-                interactorAppIndepend.ActivateLicense(activation, sourceLicenseFile, out string errorMsg, onActivationOk);
-                if (!string.IsNullOrWhiteSpace(errorMsg))
+                if (!interactorAppIndepend.ActivateLicense(activation, sourceLicenseFile, out string errorMsg, onActivationOk))
                 {
-                    MessageBox.Show(Resources.Die_Lizenz_konnte_nicht_aktiviert_werden, Resources.LizenzAktivieren, MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show(Resources.Die_Lizenz_konnte_nicht_aktiviert_werden + "\n\n" + errorMsg, Resources.LizenzAktivieren, MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 else
                 {
