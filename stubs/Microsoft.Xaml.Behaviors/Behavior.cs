@@ -1,55 +1,17 @@
-// Stand-in for Microsoft.Xaml.Behaviors (not served on NuGet): a behavior that is attached to one
-// element through Interaction.GetBehaviors(element).Add(behavior) or the XAML
-// <i:Interaction.Behaviors> element, with only the members the program calls.
-using System;
+// Stand-in for Microsoft.Xaml.Behaviors (not served on NuGet): the behavior base class the program's
+// behaviors derive from, with only the members they use. No file of the program attaches a behavior
+// to an element (no Interaction.Behaviors in XAML or code), so there is no attaching here and
+// AssociatedObject stays null, as it is for any behavior not attached.
 using System.Windows;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
-
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/xaml/behaviors", "Microsoft.Xaml.Behaviors")]
-[assembly: XmlnsPrefix("http://schemas.microsoft.com/xaml/behaviors", "i")]
 
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// A behavior is a DependencyObject (its subclasses keep their settings in dependency
-    /// properties) attached to at most one element at a time.
+    /// A behavior for elements of type T; its subclasses keep their settings in dependency properties.
     /// </summary>
-    public abstract class Behavior : Animatable
+    public abstract class Behavior<T> : DependencyObject where T : DependencyObject
     {
-        private readonly Type _associatedType;
-        private DependencyObject _associatedObject;
-
-        internal Behavior(Type associatedType)
-        {
-            _associatedType = associatedType;
-        }
-
-        protected DependencyObject AssociatedObjectCore => _associatedObject;
-
-        internal void Attach(DependencyObject dependencyObject)
-        {
-            if (dependencyObject == _associatedObject)
-            {
-                return;
-            }
-            if (_associatedObject != null)
-            {
-                throw new InvalidOperationException("The behavior is already attached to another element.");
-            }
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException($"{GetType().Name} can only be attached to {_associatedType.Name}.");
-            }
-            _associatedObject = dependencyObject;
-            OnAttached();
-        }
-
-        internal void Detach()
-        {
-            OnDetaching();
-            _associatedObject = null;
-        }
+        protected T AssociatedObject { get; }
 
         protected virtual void OnAttached()
         {
@@ -58,22 +20,5 @@ namespace Microsoft.Xaml.Behaviors
         protected virtual void OnDetaching()
         {
         }
-
-        protected override Freezable CreateInstanceCore()
-        {
-            return (Freezable)Activator.CreateInstance(GetType());
-        }
-    }
-
-    /// <summary>
-    /// A behavior for elements of type T; AssociatedObject is the element it is attached to.
-    /// </summary>
-    public abstract class Behavior<T> : Behavior where T : DependencyObject
-    {
-        protected Behavior() : base(typeof(T))
-        {
-        }
-
-        protected T AssociatedObject => (T)AssociatedObjectCore;
     }
 }
