@@ -5,8 +5,8 @@ namespace Telvibex.PrismServices
 {
     /// <summary>
     /// The program's service locator. It holds a Unity container of its own until the bootstrapper
-    /// binds it to the Prism container (<see cref="InitializeServiceLocator"/>); registrations and
-    /// resolves then go to that container.
+    /// binds it to the Prism container (<see cref="UnityExtensions.InitializeServiceLocator"/>);
+    /// registrations and resolves then go to that container.
     /// </summary>
     public class PrismServiceManager
     {
@@ -18,13 +18,7 @@ namespace Telvibex.PrismServices
 
         public static PrismServiceManager Instance => _instance;
 
-        public IUnityContainer Container { get; private set; } = new UnityContainer();
-
-        public void InitializeServiceLocator(IContainerProvider containerProvider)
-        {
-            if (containerProvider is IContainerExtension<IUnityContainer> unity)
-                Container = unity.Instance;
-        }
+        internal IUnityContainer Container { get; set; } = new UnityContainer();
 
         public T Resolve<T>() => Container.Resolve<T>();
 
@@ -34,6 +28,9 @@ namespace Telvibex.PrismServices
     public static class UnityExtensions
     {
         public static void InitializeServiceLocator(this PrismServiceManager manager, IContainerProvider containerProvider)
-            => manager.InitializeServiceLocator(containerProvider);
+        {
+            if (containerProvider is IContainerExtension<IUnityContainer> unity)
+                manager.Container = unity.Instance;
+        }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for Prism.Events (Prism is not served on NuGet): a small working event aggregator with
-// only the members the program calls. A publish reaches every subscriber still subscribed.
+// only the members the program calls. A publish reaches every subscriber.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Prism.Events
 {
@@ -29,49 +28,37 @@ namespace Prism.Events
         }
     }
 
-    public sealed class SubscriptionToken
-    {
-    }
-
     public abstract class EventBase
     {
-        private readonly List<KeyValuePair<SubscriptionToken, Action<object>>> _subscriptions =
-            new List<KeyValuePair<SubscriptionToken, Action<object>>>();
+        private readonly List<Action<object>> _subscriptions = new List<Action<object>>();
 
-        protected SubscriptionToken InternalSubscribe(Action<object> handler)
+        protected void InternalSubscribe(Action<object> handler)
         {
-            var token = new SubscriptionToken();
             lock (_subscriptions)
-                _subscriptions.Add(new KeyValuePair<SubscriptionToken, Action<object>>(token, handler));
-            return token;
+                _subscriptions.Add(handler);
         }
 
         protected void InternalPublish(object payload)
         {
             List<Action<object>> handlers;
             lock (_subscriptions)
-                handlers = _subscriptions.Select(s => s.Value).ToList();
+                handlers = new List<Action<object>>(_subscriptions);
             foreach (var handler in handlers)
                 handler(payload);
         }
-
-        public void Unsubscribe(SubscriptionToken token)
-        {
-            lock (_subscriptions)
-                _subscriptions.RemoveAll(s => s.Key == token);
-        }
     }
 
+    /// <summary>
+    /// An event without payload; the program declares one (ModuleUnSelectedEvent) and neither
+    /// subscribes to nor publishes it.
+    /// </summary>
     public class PubSubEvent : EventBase
     {
-        public SubscriptionToken Subscribe(Action action) => InternalSubscribe(_ => action());
-
-        public void Publish() => InternalPublish(null);
     }
 
     public class PubSubEvent<TPayload> : EventBase
     {
-        public SubscriptionToken Subscribe(Action<TPayload> action) => InternalSubscribe(p => action((TPayload)p));
+        public void Subscribe(Action<TPayload> action) => InternalSubscribe(p => action((TPayload)p));
 
         public void Publish(TPayload payload) => InternalPublish(payload);
     }

@@ -1,24 +1,16 @@
 // Stand-in for Prism.Ioc (Prism is not served on NuGet): the container abstractions the program's
 // bootstrappers and service manager use. The Unity-backed implementation is in Prism.Unity.Wpf.
-using System;
-
 namespace Prism.Ioc
 {
     public interface IContainerProvider
     {
-        object Resolve(Type type);
     }
 
     public interface IContainerRegistry
     {
-        IContainerRegistry RegisterInstance(Type type, object instance);
     }
 
-    public interface IContainerExtension : IContainerProvider, IContainerRegistry
-    {
-    }
-
-    public interface IContainerExtension<out TContainer> : IContainerExtension
+    public interface IContainerExtension<out TContainer> : IContainerProvider, IContainerRegistry
     {
         TContainer Instance { get; }
     }
