@@ -7,9 +7,8 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None = 0,
-        Ok = 1,
-        Cancel = 2
+        Ok,
+        Cancel
     }
 
     public class CommonOpenFileDialog

@@ -16,12 +16,12 @@ namespace SharpVectors.Converters
     {
         private const double DefaultSize = 100;
 
+        /// <summary>
+        /// The plain stand-in renderer draws no text, so the settings are not used.
+        /// </summary>
         public StreamSvgConverter(WpfDrawingSettings settings)
         {
-            DrawingSettings = settings ?? new WpfDrawingSettings();
         }
-
-        public WpfDrawingSettings DrawingSettings { get; }
 
         /// <summary>
         /// Reads the SVG from svgStream and writes the image as PNG to imageStream. Returns false

@@ -1,5 +1,5 @@
 // Stand-in for SharpVectors.Renderers.Wpf (not served on NuGet): the drawing settings the program
-// passes to the converter. The plain stand-in renderer keeps them but draws no text at all.
+// passes to the converter. The plain stand-in renderer draws no text at all, so it does not use them.
 namespace SharpVectors.Renderers.Wpf
 {
     public class WpfDrawingSettings

@@ -17,9 +17,6 @@ namespace Visiblox.Charts
         private const double Margin = 24;
         private const double PointRadius = 3;
 
-        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(
-            nameof(Title), typeof(object), typeof(Chart), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
-
         public static readonly DependencyProperty BehaviourProperty = DependencyProperty.Register(
             nameof(Behaviour), typeof(BehaviourBase), typeof(Chart), new PropertyMetadata(null));
 
@@ -36,12 +33,6 @@ namespace Visiblox.Charts
         {
             // A change inside the series (items, points, settings) draws the chart again (AffectsRender).
             SetValue(SeriesProperty, new FreezableCollection<ChartSeries>());
-        }
-
-        public object Title
-        {
-            get => GetValue(TitleProperty);
-            set => SetValue(TitleProperty, value);
         }
 
         public BehaviourBase Behaviour
@@ -72,7 +63,6 @@ namespace Visiblox.Charts
             var axisPen = new Pen(Foreground ?? Brushes.Black, 1);
             drawingContext.DrawLine(axisPen, area.BottomLeft, area.BottomRight);
             drawingContext.DrawLine(axisPen, area.BottomLeft, area.TopLeft);
-            DrawText(drawingContext, Title, new Point(area.Left, 4));
             DrawText(drawingContext, XAxis?.Title, new Point(area.Left, area.Bottom + 4));
             DrawText(drawingContext, YAxis?.Title, new Point(4, 4 + Margin / 2));
 
