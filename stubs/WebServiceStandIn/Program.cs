@@ -134,10 +134,9 @@ namespace WebServiceStandIn
                 return Results.File(stream.ToArray(), "application/zip", zip);
             });
 
-            app.MapPost("/ReleaseVersion/{software}", async (string software, HttpRequest req) =>
+            app.MapPost("/ReleaseVersion/{software}", (string software) =>
             {
-                var asked = JsonSerializer.Deserialize<string>(await ReadBody(req));
-                var newest = NewestRelease(dataFolder, asked ?? software);
+                var newest = NewestRelease(dataFolder, software);
                 return newest == null
                     ? Results.NotFound()
                     : Results.Json(JsonSerializer.Serialize(new { Item1 = newest.Version, Item2 = newest.Date }, Json));
@@ -236,18 +235,13 @@ namespace WebServiceStandIn
             }
         }
 
-        private static async Task<string> ReadBody(HttpRequest req)
-        {
-            using var reader = new StreamReader(req.Body, Encoding.UTF8);
-            return await reader.ReadToEndAsync();
-        }
-
         /// <summary>The body is a JSON string literal holding JSON: decodes it twice.</summary>
         private static async Task<JsonNode> ReadInner(HttpRequest req)
         {
             try
             {
-                var inner = JsonSerializer.Deserialize<string>(await ReadBody(req));
+                using var reader = new StreamReader(req.Body, Encoding.UTF8);
+                var inner = JsonSerializer.Deserialize<string>(await reader.ReadToEndAsync());
                 return inner == null ? null : JsonNode.Parse(inner);
             }
             catch (JsonException)
