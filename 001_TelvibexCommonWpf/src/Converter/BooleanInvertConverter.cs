@@ -4,8 +4,8 @@ using System.Globalization;
 namespace Telvibex.Common.Wpf.Converter
 {
     /// <summary>
-    /// Turns true into false and anything else into true, both ways. Bound to a text it gives the
-    /// inverted value as text.
+    /// Turns true into false and anything else into true. Bound to a text it gives the inverted
+    /// value as text.
     /// </summary>
     public class BooleanInvertConverter : ValueConverter
     {
@@ -13,11 +13,6 @@ namespace Telvibex.Common.Wpf.Converter
         {
             var inverted = !(value is bool b && b);
             return targetType == typeof(string) ? inverted.ToString(culture) : inverted;
-        }
-
-        protected override object ConvertBackOverride(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return ConvertOverride(value, targetType, parameter, culture);
         }
     }
 }
