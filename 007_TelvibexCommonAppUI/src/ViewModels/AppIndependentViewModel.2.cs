@@ -2,7 +2,6 @@ using Telvibex.Common.Language.Properties;
 using Telvibex.MVVM;
 using System;
 using Telvibex.Common.Wpf;
-using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Telvibex.Common.App.UI.ViewModels
@@ -18,8 +17,6 @@ namespace Telvibex.Common.App.UI.ViewModels
         private string _nutzungInfo;
         private bool _allCustomerProductsUseable;
         private bool _verbindungOk;
-        private ICommand _cmdActivateLicense;
-        private ICommand _cmdResetLicense;
 
         public AppIndependentViewModel(string softwareName, string language)
             :base(language)
@@ -28,18 +25,6 @@ namespace Telvibex.Common.App.UI.ViewModels
             // null language throws here.
             SetFlagImage(language);
             _softwareName = softwareName;
-        }
-
-        // Joined from AppIndependentViewModel.cs: the commands that raise OnActivateLicense and
-        // OnResetLicense, which MainWindowBase.RegisterForBaseViewModelActions wires.
-        public ICommand CmdActivateLicense
-        {
-            get { return _cmdActivateLicense ?? (_cmdActivateLicense = new RelayCommand(CmdActivateLicense_Execute, CmdActivateLicense_CanExecute)); }
-        }
-
-        public ICommand CmdResetLicense
-        {
-            get { return _cmdResetLicense ?? (_cmdResetLicense = new RelayCommand(CmdResetLicense_Execute, CmdResetLicense_CanExecute)); }
         }
 
         public ImageSource FlagImage
@@ -160,28 +145,6 @@ namespace Telvibex.Common.App.UI.ViewModels
             NutzungInfo = info;                     
 
             AllCustomerProductsUseable = allCustomerProductsUseable;
-        }
-
-        private bool CmdActivateLicense_CanExecute(object obj)
-        {
-            // Activation is offered while the licence is not known to be active; reset only when
-            // it is, so exactly one of the two is enabled at a time.
-            return OnIsLicenseActivated?.Invoke() != true;
-        }
-
-        private void CmdActivateLicense_Execute(object obj)
-        {
-            OnActivateLicense?.Invoke();
-        }
-
-        private bool CmdResetLicense_CanExecute(object obj)
-        {
-            return OnIsLicenseActivated?.Invoke() == true;
-        }
-
-        private void CmdResetLicense_Execute(object obj)
-        {
-            OnResetLicense?.Invoke();
         }
 
         private void SetFlagImage(string language)
