@@ -1,7 +1,7 @@
 -- Sample product database: schema and seed in its plainest form. The data service turns this
 -- script into the database file at its first use when the file is missing.
 -- Enum numbers (Telvibex.Datamodel.Campus): TypeOfProperty Value=10, Number=20;
--- TypeOfCampusValue Double=10, Text=20; TypeOfImage Diagramm=20, ChartPropertyImageSvg=Svg=30;
+-- TypeOfCampusValue Double=10 (20 here: a text value); TypeOfImage Diagramm=20, ChartPropertyImageSvg=Svg=30;
 -- TypeOfResistance Resistance=10, NotResistance=20; product State 1 = WasInProductionOrIsNew.
 -- Without the "Plus" licence only products whose id is a multiple of 20 are usable (ids 20, 40, 60).
 

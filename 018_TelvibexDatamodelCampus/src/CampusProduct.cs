@@ -10,7 +10,6 @@ namespace Telvibex.Datamodel.Campus
     {
         public enum EState
         {
-            Undef = 0,
             WasInProductionOrIsNew = 1
         }
 

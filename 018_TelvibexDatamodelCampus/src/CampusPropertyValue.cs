@@ -12,8 +12,7 @@ namespace Telvibex.Datamodel.Campus
     {
         public enum ETypeOfCampusValue
         {
-            Double = 10,
-            Text = 20
+            Double = 10
         }
 
         /// <summary>
