@@ -1,5 +1,3 @@
-using System;
-
 namespace Telvibex.Common.App.Dto
 {
     /// <summary>
@@ -8,7 +6,6 @@ namespace Telvibex.Common.App.Dto
     public class ZeitlichBegrenzteLizenz
     {
         public string SwUserEMail { get; set; }
-        public DateTime? BegrenztBis { get; set; }
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ namespace Telvibex.Common.App.Settings
     {
         private static JObject _settings;
 
-        public static string FilePath { get; } = Path.Combine(
+        private static string FilePath { get; } = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Telvibex",
             AppDomain.CurrentDomain.FriendlyName, "UserSettings.json");
 
