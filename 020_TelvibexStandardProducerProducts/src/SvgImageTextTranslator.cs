@@ -13,13 +13,13 @@ namespace Telvibex.Standard.ProducerProducts
 
         public SvgImageTextTranslator(Dictionary<string, string> textsDeEn)
         {
-            _textsDeEn = textsDeEn ?? new Dictionary<string, string>();
+            _textsDeEn = textsDeEn;
         }
 
         /// <summary>
         /// Returns the markup with every German text of the dictionary, and of additionalTexts
         /// when given, replaced by its English text. Longer texts go first, so a text that
-        /// contains a shorter one ("Spannung-Dehnung" and "Dehnung in %") is replaced whole.
+        /// contains a shorter one ("Spannung-Dehnung (TPE)" and "Spannung-Dehnung") is replaced whole.
         /// </summary>
         public string ReplaceWithEnglishText(string svgText, Dictionary<string, string> additionalTexts)
         {
@@ -29,7 +29,6 @@ namespace Telvibex.Standard.ProducerProducts
             }
 
             var texts = _textsDeEn.Concat(additionalTexts ?? new Dictionary<string, string>())
-                .Where(m => !string.IsNullOrEmpty(m.Key))
                 .OrderByDescending(m => m.Key.Length);
             foreach (var text in texts)
             {
