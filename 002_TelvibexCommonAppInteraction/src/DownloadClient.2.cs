@@ -8,6 +8,7 @@ namespace Telvibex.Common.App.Interaction
     public class DownloadClient : IDisposable
     {
         private WebClient _webClient;
+        private bool _canceled;
 
         public DownloadClient(WebClient webClient)
         {
@@ -30,6 +31,7 @@ namespace Telvibex.Common.App.Interaction
 
         public void CancelAndDispose()
         {
+            _canceled = true;
             _webClient?.CancelAsync();
             Dispose();
         }
@@ -45,10 +47,11 @@ namespace Telvibex.Common.App.Interaction
             {
                 await _webClient.DownloadFileTaskAsync(updateUrl, targetPath);
             }
-            catch (OperationCanceledException)
+            catch (Exception e) when (e is OperationCanceledException || _canceled)
             {
-                // On .NET (Core) a download cancelled by CancelAndDispose ends as a cancelled task;
-                // the caller reports the WebException RequestCanceled as aborted by the user.
+                // On .NET (Core) a download stopped by CancelAndDispose ends as a cancelled task, or,
+                // when a read waiting for data is aborted, as another WebException; either is the
+                // user's abort, which the caller knows by the WebException RequestCanceled.
                 throw new WebException("The request was canceled.", WebExceptionStatus.RequestCanceled);
             }
         }

@@ -209,6 +209,7 @@ namespace Telvibex.Common.App.Interaction
                 WebProxyManager.Instance.ReadManualSettingsAndCreateProxyServerUri(_softwareName, out ProxySettings manualProxySettings);
 
                 _restFulServiceProvider.UpdateProxySettings(manualProxySettings);
+                _updatesProvider.UpdateProxySettings(manualProxySettings);
 
                 if (!_restFulServiceProvider.ServiceIsAvailable(null, null))
                 {

@@ -6,9 +6,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using log4net;
 using log4net.Appender;
+using Telvibex.Common;
 using Telvibex.Common.App.Interaction;
 using Telvibex.Common.App.Interaction.Provider;
 using Telvibex.LoggingService;
@@ -95,9 +97,10 @@ namespace AppInteraction.Tests
         }
 
         [Fact]
-        public async Task Download_CancelledByTheUser_IsReportedAsAborted_NotAsFinished()
+        public async Task Download_CancelledByTheUser_WhileWaitingForData_IsReportedAsAborted_NotAsFailed()
         {
-            // A server that sends the first half of the zip, and the rest only once the user has cancelled.
+            // A server that sends 1,000 of 100,000 bytes and then stalls. On .NET a cancel leaves a read that
+            // waits for data until it ends: here the server drops the connection once the user has cancelled.
             var cancelled = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -112,38 +115,87 @@ namespace AppInteraction.Tests
                         {
                             var stream = connection.GetStream();
                             await stream.ReadAsync(new byte[4096]);
-                            await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2000\r\n\r\n"));
+                            await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 100000\r\n\r\n"));
                             await stream.WriteAsync(new byte[1000]);
                             await cancelled.Task.WaitAsync(Timeout);
-                            await stream.WriteAsync(new byte[1000]);
                         }
                     });
                 }
             });
             string softwareName = "AppInteractionTests" + Guid.NewGuid().ToString("N");
             var updatesProvider = new UpdatesProvider(softwareName);
-            var aborted = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            bool finished = false;
-            updatesProvider.OnDownloadFinished = (path, byApplicationStart, ok) => finished = true;
-            updatesProvider.OnDownloadAbortedByUser = byApplicationStart => aborted.TrySetResult(byApplicationStart);
+            var outcome = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
+            int progressReported = 0;
+            updatesProvider.OnDownloadFinished = (path, byApplicationStart, ok) => outcome.TrySetResult(ok ? "finished" : "failed");
+            updatesProvider.OnDownloadAbortedByUser = byApplicationStart => outcome.TrySetResult("aborted");
             updatesProvider.OnDownloadProgress = percent =>
             {
-                // What the download window's Cancel does (UpdatesProvider.ShowDownloadWindow).
+                // What the download window's Cancel does (UpdatesProvider.ShowDownloadWindow), half a second later.
+                if (Interlocked.Exchange(ref progressReported, 1) == 1) return;
                 var client = (DownloadClient)typeof(UpdatesProvider).GetField("_downloadWebClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(updatesProvider);
-                client.CancelAndDispose();
-                cancelled.TrySetResult(true);
+                Task.Delay(500).ContinueWith(_ => { client.CancelAndDispose(); cancelled.TrySetResult(true); });
             };
             try
             {
                 updatesProvider.DownloadTheSetupZipFile("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/Setup.zip", softwareName, true);
 
-                Assert.True(await aborted.Task.WaitAsync(Timeout));
-                Assert.False(finished);
+                Assert.Equal("aborted", await outcome.Task.WaitAsync(Timeout));
             }
             finally
             {
                 listener.Stop();
                 File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), softwareName + ".zip"));
+            }
+        }
+
+        [Fact]
+        public void ConnectionTest_GoesThroughTheProxyTypedIn_AndDirectWhenItIsSwitchedOff()
+        {
+            // A counting proxy on loopback: it hands each connection on to the host of its first request.
+            int proxiedConnections = 0;
+            var proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    var connection = await proxy.AcceptTcpClientAsync();
+                    Interlocked.Increment(ref proxiedConnections);
+                    _ = Task.Run(async () =>
+                    {
+                        using (connection)
+                        using (var server = new TcpClient())
+                        {
+                            var fromClient = connection.GetStream();
+                            var buffer = new byte[8192];
+                            int read = await fromClient.ReadAsync(buffer);
+                            var target = new Uri(Encoding.ASCII.GetString(buffer, 0, read).Split(' ')[1]);
+                            await server.ConnectAsync(target.Host, target.Port);
+                            var toServer = server.GetStream();
+                            await toServer.WriteAsync(buffer.AsMemory(0, read));
+                            await Task.WhenAny(fromClient.CopyToAsync(toServer), toServer.CopyToAsync(fromClient));
+                        }
+                    });
+                }
+            });
+            var ui = new UiDouble();
+            ShellProgram.RegisterUiActions(ui);
+            _server.StartInteractor("PolSelec", out _, out _);
+            try
+            {
+                // The connection dialog's test button, with a proxy typed in, then with the proxy switched off.
+                string withProxy = ui.OnServiceConnectionTest(new ProxySettings { IpAdresse = "localhost", Port = ((IPEndPoint)proxy.LocalEndpoint).Port });
+                int throughProxy = proxiedConnections;
+                string withoutProxy = ui.OnServiceConnectionTest(null);
+
+                Assert.Null(withProxy);
+                Assert.Null(withoutProxy);
+                Assert.True(throughProxy > 0);
+                Assert.Equal(throughProxy, proxiedConnections);
+            }
+            finally
+            {
+                proxy.Stop();
             }
         }
 

@@ -81,6 +81,8 @@ namespace AppInteraction.Tests
         public static void RegisterLicenceCheck(IInteractorUi ui, LicenseProvider licenseProvider, string softwareName)
             => RegisterForLicenseProviderActions(ui, licenseProvider, softwareName);
 
+        public static void RegisterUiActions(IInteractorUi ui) => RegisterForBaseMainWindowUiActions(ui, null, null);
+
         public static void CheckConnection(Action<ProxySettings> onConnectionNotAvailable) => CheckServiceConnection(onConnectionNotAvailable);
 
         public static void CheckConnectionAndLicenceFile(LicenseProvider licenseProvider) => CheckServiceConnectionAndLicenseFile(licenseProvider, null);

@@ -372,6 +372,10 @@ namespace Telvibex.Web.RestFulServices.Provider
         public void UpdateProxySettings(ProxySettings proxySettings)
         {
             _proxySettings = proxySettings;
+            // The client carries its proxy from its creation: the following calls get a new one.
+            _httpClient?.Dispose();
+            _httpClient = CreateHttpClient(_proxySettings);
+            PrepareForBasicAuthentification(_httpClient);
         }
 
         private List<UserForEMail> Handler_GetDataForNewsEMails(string query)
