@@ -100,7 +100,10 @@ namespace Telvibex.ProducerProducts.Wpf
 		public List<CampusImage> GetProductImagesByDescription(string chartDescription, string language, Func<int, bool> onGroesser200Items)
 		{
 			var polymerFamilyNames = _stateProvider.SelectedPolymerFamilies;
-			return _dbReadonlyProvider.ReadProductImagesByDescription(chartDescription, polymerFamilyNames, language, onGroesser200Items);
+			List<CampusImage> images = _dbReadonlyProvider.ReadProductImagesByDescription(chartDescription, polymerFamilyNames, language, onGroesser200Items);
+			var allUseableProductIDs = _stateProvider.AllUseableProductIDs;
+			// Only images of products whose IDs are in the useable set are returned.
+			return images?.Where(m => allUseableProductIDs.Contains(m.Product.Id)).ToList();
 		}
 
 		public List<CampusPropertyGroup> GetPropertyGroups()

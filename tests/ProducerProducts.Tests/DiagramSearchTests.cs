@@ -7,7 +7,7 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J6 diagram search by description, including the question asked above 200 diagrams (own
+    /// J6 diagram search by description, the demo's diagrams of usable products only, and the question asked above 200 diagrams (own
     /// class: it adds diagrams to its database).
     /// </summary>
     public class DiagramSearchTests : IClassFixture<SampleDatabaseFixture>
@@ -28,8 +28,9 @@ namespace ProducerProducts.Tests
             Assert.Equal(new[] { "Spannung-Dehnung", "Viskosität-Schergeschwindigkeit" }, viewModel.AllChartPropertyItemsDistinct);
             Assert.False(viewModel.PlusUseable);
 
-            // CmdSearch_Execute, case-insensitive description
-            Assert.Equal(new long[] { 1, 1, 3 }, _host.OnGetProductImagesByDescription("SPANNUNG-DEHNUNG", "de").Select(m => m.Product.Id).OrderBy(m => m));
+            // CmdSearch_Execute, case-insensitive description; in the demo only diagrams of usable products
+            Assert.Equal(new long[] { 40 }, _host.OnGetProductImagesByDescription("viskosität-schergeschwindigkeit", "de").Select(m => m.Product.Id));
+            Assert.Empty(_host.OnGetProductImagesByDescription("Spannung-Dehnung", "de"));
 
             using (var connection = new SQLiteConnection("Data Source=" + _database.DatabaseFile))
             {
@@ -48,7 +49,7 @@ namespace ProducerProducts.Tests
             Assert.Null(_host.OnGetProductImagesByDescription("Spannung-Dehnung", "de"));
             Assert.Equal(201, asked);
             _host.AnswerManyDiagrams = count => true;
-            Assert.Equal(201, _host.OnGetProductImagesByDescription("Spannung-Dehnung", "de").Count);
+            Assert.Equal(198, _host.OnGetProductImagesByDescription("Spannung-Dehnung", "de").Count);
         }
     }
 }
