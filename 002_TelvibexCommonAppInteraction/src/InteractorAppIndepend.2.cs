@@ -97,6 +97,8 @@ namespace Telvibex.Common.App.Interaction
                     UserSettingsProvider.SetValue<string>("HardwareInfo", hardwareInfo);
                     UserSettingsProvider.Save();
                     onActivationOk?.Invoke(encryptedDataLicFile);
+                    _eventAggregator?.GetEvent<LicenseActivationEvent>().Publish(new PayloadLicensActivation
+                        { SwNutzung = _licenseProvider.ReadAndDecryptSettings(sourceLicenseFile, out _, out _)?.SoftwareNutzung });
                 }
                 return ret;
             }

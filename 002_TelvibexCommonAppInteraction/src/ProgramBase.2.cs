@@ -12,6 +12,7 @@ using Telvibex.Common.Wpf.Applications;
 using Telvibex.Common.Wpf.Helper;
 using Telvibex.Datamodel.CustomerRelation;
 using Telvibex.LoggingService;
+using Telvibex.PrismEvents;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.ViewModels;
 using Telvibex.ProducerProducts.Wpf.Views;
@@ -337,8 +338,10 @@ public abstract class ProgramBase
             };
             ui.Closed += (sender, eventArgs) =>
             {
-                // Dispose can run twice, here and in Shutdown; the null-conditional only guards
-                // against the field never having been set.
+                // The session's log lines go to the service as its last call, before the interactor
+                // is disposed. Dispose can run twice, here and in Shutdown; the null-conditional only
+                // guards against the field never having been set.
+                interactorAppIndepend?.TryToTransferTheLogLines();
                 interactorAppIndepend?.Dispose();
                 Shutdown();
             };
@@ -491,6 +494,8 @@ public abstract class ProgramBase
     }
     private static void CheckTheLicenseFile(IInteractorUi interactorUi, AppUserSettings appUserSettingsOfFile, LicenseProvider.ETypeOfLicenseCheckContext typeOfLicenseCheckContext, string infoOrEncryptString)
     {
+        // The checked settings' software usage, null for the demo, is published when the check ends.
+        SoftwareNutzung checkedSoftwareNutzung = null;
         try
         {
             // A missing settings object or an undefined check error falls back to demo mode
@@ -518,10 +523,15 @@ public abstract class ProgramBase
             // Full-version details are shown only after both checks above have passed.
             interactorAppIndepend.SetAsFullVersion(appUserSettingsOfFile, out string info_a, out string info_b, out bool allCustomerProductsUseable);
             interactorUi?.UpdateSoftwareVersionInfoForFullVersion(info_a, info_b, allCustomerProductsUseable);
+            checkedSoftwareNutzung = appUserSettingsOfFile.SoftwareNutzung;
         }
         catch (Exception e)
         {
             loggingService?.ErrorFormat(typeof(ProgramBase), MethodBase.GetCurrentMethod()?.Name + ": " + e.Message);
+        }
+        finally
+        {
+            interactorAppIndepend.EventAggregator?.GetEvent<SoftwareUsingEvent>().Publish(new PayloadSoftwareUsing { SwNutzung = checkedSoftwareNutzung });
         }
     }
     private static bool Development_AskForUseTheFullVersion(IInteractorUi ui)

@@ -14,6 +14,7 @@ namespace Telvibex.ProducerProducts.App
         public ShellMenuViewModel(string language)
             : base(language)
         {
+            CopyRightText = "Copyright © Telvibex";
         }
 
         protected override void CmdLocalHelp_Execute(object obj)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Telvibex.Common.App.Dto;
 using Telvibex.Common.Language.Properties;
@@ -38,6 +39,8 @@ namespace AppInteraction.Tests
             ShellProgram.RegisterLicenceCheck(ui, licenseProvider, _softwareName);
             LicenseCheckedPayload published = null;
             _server.Events.GetEvent<LicenseCheckedEvent>().Subscribe(p => { if (p.SoftwareName == _softwareName) published = p; });
+            var softwareUsing = new List<PayloadSoftwareUsing>();
+            _server.Events.GetEvent<SoftwareUsingEvent>().Subscribe(softwareUsing.Add);
 
             Directory.CreateDirectory(LicenceFolder);
             if (fileThatCannotBeDecrypted)
@@ -49,6 +52,8 @@ namespace AppInteraction.Tests
             Assert.True(versionProvider.IsDemoVersion);
             Assert.False(fullVersion);
             Assert.False(published.FullVersion);
+            // The Info window's usage lines learn the check's result: no software usage in the demo.
+            Assert.Null(Assert.Single(softwareUsing).SwNutzung);
             // A file that cannot be decrypted is an undefined error: demo, and the file stays.
             Assert.Equal(fileThatCannotBeDecrypted, File.Exists(LicenceFile));
         }

@@ -212,6 +212,8 @@ namespace Telvibex.Common.App.UI.ViewModels
                     return Resources.TitelPolCycleTime;
                 if (_softwareName == @"PolPartDesign")
                     return Resources.TitelPolPartDesign;
+                if (_softwareName == @"PolPlastics")
+                    return Resources.TitelPolPlastics;
                 return null;
             }
         }

@@ -220,6 +220,12 @@ namespace Telvibex.Common.Language.Properties {
             }
         }
 
+        public static string TitelPolPlastics {
+            get {
+                return ResourceManager.GetString("TitelPolPlastics", resourceCulture);
+            }
+        }
+
         public static string TitelPolSelec {
             get {
                 return ResourceManager.GetString("TitelPolSelec", resourceCulture);
