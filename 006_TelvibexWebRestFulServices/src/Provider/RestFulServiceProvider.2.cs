@@ -371,8 +371,13 @@ namespace Telvibex.Web.RestFulServices.Provider
 
         public void UpdateProxySettings(ProxySettings proxySettings)
         {
+            // The client carries its proxy from its creation: changed settings give the following
+            // calls a new one (the periodic check hands on the same settings each time).
+            if (JsonConvert.SerializeObject(proxySettings) == JsonConvert.SerializeObject(_proxySettings))
+            {
+                return;
+            }
             _proxySettings = proxySettings;
-            // The client carries its proxy from its creation: the following calls get a new one.
             _httpClient?.Dispose();
             _httpClient = CreateHttpClient(_proxySettings);
             PrepareForBasicAuthentification(_httpClient);
