@@ -50,8 +50,8 @@ namespace Telvibex.Common.App.Interaction
             catch (Exception e) when (e is OperationCanceledException || _canceled)
             {
                 // On .NET (Core) a download stopped by CancelAndDispose ends as a cancelled task, or,
-                // when a read waiting for data is aborted, as another WebException; either is the
-                // user's abort, which the caller knows by the WebException RequestCanceled.
+                // when a read that waits for data ends only with the connection, as another failure;
+                // either is the user's abort, which the caller knows by the WebException RequestCanceled.
                 throw new WebException("The request was canceled.", WebExceptionStatus.RequestCanceled);
             }
         }
