@@ -7,8 +7,8 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J6 diagram search by description, the demo's diagrams of usable products only, and the question asked above 200 diagrams (own
-    /// class: it adds diagrams to its database).
+    /// J6 diagram search by description, the demo's diagrams of usable products only, and the
+    /// question asked above 200 diagrams (own class: it adds diagrams to its database).
     /// </summary>
     public class DiagramSearchTests : IClassFixture<SampleDatabaseFixture>
     {
