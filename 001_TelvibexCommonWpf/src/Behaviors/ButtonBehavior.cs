@@ -69,7 +69,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
         /// <summary>
         /// The original content is captured only once. If the content was null at that point, it is
-        /// captured again on every later call, which then includes the prefix and suffix already
+        /// captured as an empty string, so later calls do not pick up the prefix and suffix already
         /// applied. Non-string content is flattened through ToString.
         /// </summary>
         private static void UpdateContent(Button button)
@@ -77,7 +77,7 @@ namespace Telvibex.Common.Wpf.Behaviors
             var originalContent = GetOriginalContent(button);
             if (originalContent == null)
             {
-                originalContent = button.Content;
+                originalContent = button.Content ?? string.Empty;
                 SetOriginalContent(button, originalContent);
             }
 
