@@ -292,9 +292,8 @@ namespace Telvibex.Common.Wpf.Behaviors
                 {
                     string regx = "(#(.*)#)(.*)(#(.*);#)";
 
-                    // A null new value throws here, and the empty catch swallows it, so the Run
-                    // keeps its previous text.
-                    string newString = Regex.Replace(e.NewValue.ToString(),
+                    // A null new value is treated as empty, so the Run is cleared.
+                    string newString = Regex.Replace(e.NewValue?.ToString() ?? string.Empty,
                         regx,
                         (match) => match.Groups[3].Value);
                     run.Text = newString;
