@@ -145,10 +145,10 @@ namespace Telvibex.Common.Wpf.Behaviors
                     }
 
 
-                    // A value that already ends with a colon returns without writing anything, so
-                    // the target keeps its previous text instead of being set to this value.
+                    // A value that already ends with a colon is shown as it is.
                     if (dataId.EndsWith(":"))
                     {
+                        textBlock.Text = dataId;
                         return;
                     }
 
@@ -164,6 +164,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith(":"))
                     {
+                        headerControl.Header = dataId;
                         return;
                     }
 
@@ -179,6 +180,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith(":"))
                     {
+                        menuItem.Header = dataId;
                         return;
                     }
 
@@ -194,6 +196,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith(":"))
                     {
+                        button.Content = dataId;
                         return;
                     }
 
@@ -353,8 +356,8 @@ namespace Telvibex.Common.Wpf.Behaviors
         }
 
         /// <summary>
-        /// A value already ending in "..." returns without assigning, so the target keeps whatever
-        /// it showed before. A value ending in one or two dots gets three more added.
+        /// A value already ending in "..." is shown as it is. A value ending in one or two dots
+        /// gets three more added.
         /// </summary>
         private static void WPPPTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -371,6 +374,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith("..."))
                     {
+                        textBlock.Text = dataId;
                         return;
                     }
 
@@ -386,6 +390,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith("..."))
                     {
+                        headerControl.Header = dataId;
                         return;
                     }
 
@@ -401,6 +406,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith("..."))
                     {
+                        menuItem.Header = dataId;
                         return;
                     }
 
@@ -416,6 +422,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
                     if (dataId.EndsWith("..."))
                     {
+                        button.Content = dataId;
                         return;
                     }
 
