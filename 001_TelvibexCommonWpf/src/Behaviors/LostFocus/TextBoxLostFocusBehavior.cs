@@ -24,6 +24,15 @@ namespace Telvibex.Common.Wpf.Behaviors.LostFocus
             }
         }
 
+        protected override void OnDetaching()
+        {
+            if (AssociatedObject != null)
+            {
+                AssociatedObject.LostFocus -= OnAssociatedObjectOnLostFocus;
+            }
+            base.OnDetaching();
+        }
+
         /// <summary>
         /// Fires only when Text has a binding. An unbound TextBox reports nothing, and OnAction may
         /// be null.
