@@ -67,15 +67,15 @@ namespace Telvibex.Common.Wpf.Behaviors
         }
 
         /// <summary>
-        /// A null original header is captured again on each call, which picks up text already
-        /// decorated by an earlier call. Non-string headers are replaced by their ToString result.
+        /// A null original header is stored as an empty string, so it is captured only once.
+        /// Non-string headers are replaced by their ToString result.
         /// </summary>
         private static void UpdateHeader(MenuItem menuItem)
         {
             var originalHeader = GetOriginalHeader(menuItem);
             if (originalHeader == null)
             {
-                originalHeader = menuItem.Header;
+                originalHeader = menuItem.Header ?? string.Empty;
                 SetOriginalHeader(menuItem, originalHeader);
             }
 
