@@ -130,9 +130,8 @@ public class BusyIndicator
         {
             lock (syncLock)
             {
-                // Does nothing when there is no owner. In that case isStarted is also left as it
-                // is.
-                if (_window?.Owner is not { } owner) return;
+                // When there is no owner, only isStarted is cleared.
+                if (_window?.Owner is not { } owner) { isStarted = false; return; }
                 ExecuteOnDispatcher(() =>
                 {
                     if (_window?.Owner != null)
@@ -236,10 +235,13 @@ public class BusyIndicator
     {
         try
         {
-            lock (syncLock)
+            ExecuteOnDispatcher(() =>
             {
-                CloseIt();
-            }
+                lock (syncLock)
+                {
+                    CloseIt();
+                }
+            });
         }
         catch (Exception ex)
         {
@@ -374,9 +376,8 @@ public class BusyIndicator
         {
             if (owner == null || _window == null) return;
             var windowWidth = _window.Width;
-            var windowHeight = _window.Height;
-            // Uses Width and Height, not ActualWidth or ActualHeight. Height on the overlay is NaN
-            // (it sizes to content), so top becomes NaN.
+            var windowHeight = _window.ActualHeight;
+            // Uses ActualHeight for the overlay, because its Height is NaN (it sizes to content).
             var left = owner.Left + (owner.Width - windowWidth) / 2;
             var top = owner.Top + (owner.Height - windowHeight) / 2;
             _window.Left = left;
@@ -392,7 +393,7 @@ public class BusyIndicator
     {
         // When the owner closes, the shared window is closed and all static state is reset, so the
         // next Start builds a fresh overlay.
-        void OwnerOnClosing(object sender, CancelEventArgs e)
+        static void OwnerOnClosing(object sender, CancelEventArgs e)
         {
             // SCHUTZ: Immer den lock nutzen, bevor Sie auf statische Felder schreiben
             lock (syncLock)
@@ -408,7 +409,13 @@ public class BusyIndicator
         {
             // A window cannot own itself.
             if (owner is not null && owner == _window) return;
+            var previousOwner = _window.Owner;
             _window.Owner = owner ?? Application.Current.MainWindow;
+            if (previousOwner != null && previousOwner != _window.Owner)
+            {
+                previousOwner.Closing -= OwnerOnClosing;
+                isClosingEventRegistered = false;
+            }
 
             if (_window.Owner == null) return;
 
@@ -418,8 +425,8 @@ public class BusyIndicator
                 if (_window.Owner != null)
                 {
                     // Removing the handler before adding it keeps it from being attached twice on
-                    // the same owner. A local function creates a new delegate for each call,
-                    // though.
+                    // the same owner. The local function is static, so its delegates compare
+                    // equal.
                     _window.Owner.Closing -= OwnerOnClosing;
                     _window.Owner.Closing += OwnerOnClosing;
                 }
