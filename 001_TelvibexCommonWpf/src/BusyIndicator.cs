@@ -120,7 +120,7 @@ public class BusyIndicator
     {
         try
         {
-            lock (isStarted)
+            lock (syncRoot)
             {
                 if (_window?.Owner == null)
                 {
@@ -142,10 +142,15 @@ public class BusyIndicator
 
 
     /// <summary>
-    /// A boxed bool that serves both as the started flag and as the lock object in Start,
-    /// StartWithDelegate, Close and CloseEarly.
+    /// A boxed bool that serves as the started flag in Start, StartWithDelegate, Close and
+    /// CloseEarly.
     /// </summary>
     private static object isStarted = false;
+
+    /// <summary>
+    /// The lock object guarding isStarted in Start, StartWithDelegate, Close and CloseEarly.
+    /// </summary>
+    private static readonly object syncRoot = new object();
 
     /// <summary>
     /// Returns null when an indicator is already open or when creation fails, so callers must check
@@ -155,7 +160,7 @@ public class BusyIndicator
     {
         try
         {
-            lock (isStarted)
+            lock (syncRoot)
             {
                 if ((bool)isStarted)
                 {
@@ -195,7 +200,7 @@ public class BusyIndicator
         {
             BusyIndicator busyIndicatorInstance = null;
 
-            lock (isStarted)
+            lock (syncRoot)
             {
                 if ((bool)isStarted)
                 {
@@ -217,8 +222,18 @@ public class BusyIndicator
             {
                 // This runs on the context captured when the continuation was scheduled, so
                 // onAction may work with UI elements.
-                onAction?.Invoke();
-                busyIndicatorInstance?.Close();
+                try
+                {
+                    onAction?.Invoke();
+                }
+                catch (Exception ex)
+                {
+                    EventLog.PublishIt(MethodBase.GetCurrentMethod()?.Name ?? "", ex.Message, typeof(BusyIndicator).Namespace);
+                }
+                finally
+                {
+                    busyIndicatorInstance?.Close();
+                }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
         catch (Exception ex)
@@ -233,7 +248,14 @@ public class BusyIndicator
     {
         try
         {
-            lock (isStarted)
+            var dispatcher = _window?.Dispatcher;
+            if (dispatcher != null && !dispatcher.CheckAccess())
+            {
+                dispatcher.Invoke(DispatcherPriority.Normal, new Action(Close));
+                return;
+            }
+
+            lock (syncRoot)
             {
                 CloseIt();
             }
@@ -351,7 +373,7 @@ public class BusyIndicator
             // Offsets the window by half the size difference. For example, an owner at Left 100
             // with Width 1000 and the 400-wide indicator gives Left 100 + 600 / 2 = 400.
             var left = owner.Left + (owner.Width - _window.Width) / 2;
-            var top = owner.Top + (owner.Height - _window.Height) / 2;
+            var top = owner.Top + (owner.Height - _window.ActualHeight) / 2;
 
             _window.Left = left;
             _window.Top = top;
