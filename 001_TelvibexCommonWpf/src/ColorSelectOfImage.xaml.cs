@@ -155,10 +155,11 @@ public partial class ColorSelectOfImage : UserControl, INotifyPropertyChanged
             return bmpSource.Palette.Colors[myPixels4[0]];
         }
 
-        // 4 bytes per pixel -> b,g,r,a
+        // Converted to Bgra32 first: 4 bytes per pixel -> b,g,r,a
+        BitmapSource bgraSource = bmpSource.Format == PixelFormats.Bgra32 ? bmpSource : new FormatConvertedBitmap(bmpSource, PixelFormats.Bgra32, null, 0);
         var colorArray = new byte[4];
-        int stride2 = (bmpSource.PixelWidth * bmpSource.Format.BitsPerPixel + 7) / 8;
-        bmpSource.CopyPixels(new Int32Rect((int)x, (int)y, 1, 1), colorArray, stride2, 0);
+        int stride2 = (bgraSource.PixelWidth * bgraSource.Format.BitsPerPixel + 7) / 8;
+        bgraSource.CopyPixels(new Int32Rect((int)x, (int)y, 1, 1), colorArray, stride2, 0);
 
         var color = Color.FromArgb(colorArray[3], colorArray[2], colorArray[1], colorArray[0]);
 
