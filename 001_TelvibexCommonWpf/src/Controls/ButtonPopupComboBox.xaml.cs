@@ -115,6 +115,7 @@ namespace Telvibex.Common.Wpf.Controls
         private void Selector_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Reports only the first newly selected entry, as a string, and then closes the popup.
+            if (e.AddedItems.Count == 0) return;
             ItemSelected?.Invoke(this, e.AddedItems[0].ToString());
             PopupDbData.IsOpen = false;
         }
