@@ -200,7 +200,7 @@ namespace Telvibex.Common.Wpf.Controls
             {
                 // AllowThousands lets group separators pass, so "1,500" parses back to 1500 under
                 // the current culture.
-                TakeoverValue = int.Parse(textInlineElement.Text, System.Globalization.NumberStyles.AllowThousands);
+                TakeoverValue = int.Parse(textInlineElement.Text, System.Globalization.NumberStyles.AllowThousands | System.Globalization.NumberStyles.AllowLeadingSign);
                 return;
             }
 
