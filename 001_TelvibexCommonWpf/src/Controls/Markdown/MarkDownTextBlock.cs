@@ -234,10 +234,11 @@ namespace Telvibex.Common.Wpf.Controls.Markdown
             ListBlock listBlock,
             InlineCollection inlines)
         {
-            var isOrdered = listBlock.IsOrdered;
             // OrderedStart is the source start number as a string. For example "3." gives 3. For
-            // unordered lists it is null, which converts to 0 but is not used.
-            int index = Convert.ToInt32(listBlock.OrderedStart);
+            // unordered lists it is null and is not used. An ordered list whose start is not a
+            // number, such as a lettered one, is shown with bullets.
+            int index = 0;
+            var isOrdered = listBlock.IsOrdered && int.TryParse(listBlock.OrderedStart, out index);
 
             foreach (var item in listBlock)
             {
