@@ -17,7 +17,7 @@ namespace Telvibex.Common.Wpf.Controls
         }
 
         /// <summary>
-        /// One shared window is reused by every Show call until OK clears it.
+        /// One shared window is reused by every Show call until it is closed.
         /// </summary>
         private static MessageInfoBoxReadonlyText instance;
 
@@ -41,6 +41,7 @@ namespace Telvibex.Common.Wpf.Controls
                 instance.Message = message;
                 // Blocks until the window closes.
                 instance.ShowDialog();
+                instance = null;
             }
             catch (Exception )
             {
