@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.WindowsAPICodePack.Dialogs (not served on NuGet): CommonOpenFileDialog
 // handed on to .NET's Microsoft.Win32.OpenFolderDialog (IsFolderPicker) or OpenFileDialog.
+using System;
 using System.IO;
 using Microsoft.Win32;
 
@@ -11,7 +12,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         Cancel
     }
 
-    public class CommonOpenFileDialog
+    public class CommonOpenFileDialog : IDisposable
     {
         public bool IsFolderPicker { get; set; }
 
@@ -43,6 +44,13 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
             FileName = dialog is OpenFolderDialog folderDialog ? folderDialog.FolderName : ((OpenFileDialog)dialog).FileName;
             return CommonFileDialogResult.Ok;
+        }
+
+        /// <summary>
+        /// Holds no native dialog between calls, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

@@ -39,19 +39,20 @@ namespace Telvibex.Common.Wpf.Controls
         /// </summary>
         private void AblageVerzeichnis_OnClick(object sender, RoutedEventArgs e)
         {
-            var dialog = new CommonOpenFileDialog()
+            using (var dialog = new CommonOpenFileDialog()
             {
                 IsFolderPicker = true,
                 Title = "Wähle einen Ordner aus",
                 DefaultDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                 InitialDirectory = Folder
-            };
-
-            var result = dialog.ShowDialog();
-            if (result == CommonFileDialogResult.Ok)
+            })
             {
-                // Updates the TextBox through its binding to Folder.
-                Folder = dialog.FileName;
+                var result = dialog.ShowDialog();
+                if (result == CommonFileDialogResult.Ok)
+                {
+                    // Updates the TextBox through its binding to Folder.
+                    Folder = dialog.FileName;
+                }
             }
         }
     }
