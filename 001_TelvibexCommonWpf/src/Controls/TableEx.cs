@@ -26,6 +26,7 @@ namespace Telvibex.Common.Wpf.Controls
 		private static ILoggingService loggingService = null;
 
 		private int _countColumns;
+		private TableRow _templateRow;
 		/// <summary>
 		/// Must not exceed the number of cells in the first row, or the template lookup throws and
 		/// that item's row is dropped.
@@ -77,8 +78,7 @@ namespace Telvibex.Common.Wpf.Controls
 				if (d is not TableEx table)
 					return;
 
-				// Rows are only appended; setting ItemsSource a second time adds to the existing
-				// rows.
+				// Rows built for a previous ItemsSource are replaced by those of the new one.
 				table.AddTheTableRows(table.ItemsSource);
 			}
 			catch (Exception ex)
@@ -94,6 +94,11 @@ namespace Telvibex.Common.Wpf.Controls
 				// Needs a first row group with at least one template row, else nothing is added.
 				if (itemsSource == null || !RowGroups.Any())
 					return;
+
+				if (_templateRow == null)
+					_templateRow = RowGroups[0].Rows[0];
+				RowGroups[0].Rows.Clear();
+				RowGroups[0].Rows.Add(_templateRow);
 
 				int countHeaders = RowGroups[0].Rows[0].Cells.Count;
 
@@ -112,6 +117,8 @@ namespace Telvibex.Common.Wpf.Controls
 				foreach (object item in itemsSource)
 				{
 					var tableRow = CreateTableRow(item, cells);
+					if (tableRow == null)
+						continue;
 					RowGroups[0].Rows.Add(tableRow);
 					// The separator is a gray rectangle spanning every column of the header row.
 					RowGroups[0].Rows.Add(CreateLineTableRow(countHeaders));
@@ -179,7 +186,7 @@ namespace Telvibex.Common.Wpf.Controls
 			catch (Exception ex)
 			{
 				loggingService?.ErrorFormat(typeof(TableEx), $"{MethodBase.GetCurrentMethod()?.Name}: {ex.Message}");
-				// Returning null here makes the caller add a null row.
+				// Returning null here makes the caller skip this item's row.
 				return null;
 			}
 		}
@@ -194,8 +201,8 @@ namespace Telvibex.Common.Wpf.Controls
 
 				var tableItemsSource = itemPropertyInfos[propertyInfoId].GetValue(item, null);
 
-				// Fills this resource table in place, so reusing the same resource appends rows
-				// from every item into one shared table.
+				// Fills this resource table in place, replacing the rows of any earlier call, so a
+				// shared resource (not x:Shared="False") keeps only the last item's rows.
 				AddTheTableRows(tableItemsSource as IEnumerable);
 
 				return new TableCell()
@@ -228,7 +235,7 @@ namespace Telvibex.Common.Wpf.Controls
 			int propertyInfoId = itemPropertyInfos.FindIndex(new Predicate<PropertyInfo>(m => m.Name == tableCellEx.DisplayMember.Substring(firstMemberName.Length)));
 			if (propertyInfoId < 0)
 			{
-				var firstPart = names.FirstOrDefault();
+				var firstPart = names.ElementAtOrDefault(firstMemberName.Count(c => c == '.'));
 				propertyInfoId = itemPropertyInfos.FindIndex(new Predicate<PropertyInfo>(m => m.Name == firstPart));
 				if (propertyInfoId == -1)
 					return null;
@@ -237,7 +244,7 @@ namespace Telvibex.Common.Wpf.Controls
 				itemPropertyInfos = propertyInfo.PropertyType.GetProperties().ToList();
 				// Recurses one path segment deeper with the property's value as the item; a null
 				// value yields an empty cell.
-				return CreateTextBlockTableCell(itemPropertyInfos, firstPart + ".", tableCellEx, propertyInfo.GetValue(item), textAlignment, fontWeight);
+				return CreateTextBlockTableCell(itemPropertyInfos, firstMemberName + firstPart + ".", tableCellEx, item == null ? null : propertyInfo.GetValue(item), textAlignment, fontWeight);
 			}
 
 			var tableCell = new TableCell();
