@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
@@ -20,6 +21,8 @@ namespace Telvibex.Common.Wpf.Controls
 			DependencyProperty.RegisterAttached("ExpandedTreeItem", typeof(object), typeof(TreeViewExt), new PropertyMetadata(null, ExpandedTreeItemChanged));
 		public static readonly DependencyProperty SelectedTreeItemProperty =
 			DependencyProperty.RegisterAttached("SelectedTreeItem", typeof(object), typeof(TreeViewExt), new PropertyMetadata(null, SelectedTreeItemChanged));
+
+		private readonly List<INotifyPropertyChanged> subscribedItems = new List<INotifyPropertyChanged>();
 
 		public TreeViewExt() : base()
 		{
@@ -53,13 +56,14 @@ namespace Telvibex.Common.Wpf.Controls
 				if (typeof(INotifyPropertyChanged).IsAssignableFrom(o.GetType()))
 				{
 					(o as INotifyPropertyChanged).PropertyChanged += ItemObject_PropertyChanged;
+					subscribedItems.Add(o as INotifyPropertyChanged);
 				}
 
 				// A newly added item is selected and its subtree expanded, when its container
 				// already exists.
 				SelectTreeViewItem(this, e.NewItems[0], true, true);
 			}
-			else if (e.Action == NotifyCollectionChangedAction.Remove)
+			else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace)
 			{
 				var o = e.OldItems?[0];
 				if (o == null)
@@ -68,7 +72,14 @@ namespace Telvibex.Common.Wpf.Controls
 				if (typeof(INotifyPropertyChanged).IsAssignableFrom(o.GetType()))
 				{
 					(o as INotifyPropertyChanged).PropertyChanged -= ItemObject_PropertyChanged;
+					subscribedItems.Remove(o as INotifyPropertyChanged);
 				}
+			}
+			else if (e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				foreach (var n in subscribedItems)
+					n.PropertyChanged -= ItemObject_PropertyChanged;
+				subscribedItems.Clear();
 			}
 		}
 
@@ -97,9 +108,9 @@ namespace Telvibex.Common.Wpf.Controls
 			if (item == null)
 				return;
 
-			// Every render selects the first item again, which can override a selection made by
-			// the user.
-			SelectTreeViewItem(ic, item, true);
+			// The first item is selected on render only while nothing is selected yet.
+			if (SelectedItem == null)
+				SelectTreeViewItem(ic, item, true);
 
 			if (this.ExpandAll)
 			{
@@ -165,7 +176,7 @@ namespace Telvibex.Common.Wpf.Controls
 			for (var i = 0; i < childCount; i++)
 			{
 				var child = VisualTreeHelper.GetChild(dependencyObject, i);
-				if (child is TreeViewItem && this.ItemContainerGenerator.ItemFromContainer(child) == o)
+				if (child is TreeViewItem && ItemFromTreeViewItem(child) == o)
 				{
 					(child as TreeViewItem).IsExpanded = expand;
 					return child as TreeViewItem;
@@ -181,7 +192,7 @@ namespace Telvibex.Common.Wpf.Controls
 			for (var i = 0; i < childCount; i++)
 			{
 				var child = VisualTreeHelper.GetChild(dependencyObject, i);
-				if (child is TreeViewItem && this.ItemContainerGenerator.ItemFromContainer(child) == o)
+				if (child is TreeViewItem && ItemFromTreeViewItem(child) == o)
 					return child as TreeViewItem;
 
 				var item = this.GetTreeViewItem(child, o);
@@ -190,6 +201,12 @@ namespace Telvibex.Common.Wpf.Controls
 			}
 
 			return null;
+		}
+
+		private static object ItemFromTreeViewItem(DependencyObject container)
+		{
+			var owner = ItemsControl.ItemsControlFromItemContainer(container);
+			return owner == null ? DependencyProperty.UnsetValue : owner.ItemContainerGenerator.ItemFromContainer(container);
 		}
 
 		private void ItemObject_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -211,7 +228,7 @@ namespace Telvibex.Common.Wpf.Controls
 			for (var i = 0; i < childCount; i++)
 			{
 				var child = VisualTreeHelper.GetChild(dependencyObject, i);
-				if (child is TreeViewItem && this.ItemContainerGenerator.ItemFromContainer(child) == o)
+				if (child is TreeViewItem && ItemFromTreeViewItem(child) == o)
 				{
 					var tvi = child as TreeViewItem;
 
