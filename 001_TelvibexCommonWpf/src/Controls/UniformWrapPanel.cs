@@ -26,6 +26,7 @@ namespace Telvibex.Common.Wpf.Controls
                 // child's.
                 child.Measure(new Size(mx, constraint.Height));
             }
+            SetCurrentValue(ItemWidthProperty, mx);
 
             return base.MeasureOverride(constraint);
         }
