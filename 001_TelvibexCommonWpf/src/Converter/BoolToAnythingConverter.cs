@@ -16,9 +16,9 @@ namespace Telvibex.Common.Wpf.Converter
         {
             try
             {
-                // The cast throws for null or non-bool input. Only an ArgumentNullException is
+                // Null or non-bool input counts as false. Only an ArgumentNullException is
                 // caught, and then FalseValue is returned without conversion.
-                return System.ComponentModel.TypeDescriptor.GetConverter(targetType).ConvertFrom((bool)value ? TrueValue : FalseValue);
+                return System.ComponentModel.TypeDescriptor.GetConverter(targetType).ConvertFrom(value is bool b && b ? TrueValue : FalseValue);
             }
             catch (ArgumentNullException)
             {
