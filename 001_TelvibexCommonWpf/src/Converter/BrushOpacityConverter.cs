@@ -23,10 +23,9 @@ namespace Telvibex.Common.Wpf.Converter
                 // The opacity is read with the invariant culture, so "0.5" works whatever the UI
                 // culture is.
                 var opac = System.Convert.ToDouble(opacity.ToString(), CultureInfo.InvariantCulture);
-                var brushh = (System.Windows.Media.Brush)brush;
-                // This changes the brush instance that was passed in, so every other user of that
-                // same brush sees the new opacity. A frozen brush throws here and is returned
-                // unchanged.
+                var brushh = ((System.Windows.Media.Brush)brush).Clone();
+                // This changes a copy of the brush that was passed in, so other users of that
+                // same brush keep their opacity. A frozen brush gives an unfrozen copy here.
                 brushh.Opacity = opac;
                 return brushh;
             }
