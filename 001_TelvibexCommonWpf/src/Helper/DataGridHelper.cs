@@ -56,7 +56,9 @@ namespace Telvibex.Common.Wpf.Helper
                 return null;
 
             // Bindingpath
-            string? bindingPath = binding.Path.Path;
+            string? bindingPath = binding.Path?.Path;
+            if (bindingPath is null)
+                return null;
 
             PropertyInfo? propInfo = rowData.GetType().GetProperty(bindingPath);
 
@@ -102,7 +104,7 @@ namespace Telvibex.Common.Wpf.Helper
             if (source is DataGridColumnHeader columnHeader) {
                 Point pos = e.GetPosition(columnHeader);
                 double tolerance = 5.0;
-                if (Math.Abs(pos.X - columnHeader.ActualWidth) < tolerance) {
+                if (columnHeader.Column is not null && Math.Abs(pos.X - columnHeader.ActualWidth) < tolerance) {
                     DataGridColumn column = columnHeader.Column;
                     column.Width = new DataGridLength(1.0, DataGridLengthUnitType.Auto);
                     column.Width = column.Width;
