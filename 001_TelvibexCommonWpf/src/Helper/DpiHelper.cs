@@ -11,7 +11,8 @@ public class DpiHelper
     /// </summary>
     public static (double dpiX, double dpiY) GetDpi()
     {
-        var source = PresentationSource.FromVisual(Application.Current.MainWindow);
+        var mainWindow = Application.Current.MainWindow;
+        var source = mainWindow is not null ? PresentationSource.FromVisual(mainWindow) : null;
         if (source is not null) {
             var dpiX = 96d * source.CompositionTarget.TransformToDevice.M11;
             var dpiY = 96d * source.CompositionTarget.TransformToDevice.M22;
