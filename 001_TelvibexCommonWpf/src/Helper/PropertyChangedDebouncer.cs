@@ -31,7 +31,7 @@ public class PropertyChangedDebouncer
         source.PropertyChanged += (s, e) => {
             // Properties without a public setter, such as computed ones, neither restart the timer
             // nor replace the name.
-            if (!HasPublicSetter(source, e.PropertyName!))
+            if (e.PropertyName == null || !HasPublicSetter(source, e.PropertyName))
                 return;
 
             lock (_propertyName) {
