@@ -50,6 +50,10 @@ public class RichTextBoxHelper
 
                     delegate () {
 
+                        // Skip loads whose text is no longer the current bound value.
+                        if (GetBindableSource(rtfBox) != rtfText)
+                            return;
+
                         TextRange range = new TextRange(rtfBox.Document.ContentStart, rtfBox.Document.ContentEnd);
 
                         // Clearing first means the load into Selection fills an empty document
