@@ -35,6 +35,7 @@ namespace Telvibex.Common.Wpf
       {
         if (!(d is ListBindable list))
           return;
+        list.ListItems.Clear();
         var firstItem = GetFirstItem(list);
         if (firstItem == null)
           return;
