@@ -114,6 +114,7 @@ namespace Telvibex.Common.Wpf
       {
         _filteredLines = value;
         NotifyPropertyChanged(m => FilteredLines);
+        NotifyPropertyChanged(m => InfoFoundLines);
       }
     }
 
@@ -216,9 +217,9 @@ namespace Telvibex.Common.Wpf
         {
           // Replace works on non-overlapping matches, so extra spaces need repeated passes: "x [
           // a]" becomes "x [ a]", then "x [a]".
-          while (info.IndexOf("[ ", StringComparison.Ordinal) > 0)
+          while (info.IndexOf("[ ", StringComparison.Ordinal) >= 0)
             info = info.Replace("[ ", "[");
-          if (info.IndexOf("[]", StringComparison.Ordinal) > 0)
+          if (info.IndexOf("[]", StringComparison.Ordinal) >= 0)
             info = info.Replace("[]", string.Empty);
         }
       }
@@ -406,8 +407,8 @@ namespace Telvibex.Common.Wpf
       sb.Append(fontSizePart);
       foreach (var item in lines)
       {
-        // Backslashes are doubled so log text is not read as RTF control words.
-        var newItem = item.Replace(@"\", @"\\");
+        // Backslashes are doubled and braces escaped so log text is not read as RTF control words or groups.
+        var newItem = item.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
         // WARN lines use colour 1 and ERROR lines colour 2. WARN is checked first, so a line
         // containing both tags gets colour 1.
         if (item.Contains("[WARN ]"))
@@ -517,13 +518,16 @@ namespace Telvibex.Common.Wpf
       try
       {
         // Stopping first prevents a second tick from starting while this one runs. The finally
-        // block restarts the timer even if the refresh fails.
+        // block restarts the timer, even if the refresh fails, while auto-refresh is on and no files are selected.
         _timer.Stop();
-        IsPrepareDataInProgress = true;
-        RtfFormatedText = null;
-        ReadAndFilterTraces();
-        RtfFormatedText = FormatLinesAsRtf(_filteredLines);
-        IsPrepareDataInProgress = false;
+        Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+        {
+          IsPrepareDataInProgress = true;
+          RtfFormatedText = null;
+          ReadAndFilterTraces();
+          RtfFormatedText = FormatLinesAsRtf(_filteredLines);
+          IsPrepareDataInProgress = false;
+        }));
       }
       catch (Exception ex)
       {
@@ -531,7 +535,7 @@ namespace Telvibex.Common.Wpf
       }
       finally
       {
-        _timer.Start();
+        if (_autoRefresh && _selectedFileNames == null) _timer.Start();
       }
     }
     #endregion
