@@ -376,8 +376,12 @@ namespace Telvibex.Common.Wpf.Markdown
                 FlowDocument _document = new FlowDocument();
                 // The font size is read when the document is built, so DocumentFontSize must be
                 // set before Document; a later change to the size alone does not rebuild. With the
-                // default 0.0 this assigns a size of zero to the FlowDocument.
-                _document.FontSize = GetDocumentFontSize(_scrollViewer);
+                // default 0.0 the FlowDocument keeps its own font size.
+                double _fontSize = GetDocumentFontSize(_scrollViewer);
+                if (_fontSize > 0)
+                {
+                    _document.FontSize = _fontSize;
+                }
                 // CreateBlocks has no try/catch, so unlike CreateFlowDocument a parse or
                 // conversion exception here propagates out of the property-changed callback.
                 CreateBlocks(_document.Blocks, _content);
