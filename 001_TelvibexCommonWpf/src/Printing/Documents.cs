@@ -37,10 +37,11 @@ namespace Telvibex.Common.Wpf.Printing
                             xsm.Commit();
                         }
 
-                        // The bytes are read only after the XpsDocument is disposed, so the
-                        // package content has been written into the stream.
-                        return stream.ToArray();
                     }
+
+                    // The bytes are read only after the Package is closed, so the
+                    // package content has been written into the stream.
+                    return stream.ToArray();
                 }
             }
             catch (Exception ex)
@@ -71,9 +72,9 @@ namespace Telvibex.Common.Wpf.Printing
 
                             xsm.Commit();
                         }
-
-                        return stream.ToArray();
                     }
+
+                    return stream.ToArray();
                 }
             }
             catch (Exception ex)
@@ -176,6 +177,11 @@ namespace Telvibex.Common.Wpf.Printing
             // Exceptions from the conversion propagate to the caller; a normal return is always
             // reported as success.
             XpsConverter.Convert(filePathXps, filePathPdf, 0);
+
+            if (deleteTemporaryXps)
+            {
+                File.Delete(filePathXps);
+            }
 
             return true;
         }
