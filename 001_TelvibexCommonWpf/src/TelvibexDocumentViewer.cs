@@ -36,15 +36,17 @@ namespace Telvibex.Common.Wpf
         {
           if (dlg.PageRangeSelection == PageRangeSelection.UserPages)
             FixedDocumentPagesCreator.SelectPages(dlg.PageRange.PageFrom, dlg.PageRange.PageTo);
-          // Needs a FixedDocument and a non-null FixedDocumentPagesCreator. Otherwise the
-          // exception is swallowed and nothing prints.
+          // Needs a FixedDocument, and for a page range a non-null FixedDocumentPagesCreator.
+          // Otherwise an error is shown and nothing prints.
           var currentFixedDocument = Document as FixedDocument;
           dlg.PrintDocument(currentFixedDocument.DocumentPaginator, this.PrintOrderTitle);
-          FixedDocumentPagesCreator.SelectAllPages();
+          FixedDocumentPagesCreator?.SelectAllPages();
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        MessageBox.Show(ex.Message);
+        FixedDocumentPagesCreator?.SelectAllPages();
       }
     }
 
