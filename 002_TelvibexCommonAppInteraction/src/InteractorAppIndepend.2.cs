@@ -62,6 +62,8 @@ namespace Telvibex.Common.App.Interaction
                 _softwareName = softwareName;
                 _assemblyVersion = version;
                 _serviceConnectionWatchProvider = serviceConnectionWatchProvider;
+                _softwareVersionProvider = demoVersionProvider;
+                _updatesProvider = updatesProvider;
                 WebProxyManager.Instance.ReadManualSettingsAndCreateProxyServerUri(softwareName, out ProxySettings manualProxySettings);
                 _loggingService?.InfoFormat(GetType(), MethodBase.GetCurrentMethod()?.Name + ": " + restFulApiServiceBaseUrl);
                 if (string.IsNullOrWhiteSpace(restFulApiServiceBaseUrl) || (!restFulApiServiceBaseUrl.ToLower().Contains("localhost") && !restFulApiServiceBaseUrl.ToLower().Contains("telvibex.eu")))
@@ -72,8 +74,6 @@ namespace Telvibex.Common.App.Interaction
                 // where WPF is absent (the tests), and the constructor has to run there.
                 void ShowUrlWarning() => MessageBox.Show("Check the RESTFul service URL", GetType().ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
                 _restFulServiceProvider = new RestFulServiceProvider(restFulApiServiceBaseUrl, drowSsap, manualProxySettings);
-                _softwareVersionProvider = demoVersionProvider;
-                _updatesProvider = updatesProvider;
             }
             catch (Exception exc)
             {
@@ -360,6 +360,7 @@ namespace Telvibex.Common.App.Interaction
                 string daten = _softwareName + ";" + appUserSettings?.SoftwareNutzung?.Registrierung?.Kunde?.KundenNummer;
                 _restFulServiceProvider?.TransferLogLines(logLines, daten);
 
+                _restFulServiceProvider?.Dispose();
                 _restFulServiceProvider = null;
             }
             catch (Exception exc)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Telvibex.Common;
 using Telvibex.Common.App.Dto;
 using Telvibex.Common.Language.Properties;
 using Telvibex.PrismEvents;
@@ -56,6 +57,17 @@ namespace AppInteraction.Tests
             Assert.Null(Assert.Single(softwareUsing).SwNutzung);
             // A file that cannot be decrypted is an undefined error: demo, and the file stays.
             Assert.Equal(fileThatCannotBeDecrypted, File.Exists(LicenceFile));
+        }
+
+        [Fact]
+        public void Start_WithASavedProxyAddressMistyped_StillGivesTheDemo()
+        {
+            WebProxyManager.Instance.SaveProxySettings(_softwareName, new ProxySettings { IpAdresse = "proxy firma", Port = 8080 });
+            var interactor = _server.StartInteractor(_softwareName, out _, out _);
+
+            interactor.PublishLicenseCheckedResult(out bool fullVersion);
+
+            Assert.False(fullVersion);
         }
 
         [Fact]
