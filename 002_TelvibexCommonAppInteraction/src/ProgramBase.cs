@@ -60,14 +60,15 @@ namespace Telvibex.Common.App.Interaction
         public static    bool             ForceClosing { get; set; }
 
         /// <summary>
-        /// The lock statement needs a reference type, so the flag is stored as a boxed bool in an
+        /// The flag is stored as a boxed bool in an object and guarded by a separate lock
         /// object; readers must cast it back with (bool).
         /// </summary>
+        private static readonly object handelsprodukteLoadingFinishedLock = new object();
         private static object handelsprodukteLoadingFinished = false;
         public static object HandelsprodukteLoadingFinished
         {
-            get { lock (handelsprodukteLoadingFinished) return handelsprodukteLoadingFinished; }
-            set { lock (handelsprodukteLoadingFinished) handelsprodukteLoadingFinished = value; }
+            get { lock (handelsprodukteLoadingFinishedLock) return handelsprodukteLoadingFinished; }
+            set { lock (handelsprodukteLoadingFinishedLock) handelsprodukteLoadingFinished = value; }
         }
 
         #endregion Member
