@@ -36,7 +36,7 @@ namespace Telvibex.Common.App.Interaction.Provider
                 IsDemoVersion = false;
                 lizenzNehmer = appUserSettings.InstallInfos.Value;
 
-                unlimited = appUserSettings.SoftwareNutzung.IsForUnlimitedUsing();
+                unlimited = Unlimited = appUserSettings.SoftwareNutzung.IsForUnlimitedUsing();
                 
                 // A null result from ContainsHandelsproduktKomponente counts as false.
                 plusUseable = appUserSettings.SoftwareNutzung.ContainsHandelsproduktKomponente() ?? false;
