@@ -164,9 +164,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels
         {
             var openFileDialog = new Microsoft.Win32.OpenFileDialog();
             openFileDialog.Multiselect = false;
-            // Only the extension is passed to the constructor, so a prefix is added here; for
-            // example "abc" becomes "*.abc".
-            openFileDialog.DefaultExt = "*." + _fileExtension;
+            // Only the extension is passed to the constructor and is used as is; for
+            // example "abc" is appended as ".abc".
+            openFileDialog.DefaultExt = _fileExtension;
             openFileDialog.Filter = _filesFilter;  
             openFileDialog.RestoreDirectory = true;
 
