@@ -266,6 +266,9 @@ namespace Telvibex.ProducerProducts.Wpf
 		public void SetLanguage(string language)
 		{
 			_stateProvider.Language = language;
+			// The properties hold the names of the language they were read in, so they are read
+			// again in the new one; GetBaseData then picks the name from fresh objects.
+			_stateProvider.AllProperties = _dbReadonlyProvider?.ReadPropertiesDistinctByName(language) ?? _stateProvider.AllProperties;
 		}
 
 		public void SetSpezielleSymboleHelpString(string helpHtml)
