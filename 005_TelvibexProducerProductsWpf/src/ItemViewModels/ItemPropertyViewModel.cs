@@ -66,7 +66,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
                 // no stale limit stays.
                 if (SetField(ref _werteBereichBisValue, value, "WerteBereichBisValue"))
                 {
-                    if (!this.MaxForSearch.HasValue &&
+                    if (!this.MaxForSearch.HasValue && this.WerteBereichBisValue.HasValue &&
                          this._domainObject.TypeOfProperty == CampusProperty.ETypeOfProperty.Value)
                     {
                         MaxForSearch = Convert.ToDouble(WerteBereichBisValue);
@@ -79,6 +79,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
                     // Runs after MaxForSearch may have changed, so Info reflects the final pair.
                     this.ValidateData();
                     OnPropertyChanged("WerteBereichAsText");
+                    OnPropertyChanged("Step");
                 }
             }
         }
@@ -93,7 +94,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
             {
                 if (SetField(ref _werteBereichVonValue, value, "WerteBereichVonValue"))
                 {
-                    if (!this.MinForSearch.HasValue &&
+                    if (!this.MinForSearch.HasValue && this.WerteBereichVonValue.HasValue &&
                          this._domainObject.TypeOfProperty == CampusProperty.ETypeOfProperty.Value)
                     {
                         // Setting MinForSearch here runs its own validation and raises Step before
@@ -107,6 +108,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
 
                     this.ValidateData();
                     OnPropertyChanged("WerteBereichAsText");
+                    OnPropertyChanged("Step");
                 }
             }
         }
