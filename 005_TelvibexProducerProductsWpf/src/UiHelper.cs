@@ -89,8 +89,11 @@ namespace Telvibex.ProducerProducts.Wpf
                 foreach (var mainWindowKey in mainWindowKeys)
                 {
                     var element = Application.Current.MainWindow.Resources[mainWindowKey];
-                    // Add throws on a key the view already defines; the catch then silently stops
-                    // copying the remaining keys.
+                    // Keys the view already defines itself are kept; only the remaining keys are copied.
+                    if (currentWindowResourceDictionary != null && currentWindowResourceDictionary.Keys.Cast<object>().Contains(mainWindowKey))
+                    {
+                        continue;
+                    }
                     currentWindowResourceDictionary?.Add(mainWindowKey, element);
                 }
             }
