@@ -50,6 +50,10 @@ namespace ProducerProducts.Tests
             // choosing a group (PropGroupFiltersChangedEvent) keeps only its rows
             physik.IsSelected = true;
             Assert.Equal(new[] { "Dichte" }, viewModel.MatrixProductsPropertyItems.Select(m => m.PropertyName));
+
+            // deleting all compared products leaves no rows of them
+            viewModel.CmdDeleteAllCompareItems.Execute(null);
+            Assert.Empty(viewModel.MatrixProductsPropertyItems);
         }
 
         [Fact]

@@ -119,9 +119,10 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
 
         private void CmdDeleteAllCompareItems_Execute(object obj)
         {
-            // Only the datasheets are cleared; the rows stay until the next filter change rebuilds
-            // them from the now empty list.
+            // The datasheets and their rows are cleared together, so no rows remain for removed
+            // products.
             _productDataSheets.Clear();
+            _matrixProductColumnItems.Clear();
             NotifyPropertyChanged(m => SindWerkstoffeFuerVergleichSelektiert);
         }
 
