@@ -297,6 +297,8 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                     }
                 }
                 var busyIndicator = BusyIndicator.Start();
+                try
+                {
 
                 // Both lists are cleared before the reload. Bindings that read them in the
                 // meantime see empty data instead of a mix of old and new products.
@@ -320,10 +322,14 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                 // await, on the calling context, rather than inside the background task.
                 PropertyItemsAndChartDataRefreshed(list);
                 OnPropertyChanged("PropItemViewModels");
-                // When an exception occurs, execution jumps to the catch block before this line,
-                // so the busy indicator is not closed there.
+                // When an exception occurs, the finally block below closes the busy indicator.
                 busyIndicator?.Close();
                 busyIndicator = null;
+                }
+                finally
+                {
+                    busyIndicator?.Close();
+                }
             }
             catch (Exception e)
             {
