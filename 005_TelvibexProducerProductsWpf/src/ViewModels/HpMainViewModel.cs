@@ -889,7 +889,8 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 
 	private void UpdateDetailsOfProduct(DexProductDetails productDetails)
 	{
-		List<ItemPropertyValueViewModel> collection = CreatePropertyValueItemList(base.Language, productDetails?.PropertyValues);
+		List<ItemPropertyValueViewModel> collection = CreatePropertyValueItemList(base.Language, productDetails?.PropertyValues ?? new List<CampusPropertyValue>());
+		SelectedHerstellerProduktItem.PropertyValueItems.Clear();
 		SelectedHerstellerProduktItem.PropertyValueItems.AddRange(collection);
 		ProductDataSheet = new ProductDataSheet(base.Language)
 		{
@@ -921,6 +922,6 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		_selectedPolymerFamilies.Clear();
 		_selectedPolymerFamilies.AddRange(selectedPolymerFamilies);
-		NotifyPropertyChanged((BaseViewmodel m) => selectedPolymerFamilies);
+		NotifyPropertyChanged((BaseViewmodel m) => SelectedPolymerFamilies);
 	}
 }
