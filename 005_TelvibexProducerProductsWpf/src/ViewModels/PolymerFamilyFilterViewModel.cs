@@ -11,7 +11,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
 {
     /// <summary>
     /// Holds every family with its checked state; the view shows only the subset in
-    /// _filteredFamilies, and selection counts are taken over that visible subset.
+    /// _filteredFamilies, and selection counts are taken over all families.
     /// </summary>
     public class PolymerFamilyFilterViewModel : BaseViewmodel
     {
@@ -162,7 +162,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
         }
 
         /// <summary>
-        /// Counts checked families among the visible ones only, so hidden checked families are not
+        /// Counts checked families among all families, so hidden checked families are also
         /// included.
         /// </summary>
         public void UpdateSelectionInfo()
@@ -225,8 +225,8 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
 
         private List<KeyValuePairExt<string, bool>> GetSectedItems()
         {
-            return _filteredFamilies.Where(m => m.Value)
-                                    .ToList();
+            return _allPolymerFamilies.Where(m => m.Value)
+                                      .ToList();
         }
 
         #endregion private
