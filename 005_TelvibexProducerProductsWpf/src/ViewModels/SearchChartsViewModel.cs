@@ -4,6 +4,7 @@ using Telvibex.Constants;
 using Telvibex.Datamodel.Campus;
 using Telvibex.LoggingService;
 using Telvibex.MVVM;
+using Telvibex.PrismServices;
 using Telvibex.Standard.ProducerProducts;
 using Telvibex.ProducerProducts.DataService;
 using Telvibex.ProducerProducts.Wpf.DataExchange;
@@ -110,8 +111,9 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                                             busyIndicator?.Close();
                                         }, TaskScheduler.FromCurrentSynchronizationContext());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                PrismServiceManager.Instance.Resolve<ILoggingService>()?.ErrorFormat(GetType(), "{0}: {1}", nameof(CmdSearch_Execute), ex.Message);
             }
             finally
             {
