@@ -10,6 +10,7 @@
 using System;
 using System.Windows;
 using Telvibex.Datamodel.Campus;
+using Telvibex.LoggingService;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.PrismEvents;
 using Telvibex.ProducerProducts.Wpf.ViewModels;
@@ -61,6 +62,7 @@ public partial class CompareProductsWindow
         }
         catch (Exception)
         {
+            throw;
         }
     }
 
@@ -88,8 +90,9 @@ public partial class CompareProductsWindow
                 column++;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            PrismServiceManager.Instance.Resolve<ILoggingService>()?.ErrorFormat(GetType(), "{0}: {1}", nameof(CreateCompareGridColumns), ex.Message);
         }
     }
 
