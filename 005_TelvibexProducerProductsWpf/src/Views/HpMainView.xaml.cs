@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telvibex.Common.Calculations;
 using Telvibex.Datamodel.Campus;
+using Telvibex.LoggingService;
 using Telvibex.PrismEvents;
 using Telvibex.PrismServices;
 using Telvibex.ProducerProducts.Wpf.DataExchange;
@@ -66,8 +67,11 @@ public partial class HpMainView : UserControl, IHpModulInteractorUi
                 }
             };
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            // Logged, not rethrown: MainWindow.xaml builds this view, so a throw would keep the
+            // whole main window from opening.
+            PrismServiceManager.Instance.Resolve<ILoggingService>()?.ErrorFormat(GetType(), "{0}: {1}", nameof(HpMainView), ex.Message);
         }
     }
 
