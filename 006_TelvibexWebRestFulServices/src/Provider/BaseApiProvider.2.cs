@@ -29,7 +29,7 @@ namespace Telvibex.Web.RestFulServices.Provider
 
         protected HttpClient CreateHttpClient(ProxySettings proxySettings)
         {
-            // set for using of https with certificate not present in trusted root certification authorities
+            // https certificates are validated against the trusted root certification authorities
             var httpClientHandler = proxySettings == null ? null : CreateProxyClientHandler(proxySettings);
             if (httpClientHandler == null)
             {
@@ -37,7 +37,7 @@ namespace Telvibex.Web.RestFulServices.Provider
                 {
                     ServerCertificateCustomValidationCallback = (a, b, c, d) =>
                     {
-                        return true;
+                        return d == System.Net.Security.SslPolicyErrors.None;
                     }
                 };
             }
@@ -72,7 +72,7 @@ namespace Telvibex.Web.RestFulServices.Provider
             {
                 ServerCertificateCustomValidationCallback = (a, b, c, d) =>
                 {
-                    return true;
+                    return d == System.Net.Security.SslPolicyErrors.None;
                 }
             };
 
