@@ -23,8 +23,8 @@ namespace Telvibex.Common.App.UI.ViewModels
 		private ICommand _cmdEnglisch;
 		private ICommand _cmdResetLicense;
 		/// <summary>
-		/// Language value last passed to SetFlagImage; the language commands compare it with "de"
-		/// and "en" to disable the one already active.
+		/// Language value last passed to SetFlagImage; the language commands check whether it starts
+		/// with "de" or "en" to disable the one already active.
 		/// </summary>
 		string _currentLanguage;
 		System.Windows.Media.ImageSource _flagImage;
@@ -199,7 +199,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 
 		private bool CmdDeutsch_CanExecute(object obj)
 		{
-			return _currentLanguage != "de";
+			return !_currentLanguage.ToLower().StartsWith("de");
 		}
 
 
@@ -217,7 +217,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 
 		private bool CmdEnglisch_CanExecute(object obj)
 		{
-			return _currentLanguage != "en";
+			return !_currentLanguage.ToLower().StartsWith("en");
 		}
 
 
