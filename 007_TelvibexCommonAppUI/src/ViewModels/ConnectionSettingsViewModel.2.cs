@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Telvibex.Common.App.Interfaces;
@@ -24,6 +25,7 @@ namespace Telvibex.Common.App.UI.ViewModels
         private ICommand _cmdOk;
         private ICommand _cmdTestConnection;
         private bool _lastConnectionTestOk;
+        private object[] _testedSettings;
         private ProxySettings _proxySettings;
         private bool _useManualSettings;
 
@@ -91,9 +93,13 @@ namespace Telvibex.Common.App.UI.ViewModels
         // ReSharper disable once UnusedParameter.Local
         private bool CmdOk_CanExecute(object obj)
         {
-            // Stays false until a test succeeds; the flag is not cleared when settings change
-            // afterwards, only when a new test starts.
-            return _lastConnectionTestOk;
+            // Stays false until a test succeeds, and again once the settings differ from the tested ones.
+            return _lastConnectionTestOk && _testedSettings != null && _testedSettings.SequenceEqual(CurrentSettingsSnapshot());
+        }
+
+        private object[] CurrentSettingsSnapshot()
+        {
+            return new object[] { _useManualSettings, _proxySettings?.IpAdresse, _proxySettings?.Port, _proxySettings?.UserName, _proxySettings?.Password };
         }
 
         private void CmdOk_Execute(object obj)
@@ -126,6 +132,7 @@ namespace Telvibex.Common.App.UI.ViewModels
             {
                 MessageBox.Show(Resources.VerbindungsaufbauErfolgreich, Resources.Hinweis, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 _lastConnectionTestOk = true;
+                _testedSettings = CurrentSettingsSnapshot();
             }
         }
 
