@@ -79,51 +79,48 @@ namespace Telvibex.Common
                 System.Collections.Generic.List<FileStream> fileStreams = new System.Collections.Generic.List<FileStream>();
                 Attachment attachment = null;
                 MemoryStream memoryStream = null;
-                if (anhaenge != null)
+                try
                 {
-                    int anhangLength = anhaenge.GetLength(0);
-                    if (anhangLength % 2 != 0)
+                    if (anhaenge != null)
                     {
-                        throw new Exception("ungerade Zahl an Parametern (Anhang + Anhangname)");
-                    }
-
-                    for (int i = 0; i < anhangLength; i += 2)
-                    {
-                        object anhang = anhaenge[i];
-                        string anhangName = (string)anhaenge[i + 1];
-                        if (anhang is string)
+                        int anhangLength = anhaenge.GetLength(0);
+                        if (anhangLength % 2 != 0)
                         {
-                            string filePath = (string)anhang;
-                            if (filePath.Trim() != string.Empty)
-                            {
-                                if (CanOpenFile(filePath) != 0)
-                                {
-                                    throw new Exception("CanOpenFile(" + filePath + ") failed");
-                                }
+                            throw new Exception("ungerade Zahl an Parametern (Anhang + Anhangname)");
+                        }
 
-                                FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                                fileStreams.Add(fileStream);
-                                attachment = new Attachment(fileStream, anhangName);
+                        for (int i = 0; i < anhangLength; i += 2)
+                        {
+                            object anhang = anhaenge[i];
+                            string anhangName = (string)anhaenge[i + 1];
+                            if (anhang is string)
+                            {
+                                string filePath = (string)anhang;
+                                if (filePath.Trim() != string.Empty)
+                                {
+                                    if (CanOpenFile(filePath) != 0)
+                                    {
+                                        throw new Exception("CanOpenFile(" + filePath + ") failed");
+                                    }
+
+                                    FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+                                    fileStreams.Add(fileStream);
+                                    attachment = new Attachment(fileStream, anhangName);
+                                    mailmessage.Attachments.Add(attachment);
+                                }
+                            }
+                            else if (anhang.GetType() == typeof(byte[]))
+                            {
+                                byte[] byteArray = (byte[])anhang;
+
+                                memoryStream = new MemoryStream(byteArray);
+                                attachment = new Attachment(memoryStream, anhangName);
                                 mailmessage.Attachments.Add(attachment);
                             }
                         }
-                        else if (anhang.GetType() == typeof(byte[]))
-                        {
-                            byte[] byteArray = (byte[])anhang;
-
-                            memoryStream = new MemoryStream(byteArray);
-                            attachment = new Attachment(memoryStream, anhangName);
-                            mailmessage.Attachments.Add(attachment);
-                        }
                     }
-                }
 
-                try
-                {
                     smtpClient?.Send(mailmessage);
-                }
-                catch (Exception)
-                {
                 }
                 finally
                 {
@@ -190,7 +187,7 @@ namespace Telvibex.Common
         }
 
         /// <summary>
-        /// Kann die Datei geöffnet werden mit Lese-Schreibberechtigung.
+        /// Kann die Datei geöffnet werden mit Leseberechtigung.
         /// </summary>
         /// <param name="path">The path.</param>
         /// <param name="timeoutSec">The timeout in seconds.</param>
@@ -212,7 +209,7 @@ namespace Telvibex.Common
                             continue;
                         }
 
-                        stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
                         if (stream.CanRead)
                         {
                             return 0;

@@ -27,7 +27,7 @@ namespace Common.Tests
         }
 
         [Fact]
-        public async Task SendTextMail_DeliversToTheSmtpServer_AndRefusesAnOddAttachmentList()
+        public async Task SendTextMail_DeliversToTheSmtpServer_AndReportsAnOddAttachmentListOrAFailedSend()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -60,9 +60,16 @@ namespace Common.Tests
             Assert.Equal(-1, rc);
             Assert.Equal("ungerade Zahl an Parametern (Anhang + Anhangname)", result);
 
-            client.Dispose();
             cts.Cancel();
             await Task.WhenAny(running);
+
+            // With the server gone the send fails, and that is reported.
+            result = null;
+            rc = EMail.SendTextMail(ref client, "absender@firma.example", "a@firma.example", null, null, "x", "y", null, false, null,
+                MailPriority.Normal, false, ref result);
+            Assert.Equal(-1, rc);
+            Assert.NotNull(result);
+            client.Dispose();
         }
 
         private class ReceivingStore : MessageStore
