@@ -241,22 +241,23 @@ namespace Telvibex.Common
         /// </param>
         public static void EncryptFile(string sInputFilename, string sOutputFilename, string sKey)
         {
-            FileStream fsInput = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
+            using (FileStream fsInput = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read))
+            using (FileStream fsEncrypted = new FileStream(sOutputFilename, FileMode.Create, FileAccess.Write))
+            {
+                DESCryptoServiceProvider dcsp = new DESCryptoServiceProvider();
+                dcsp.Key = Encoding.ASCII.GetBytes(sKey);
+                dcsp.IV = Encoding.ASCII.GetBytes(sKey);
 
-            FileStream fsEncrypted = new FileStream(sOutputFilename, FileMode.Create, FileAccess.Write);
-            DESCryptoServiceProvider dcsp = new DESCryptoServiceProvider();
-            dcsp.Key = Encoding.ASCII.GetBytes(sKey);
-            dcsp.IV = Encoding.ASCII.GetBytes(sKey);
+                ICryptoTransform desencrypt = dcsp.CreateEncryptor();
+                CryptoStream cryptostream = new CryptoStream(fsEncrypted, desencrypt, CryptoStreamMode.Write);
 
-            ICryptoTransform desencrypt = dcsp.CreateEncryptor();
-            CryptoStream cryptostream = new CryptoStream(fsEncrypted, desencrypt, CryptoStreamMode.Write);
-
-            byte[] bytearrayinput = new byte[fsInput.Length];
-            fsInput.Read(bytearrayinput, 0, bytearrayinput.Length);
-            cryptostream.Write(bytearrayinput, 0, bytearrayinput.Length);
-            cryptostream.Close();
-            fsInput.Close();
-            fsEncrypted.Close();
+                byte[] bytearrayinput = new byte[fsInput.Length];
+                fsInput.Read(bytearrayinput, 0, bytearrayinput.Length);
+                cryptostream.Write(bytearrayinput, 0, bytearrayinput.Length);
+                cryptostream.Close();
+                fsInput.Close();
+                fsEncrypted.Close();
+            }
         }
 
         /// <summary>
@@ -277,14 +278,18 @@ namespace Telvibex.Common
             dcsp.Key = Encoding.ASCII.GetBytes(sKey);
             dcsp.IV = Encoding.ASCII.GetBytes(sKey);
 
-            FileStream fsread = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
-            ICryptoTransform desdecrypt = dcsp.CreateDecryptor();
-            CryptoStream cryptostreamDecr = new CryptoStream(fsread, desdecrypt, CryptoStreamMode.Read);
-            StreamWriter fsDecrypted = new StreamWriter(sOutputFilename);
-            fsDecrypted.Write(new StreamReader(cryptostreamDecr).ReadToEnd());
-            fsDecrypted.Flush();
-            fsDecrypted.Close();
-            cryptostreamDecr.Close();
+            using (FileStream fsread = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read))
+            {
+                ICryptoTransform desdecrypt = dcsp.CreateDecryptor();
+                using (CryptoStream cryptostreamDecr = new CryptoStream(fsread, desdecrypt, CryptoStreamMode.Read))
+                using (FileStream fsDecrypted = new FileStream(sOutputFilename, FileMode.Create, FileAccess.Write))
+                {
+                    cryptostreamDecr.CopyTo(fsDecrypted);
+                    fsDecrypted.Flush();
+                    fsDecrypted.Close();
+                    cryptostreamDecr.Close();
+                }
+            }
         }
 
         /// <summary>
