@@ -54,7 +54,13 @@ namespace Telvibex.Common
         /// <param name="e">The <see cref="FileSystemEventArgs"/> instance containing the event data.</param>
         private void OnCreatedOrDeletedOrRenamed(object sender, FileSystemEventArgs e)
         {
-            string[] files = Directory.GetFiles(_fileSystemWatcher.Path, "*." + _fileExtension, SearchOption.TopDirectoryOnly);
+            FileSystemWatcher watcher = this._fileSystemWatcher;
+            if (watcher == null || !ReferenceEquals(watcher, sender))
+            {
+                return;
+            }
+
+            string[] files = Directory.GetFiles(watcher.Path, "*." + _fileExtension, SearchOption.TopDirectoryOnly);
             this.OnFolderContentChanged?.Invoke(files.ToList());
         }
 
