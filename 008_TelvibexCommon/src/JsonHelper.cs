@@ -32,6 +32,7 @@ namespace Telvibex.Common
             catch (Exception)
             {
                 t = default(T);
+                throw;
             }
 
             return t;
@@ -62,7 +63,7 @@ namespace Telvibex.Common
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
     }

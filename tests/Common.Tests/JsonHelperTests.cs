@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using Telvibex.Common;
 using Telvibex.Datamodel.Common;
 using Telvibex.Datamodel.CustomerRelation;
@@ -8,7 +9,7 @@ namespace Common.Tests
     public class JsonHelperTests
     {
         [Fact]
-        public void Clone_CopiesDeep_AndGivesDefaultOnNullOrFailure()
+        public void Clone_CopiesDeep_GivesDefaultOnNull_AndThrowsOnFailure()
         {
             var original = new SoftwareNutzung { LicenseKey = "K-1", Registrierung = new Registrierung { UserName = "max", Kunde = new Kunde { KundenNummer = "4711" } } };
 
@@ -20,12 +21,12 @@ namespace Common.Tests
             Assert.Equal("4711", untyped.Registrierung.Kunde.KundenNummer);
 
             Assert.Null(JsonHelper.Clone<SoftwareNutzung>(null));
-            // A reference loop cannot be serialized: the clone is the default value.
+            // A reference loop cannot be serialized: the failure reaches the caller.
             var loop = new SoftwareNutzung { VersionOfSoftware = new SoftwareVersion() };
             loop.VersionOfSoftware.Software = new TelvibexApplication();
             loop.VersionOfSoftware.Software.Parent = loop.VersionOfSoftware.Software;
-            Assert.Null(JsonHelper.Clone(loop));
-            Assert.Null(JsonHelper.Clone(loop, typeof(SoftwareNutzung)));
+            Assert.Throws<JsonSerializationException>(() => JsonHelper.Clone(loop));
+            Assert.Throws<JsonSerializationException>(() => JsonHelper.Clone(loop, typeof(SoftwareNutzung)));
         }
     }
 }
