@@ -119,7 +119,8 @@ namespace Telvibex.Common
 					}
 				}
 
-				if (null == Process.Start(path, arguments))
+				Process startedProcess = Process.Start(path, arguments);
+				if (null == startedProcess)
 				{
 					if (isSysProcess == false)
 					{
@@ -127,6 +128,7 @@ namespace Telvibex.Common
 					}
 					return -3;
 				}
+				startedProcess.Dispose();
 
 				// eine gewisse Zeit wartet die Routine das da das Programm gestartet sein sollte 
 				do
