@@ -1294,18 +1294,17 @@ namespace Telvibex.ProducerProducts.DataService
             try
             {
                 // Strips one leading '>' or '<' marker and trailing '-' characters. For example,
-                // ">12.5" and "12.5-" both become "12.5". A null ValueDry or ValueCond throws, and
-                // the catch then leaves values as it was at that point.
+                // ">12.5" and "12.5-" both become "12.5". A null ValueDry or ValueCond stays null.
                 values = values.Select(m =>
                 {
                     // These edits change the tracked entities in memory only. The calling context
                     // is disposed without saving.
-                    m.ValueDry = m.ValueDry.TrimStart('>');
-                    m.ValueDry = m.ValueDry.TrimStart('<');
-                    m.ValueDry = m.ValueDry.TrimEnd('-');
-                    m.ValueCond = m.ValueCond.TrimStart('>');
-                    m.ValueCond = m.ValueCond.TrimStart('<');
-                    m.ValueCond = m.ValueCond.TrimEnd('-');
+                    m.ValueDry = m.ValueDry?.TrimStart('>');
+                    m.ValueDry = m.ValueDry?.TrimStart('<');
+                    m.ValueDry = m.ValueDry?.TrimEnd('-');
+                    m.ValueCond = m.ValueCond?.TrimStart('>');
+                    m.ValueCond = m.ValueCond?.TrimStart('<');
+                    m.ValueCond = m.ValueCond?.TrimEnd('-');
 
                     return m;
                 }).ToList();
@@ -1331,13 +1330,13 @@ namespace Telvibex.ProducerProducts.DataService
 
                 values = values.Select(m =>
                 {
-                    var match = regEx.Match(m.ValueDry);
+                    var match = regEx.Match(m.ValueDry ?? string.Empty);
                     if (match.Success)
                     {
                         m.ValueDry = match.Groups[1].Value;
                     }
 
-                    match = regEx.Match(m.ValueCond);
+                    match = regEx.Match(m.ValueCond ?? string.Empty);
                     if (match.Success)
                     {
                         m.ValueCond = match.Groups[1].Value;

@@ -32,6 +32,16 @@ namespace DataService.Tests
             Assert.Equal("PBT", updated.Family);
             Assert.NotNull(updated.Updated);
 
+            // A value with a dry number only (conditioned null) does not stop the cleaning of the values after it.
+            var tensile = _ds.ReadProperties("de").Single(m => m.Name == "Zugfestigkeit");
+            _ds.InsertPropertyValues(new List<CampusPropertyValue>
+            {
+                new CampusPropertyValue { Value = "12.5", ValueDry = "12.5", Product = updated, Property = tensile, PropertyConditionValues = new List<CampusPropertyConditionValue>() },
+                new CampusPropertyValue { Value = ">13", ValueDry = ">13", ValueCond = ">13", Product = updated, Property = tensile, PropertyConditionValues = new List<CampusPropertyConditionValue>() }
+            });
+            Assert.True(_ds.ReadMinMaxOfPropertyValue(tensile.Id, true, out var min, out _, out _));
+            Assert.Equal(12.5, (double)min);
+
             // The delete calls take the configured connection by name.
             _ds.DeleteAllImages("ProducersProducts");
             Assert.Equal(0, _ds.ReadProducerImageCountByProductId(1));
