@@ -162,12 +162,12 @@ namespace Telvibex.Common.Wpf
                 }
                 else
                 {
-                    // Reads four bytes in B, G, R, A order, which matches Bgra32 and Pbgra32
-                    // sources. Other formats give channels that do not match, and formats wider
-                    // than 32 bits do not fit the 4-byte buffer.
+                    // Converted to Bgra32 first, so the four bytes are B, G, R, A for any
+                    // source format.
+                    BitmapSource bgra = src.Format == PixelFormats.Bgra32 ? src : new FormatConvertedBitmap(src, PixelFormats.Bgra32, null, 0);
                     byte[] bytes = new byte[4];
-                    int stride = (src.PixelWidth * src.Format.BitsPerPixel + 7) / 8;
-                    src.CopyPixels(new Int32Rect((int)x, (int)y, 1, 1), bytes, stride, 0);
+                    int stride = (bgra.PixelWidth * bgra.Format.BitsPerPixel + 7) / 8;
+                    bgra.CopyPixels(new Int32Rect((int)x, (int)y, 1, 1), bytes, stride, 0);
 
                     return Color.FromArgb(bytes[3], bytes[2], bytes[1], bytes[0]);
                 }
