@@ -23,6 +23,15 @@ namespace Telvibex.Common.Wpf.Behaviors.LostFocus
             }
         }
 
+        protected override void OnDetaching()
+        {
+            if (AssociatedObject != null)
+            {
+                AssociatedObject.LostFocus -= OnAssociatedObjectOnLostFocus;
+            }
+            base.OnDetaching();
+        }
+
         /// <summary>
         /// Uses InputBase.TextProperty, so the binding must be on Text rather than Value, or no
         /// callback fires.
