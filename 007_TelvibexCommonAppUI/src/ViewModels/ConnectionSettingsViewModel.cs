@@ -7,6 +7,7 @@
  * the host can close the dialog.
  */
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Telvibex.Common.App.Interfaces;
@@ -32,6 +33,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 		/// Set only by CmdTestConnection_Execute and read by CmdOk_CanExecute.
 		/// </summary>
 		private bool _lastConnectionTestOk;
+		private object[] _testedSettings;
 		private ProxySettings _proxySettings;
 		private bool _useManualSettings;
 
@@ -115,7 +117,14 @@ namespace Telvibex.Common.App.UI.ViewModels
 
 		private bool CmdOk_CanExecute(object obj)
 		{
-			return _lastConnectionTestOk;
+			// Stays false until a test succeeds, and again once the settings differ from the tested ones.
+			return _lastConnectionTestOk && _testedSettings != null && _testedSettings.SequenceEqual(CurrentSettingsSnapshot());
+		}
+
+
+		private object[] CurrentSettingsSnapshot()
+		{
+			return new object[] { _useManualSettings, _proxySettings?.IpAdresse, _proxySettings?.Port, _proxySettings?.UserName, _proxySettings?.Password };
 		}
 
 
@@ -154,6 +163,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 			MessageBox.Show(Resources.VerbindungsaufbauErfolgreich, Resources.Hinweis, MessageBoxButton.OK,
 				MessageBoxImage.Asterisk);
 			_lastConnectionTestOk = true;
+			_testedSettings = CurrentSettingsSnapshot();
 		}
 
 
