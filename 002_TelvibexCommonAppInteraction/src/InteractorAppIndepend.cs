@@ -46,6 +46,8 @@ namespace Telvibex.Common.App.Interaction
                 _softwareName = softwareName;
                 _assemblyVersion = version;
                 _serviceConnectionWatchProvider = serviceConnectionWatchProvider;
+                _softwareVersionProvider = demoVersionProvider;
+                _updatesProvider = updatesProvider;
 
                 WebProxyManager.Instance.ReadManualSettingsAndCreateProxyServerUri(softwareName, out ProxySettings savedProxySettings);
 
@@ -59,9 +61,6 @@ namespace Telvibex.Common.App.Interaction
                 }
 
                 _restFulServiceProvider = new RestFulServiceProvider(restFulBaseUrl, drowSsap, savedProxySettings);
-
-                _softwareVersionProvider = demoVersionProvider;
-                _updatesProvider = updatesProvider;
             }
             catch (Exception e)
             {
@@ -148,6 +147,7 @@ namespace Telvibex.Common.App.Interaction
 
                 _restFulServiceProvider?.TransferLogLines(list, customerInfo);
 
+                _restFulServiceProvider?.Dispose();
                 _restFulServiceProvider = null;
             }
             catch (Exception e)
