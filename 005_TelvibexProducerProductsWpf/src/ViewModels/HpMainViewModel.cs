@@ -518,13 +518,19 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 			// Product and producer items are built in the background while the busy indicator
 			// shows. Exceptions from that work are caught and logged below.
 			BusyIndicator busyIndicator = BusyIndicator.Start(Resources.HandelsproduktDatenWerdenBereitgestellt);
-			await Task.Run(delegate
+			try
 			{
-				CreateProductItems(products, allUseableHerstellerProductIDs);
-				CreateProducerItems(campusProducers);
-				_svgTextTranslator = new SvgImageTextTranslator(HandelsprodukteDiagrammTexte.DiagrammTexteDeEn);
-			});
-			busyIndicator.Close();
+				await Task.Run(delegate
+				{
+					CreateProductItems(products, allUseableHerstellerProductIDs);
+					CreateProducerItems(campusProducers);
+					_svgTextTranslator = new SvgImageTextTranslator(HandelsprodukteDiagrammTexte.DiagrammTexteDeEn);
+				});
+			}
+			finally
+			{
+				busyIndicator?.Close();
+			}
 		}
 		catch (Exception ex)
 		{
