@@ -65,10 +65,10 @@ namespace Telvibex.Common.Wpf
       try
       {
         // Peeks at one element only. ItemsSource is enumerated again from the start in the loop.
-        var isnotempty = list.ItemsSource?.GetEnumerator();
-        if (isnotempty?.MoveNext() != true)
+        var enumerator = list.ItemsSource?.GetEnumerator();
+        if (enumerator?.MoveNext() != true)
           return null;
-        return isnotempty.Current;
+        return enumerator.Current;
       }
       catch (Exception)
       {

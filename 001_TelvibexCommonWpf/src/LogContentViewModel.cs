@@ -259,10 +259,10 @@ namespace Telvibex.Common.Wpf
           // Each file's lines follow a separator naming the file. The filter always keeps these
           // lines.
           lines.Add("<SEPARATOR> --------------------- " + fileName);
-          var encodingName = string.Empty;
+          var readError = string.Empty;
           // Files are read with code page 1252, which .NET offers only once the code-page provider is registered.
           Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-          var items = TextFileHelper.ReadCurrentLinesFromTextfile(fileName, null, Encoding.GetEncoding(1252), ref encodingName);
+          var items = TextFileHelper.ReadCurrentLinesFromTextfile(fileName, null, Encoding.GetEncoding(1252), ref readError);
           lines.AddRange(items);
         }
         return lines.ToArray();

@@ -53,7 +53,7 @@ namespace Telvibex.Common.App.Interaction
 
         private UpdatesProvider _updatesProvider;
 
-        public InteractorAppIndepend(string softwareName, Version version, string drowSsap, string restFulApiServiceBaseUrl, ServiceConnectionWatchProvider serviceConnectionWatchProvider, ISoftwareVersionProviderBase demoVersionProvider, UpdatesProvider updatesProvider)
+        public InteractorAppIndepend(string softwareName, Version version, string servicePassword, string restFulApiServiceBaseUrl, ServiceConnectionWatchProvider serviceConnectionWatchProvider, ISoftwareVersionProviderBase demoVersionProvider, UpdatesProvider updatesProvider)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace Telvibex.Common.App.Interaction
                 // The warning box is a method of its own: a body naming a WPF type cannot be compiled
                 // where WPF is absent (the tests), and the constructor has to run there.
                 void ShowUrlWarning() => MessageBox.Show("Check the RESTFul service URL", GetType().ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
-                _restFulServiceProvider = new RestFulServiceProvider(restFulApiServiceBaseUrl, drowSsap, manualProxySettings);
+                _restFulServiceProvider = new RestFulServiceProvider(restFulApiServiceBaseUrl, servicePassword, manualProxySettings);
             }
             catch (Exception exc)
             {
@@ -171,8 +171,8 @@ namespace Telvibex.Common.App.Interaction
             {
                 return MessageBoxResult.No;
             }
-            var ui = _updatesProvider.GetUpdateInfo();
-            return MessageBox.Show(Resources.Es_ist_ein_Software_Update_verfügbar + "\n\n" + Resources.VersionVerfuegbar + " " + ui?.ReleaseVersion + " " + string.Format(Resources.FreigabeDatum, ui?.ReleaseDate),
+            var updateInfo = _updatesProvider.GetUpdateInfo();
+            return MessageBox.Show(Resources.Es_ist_ein_Software_Update_verfügbar + "\n\n" + Resources.VersionVerfuegbar + " " + updateInfo?.ReleaseVersion + " " + string.Format(Resources.FreigabeDatum, updateInfo?.ReleaseDate),
                 Resources.Software_Update,
                 MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes);
         }
@@ -354,8 +354,8 @@ namespace Telvibex.Common.App.Interaction
                     }
                 }
 
-                var firstOrDefault = Assembly.GetEntryAssembly()?.GetName();
-                logLines?.Insert(0,string.Format("[{0}] {1}: Version={2}", DateTime.Now, firstOrDefault?.Name, firstOrDefault?.Version));
+                var entryAssemblyName = Assembly.GetEntryAssembly()?.GetName();
+                logLines?.Insert(0,string.Format("[{0}] {1}: Version={2}", DateTime.Now, entryAssemblyName?.Name, entryAssemblyName?.Version));
 
                 string daten = _softwareName + ";" + appUserSettings?.SoftwareNutzung?.Registrierung?.Kunde?.KundenNummer;
                 _restFulServiceProvider?.TransferLogLines(logLines, daten);

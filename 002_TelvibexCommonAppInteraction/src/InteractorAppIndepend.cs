@@ -31,7 +31,7 @@ namespace Telvibex.Common.App.Interaction
         private UpdatesProvider _updatesProvider;
 
         public InteractorAppIndepend(string softwareName, Version version, 
-            string drowSsap,
+            string servicePassword,
             string restFulBaseUrl,
             ServiceConnectionWatchProvider serviceConnectionWatchProvider,
             SoftwareVersionProviderBase demoVersionProvider,
@@ -60,7 +60,7 @@ namespace Telvibex.Common.App.Interaction
                         MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 }
 
-                _restFulServiceProvider = new RestFulServiceProvider(restFulBaseUrl, drowSsap, savedProxySettings);
+                _restFulServiceProvider = new RestFulServiceProvider(restFulBaseUrl, servicePassword, savedProxySettings);
             }
             catch (Exception e)
             {

@@ -36,12 +36,12 @@ public abstract class ProgramBase
     protected static InteractorAppIndepend interactorAppIndepend;
     protected static ILoggingService loggingService;
     private static bool handelsprodukteLoadingFinished = false;
-    private readonly static object lookHandelsprodukteLoadingFinished = new object();
+    private readonly static object handelsprodukteLoadingFinishedLock = new object();
     public static bool ForceClosing { get; set; } = false;
     public static bool HandelsprodukteLoadingFinished
     {
-        get { lock (lookHandelsprodukteLoadingFinished) return handelsprodukteLoadingFinished; }
-        set { lock (lookHandelsprodukteLoadingFinished) handelsprodukteLoadingFinished = value; }
+        get { lock (handelsprodukteLoadingFinishedLock) return handelsprodukteLoadingFinished; }
+        set { lock (handelsprodukteLoadingFinishedLock) handelsprodukteLoadingFinished = value; }
     }
 
     protected static void CommonDevartInitialisation(ILoggingService logService)
@@ -53,14 +53,13 @@ public abstract class ProgramBase
     {
         try
         {
-            // The third argument is true only when this call created the mutex, so the variable
-            // name reads inverted: "isAlreadyStarted" true means this is the first instance and it
-            // now owns the mutex.
-            var instanceMutex = new Mutex(true, appGuid, out var isAlreadyStarted);
+            // The third argument is true only when this call created the mutex: this is the first
+            // instance and it now owns the mutex.
+            var instanceMutex = new Mutex(true, appGuid, out var createdNew);
 
             // Ownership is handed to the caller, which must keep the returned mutex alive for the
             // process lifetime; disposing it lets a second instance start.
-            if (isAlreadyStarted)
+            if (createdNew)
             {
                 return instanceMutex;
             }
@@ -189,26 +188,26 @@ public abstract class ProgramBase
         {
             // The trailing slash is trimmed so appending a path with a leading slash does not
             // produce "//"; a null or blank root URL opens nothing.
-            string reportsRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
-            if (!string.IsNullOrWhiteSpace(reportsRootUrl))
+            string homepageRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
+            if (!string.IsNullOrWhiteSpace(homepageRootUrl))
             {
-                Internet.OpenBrowser(reportsRootUrl + "/Home/LeistungenDoku", out _);
+                Internet.OpenBrowser(homepageRootUrl + "/Home/LeistungenDoku", out _);
             }
         };
         mainView.OnStartTheBrowserRegistrationHomePage += () =>
         {
-            string reportsRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
-            if (!string.IsNullOrWhiteSpace(reportsRootUrl))
+            string homepageRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
+            if (!string.IsNullOrWhiteSpace(homepageRootUrl))
             {
-                Internet.OpenBrowser(reportsRootUrl + "/Customer/Registration", out _);
+                Internet.OpenBrowser(homepageRootUrl + "/Customer/Registration", out _);
             }
         };
         mainView.OnStartTheBrowserRootHomePage += () =>
         {
-            string reportsRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
-            if (!string.IsNullOrWhiteSpace(reportsRootUrl))
+            string homepageRootUrl = WebServiceLocator.GetHomepageRootUrl()?.TrimEnd('/');
+            if (!string.IsNullOrWhiteSpace(homepageRootUrl))
             {
-                Internet.OpenBrowser(reportsRootUrl, out _);
+                Internet.OpenBrowser(homepageRootUrl, out _);
             }
         };
         mainView.OnCheckForUpdate += () =>

@@ -195,7 +195,7 @@ namespace Telvibex.Common
         /// </returns>
         private static int CanOpenFile(string path, int timeoutSec = 10)
         {
-            int timeoutIcon = timeoutSec * 1000 / 10;
+            int retryDelayMs = timeoutSec * 1000 / 10;
             try
             {
                 for (int i = 0; i < 10; i++)
@@ -205,7 +205,7 @@ namespace Telvibex.Common
                     {
                         if (!File.Exists(path))
                         {
-                            Thread.Sleep(timeoutIcon);
+                            Thread.Sleep(retryDelayMs);
                             continue;
                         }
 
@@ -217,7 +217,7 @@ namespace Telvibex.Common
                     }
                     catch
                     {
-                        Thread.Sleep(timeoutIcon);
+                        Thread.Sleep(retryDelayMs);
                     }
                     finally
                     {

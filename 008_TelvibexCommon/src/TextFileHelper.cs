@@ -30,7 +30,7 @@ namespace Telvibex.Common
 
 				long? skipLenOfChars = maxReturnSize == null ? null : (long?) (length - maxReturnSize.Value);
 
-				using (FileStream streamReader = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+				using (FileStream fileStream = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 				{
 					string readString;
 
@@ -38,11 +38,11 @@ namespace Telvibex.Common
 					{
 						// Reads and discards the leading bytes to move the stream to the tail.
 						var buffer = new Byte[skipLenOfChars.Value];
-						streamReader.Read(buffer, 0, (int) skipLenOfChars.Value);
+						fileStream.Read(buffer, 0, (int) skipLenOfChars.Value);
 
 						var lastChars = (int) (fileInfo.Length - skipLenOfChars.Value);
 						byte[] readSource = new byte[lastChars];
-						streamReader.Read(readSource, 0, lastChars);
+						fileStream.Read(readSource, 0, lastChars);
 						readString = new string(encoding.GetChars(readSource));
 
 						// The tail may start mid-line, so text up to the first CRLF is dropped.
@@ -57,7 +57,7 @@ namespace Telvibex.Common
 					else
 					{
 						var readSource = new Byte[fileInfo.Length];
-						streamReader.Read(readSource, 0, (int) fileInfo.Length);
+						fileStream.Read(readSource, 0, (int) fileInfo.Length);
 						readString = new string(encoding.GetChars(readSource));
 					}
 

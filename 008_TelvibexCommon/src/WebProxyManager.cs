@@ -86,10 +86,10 @@ namespace Telvibex.Common
 				proxyServerUri = UsingDefaultProxyServer();
 
 				// Manual settings (overrides system ones (or not))
-				Uri theOnlyOneOverride = ReadManualSettingsAndCreateProxyServerUri(softwareName, out proxySettings);
-				if (theOnlyOneOverride != null)
+				Uri manualProxyUri = ReadManualSettingsAndCreateProxyServerUri(softwareName, out proxySettings);
+				if (manualProxyUri != null)
 				{
-					proxyServerUri = theOnlyOneOverride;
+					proxyServerUri = manualProxyUri;
 					return ETypeOfProxyServerSettings.Proxy_Explicit;
 				}
 

@@ -283,9 +283,9 @@ namespace Telvibex.Common.App.Startup
                 if (string.IsNullOrEmpty(logfilePath))
                     return null;
 
-                string fileLastWriteTime = null;
+                string readError = null;
                 // The log is read as Windows-1252 text.
-                string[] allItems = TextFileHelper.ReadCurrentLinesFromTextfile(logfilePath, null, System.Text.Encoding.GetEncoding(1252), ref fileLastWriteTime);
+                string[] allItems = TextFileHelper.ReadCurrentLinesFromTextfile(logfilePath, null, System.Text.Encoding.GetEncoding(1252), ref readError);
                 return GetFirstAndLastLines(countFirstLines, countLastLines, allItems);
 
             }
@@ -345,9 +345,9 @@ namespace Telvibex.Common.App.Startup
                 if (string.IsNullOrEmpty(logfilePath))
                     return null;
 
-                string fileLastWriteTime = null;
+                string readError = null;
                 allItems = TextFileHelper.ReadCurrentLinesFromTextfile(logfilePath, null,
-                    System.Text.Encoding.GetEncoding(1252), ref fileLastWriteTime);
+                    System.Text.Encoding.GetEncoding(1252), ref readError);
 
                 // Returns null when the log path is empty or reading fails, true when any line
                 // contains the marker "[ERROR]", otherwise false. On null, allItems may still be

@@ -966,16 +966,16 @@ namespace Telvibex.ProducerProducts.DataService
                 using (var dbContext = new ProducerProductsDbContext())
                 {
                     // Ids of all properties that have at least one value.
-                    var allIdsOfProductsWithValues = dbContext.CampusPropertyValues
+                    var propertyIdsWithValues = dbContext.CampusPropertyValues
                         .Include(nameof(CampusPropertyValue.Property))
                         .Include($"{nameof(CampusPropertyValue.Property)}.{nameof(CampusPropertyValue.Property.PropertyGroup)}")
                         .Select(x => x.Property.Id).Distinct()
                         .ToList();
 
-                    var allProdIds = dbContext.CampusProperties.Select(x => x.Id).ToList();
+                    var allPropertyIds = dbContext.CampusProperties.Select(x => x.Id).ToList();
 
                     // Properties with no value are those ids not in the set above.
-                    var idsWithoutValues = allProdIds.Except(allIdsOfProductsWithValues).ToList();
+                    var idsWithoutValues = allPropertyIds.Except(propertyIdsWithValues).ToList();
 
                     return dbContext.CampusProperties.Where(m => idsWithoutValues.Contains(m.Id)).ToList();
                 }
@@ -1221,16 +1221,16 @@ namespace Telvibex.ProducerProducts.DataService
                 // product ids. Each other task's ids are then intersected in, so a product is
                 // returned only if it has an in-range value for every search entry. With empty
                 // searchData there are no tasks and an empty list is returned.
-                var idOfTaskWithLeastProducts = tasks.OrderByDescending(m => m.Result.Count).FirstOrDefault();
-                if (idOfTaskWithLeastProducts == null)
+                var taskWithMostProducts = tasks.OrderByDescending(m => m.Result.Count).FirstOrDefault();
+                if (taskWithMostProducts == null)
                 {
                     return foundProducts;
                 }
 
-                productIDs.AddRange(idOfTaskWithLeastProducts.Result);
+                productIDs.AddRange(taskWithMostProducts.Result);
                 foreach (var task in tasks)
                 {
-                    if (task != idOfTaskWithLeastProducts)
+                    if (task != taskWithMostProducts)
                     {
                         // Intersect also removes duplicate ids, so after the first intersection
                         // each product id appears at most once.

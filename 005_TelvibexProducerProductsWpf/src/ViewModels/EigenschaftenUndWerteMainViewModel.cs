@@ -408,13 +408,13 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
             // Only values of products in the current filter result are listed, and blank values
             // are left out. Without a filter result the list stays empty, since it was cleared
             // before the search.
-            var filteredPan = _hpInteractorUi.OnFilterUpdated?.Invoke(null);
-            if (filteredPan == null)
+            var filteredProducts = _hpInteractorUi.OnFilterUpdated?.Invoke(null);
+            if (filteredProducts == null)
             {
                 return;
             }
 
-            var useableProductIDs = filteredPan.Select(x => x.Id).ToList();
+            var useableProductIDs = filteredProducts.Select(x => x.Id).ToList();
 
             propNames.ForEach(propName =>
             {

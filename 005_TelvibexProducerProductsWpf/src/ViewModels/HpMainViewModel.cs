@@ -479,15 +479,15 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 		{
 			return;
 		}
-		bool flag = selectedPropertyGroupIds.Any((long m) => m == itemPropertyGroupViewModel.Id);
+		bool isAlreadyListed = selectedPropertyGroupIds.Any((long m) => m == itemPropertyGroupViewModel.Id);
 		if (itemPropertyGroupViewModel.IsSelected)
 		{
-			if (!flag)
+			if (!isAlreadyListed)
 			{
 				selectedPropertyGroupIds.Add(itemPropertyGroupViewModel.Id);
 			}
 		}
-		else if (flag)
+		else if (isAlreadyListed)
 		{
 			selectedPropertyGroupIds.Remove(itemPropertyGroupViewModel.Id);
 		}
@@ -753,27 +753,27 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	/// to the view must be changed on the UI thread, so the call re-enters itself through the
 	/// dispatcher.
 	/// </summary>
-	private void CreateProductItems(List<CampusProduct> products, List<long> herstellerProduktIDsAreUseable)
+	private void CreateProductItems(List<CampusProduct> products, List<long> useableProductIds)
 	{
 		Dispatcher dispatcher = Application.Current.Dispatcher;
 		if (!dispatcher.CheckAccess())
 		{
 			dispatcher.Invoke(delegate
 			{
-				CreateProductItems(products, herstellerProduktIDsAreUseable);
+				CreateProductItems(products, useableProductIds);
 			});
 			return;
 		}
 		_herstellerProduktItems.Clear();
 		// With no usable product IDs at all, the list stays empty even when products were passed.
-		if (products?.Any() != true || !herstellerProduktIDsAreUseable.Any())
+		if (products?.Any() != true || !useableProductIds.Any())
 		{
 			return;
 		}
 		List<ItemHerstellerProduktViewModel> list = products.Select((CampusProduct m) => new ItemHerstellerProduktViewModel
 		{
 			RefObject = m,
-			Nutzbar = herstellerProduktIDsAreUseable.Contains(m.Id)
+			Nutzbar = useableProductIds.Contains(m.Id)
 		}).ToList();
 		if (list.Any())
 		{

@@ -121,10 +121,10 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
 
             _possiblePropertyGroupItemsOhneChemBestaendigkeit.Clear();
 
-            var chemBestaendigkeitPossibleGroups = UiHelper.CreatePossiblePropertyGroupItems(_hpInteractorUi?.OnGetPropertyGroups?.Invoke(), ItemPropertyGroupViewModel.EContext.ProductDetails, Language, parentGroupId => _hpInteractorUi?.OnGetSubPropertyGroups?.Invoke(parentGroupId));
+            var possibleGroupsOhneChemBestaendigkeit = UiHelper.CreatePossiblePropertyGroupItems(_hpInteractorUi?.OnGetPropertyGroups?.Invoke(), ItemPropertyGroupViewModel.EContext.ProductDetails, Language, parentGroupId => _hpInteractorUi?.OnGetSubPropertyGroups?.Invoke(parentGroupId));
 
-            _possiblePropertyGroupItemsOhneChemBestaendigkeit.AddRange(chemBestaendigkeitPossibleGroups);
-            RegisterForGroupItemsSelectedChanged(chemBestaendigkeitPossibleGroups);
+            _possiblePropertyGroupItemsOhneChemBestaendigkeit.AddRange(possibleGroupsOhneChemBestaendigkeit);
+            RegisterForGroupItemsSelectedChanged(possibleGroupsOhneChemBestaendigkeit);
         }
 
         private void AddSelectedItem(ItemPropertyViewModel item)

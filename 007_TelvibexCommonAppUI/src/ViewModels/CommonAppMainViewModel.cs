@@ -276,9 +276,9 @@ namespace Telvibex.Common.App.UI.ViewModels
 				return -1;
 			}
 
-			string lastWriteTimeUtc = null;
+			string readError = null;
 			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-			var ret = TextFileHelper.ReadCurrentLinesFromTextfile(path, null, Encoding.GetEncoding(1252), ref lastWriteTimeUtc);
+			var ret = TextFileHelper.ReadCurrentLinesFromTextfile(path, null, Encoding.GetEncoding(1252), ref readError);
 			traces = ret;
 			return 0;
 		}
