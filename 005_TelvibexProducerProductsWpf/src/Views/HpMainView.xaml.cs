@@ -97,7 +97,7 @@ public partial class HpMainView : UserControl, IHpModulInteractorUi
             // Uses the first two characters of the language in lower case, for example "de-DE"
             // becomes "de". If anything throws, the error is logged and onFinished is not called.
             Interactor.Init(language[..2].ToLower());
-            // The symbols help of the module's texts, for the help window (J9).
+            // The symbols help of the module's texts, for the help window.
             Interactor.SetSpezielleSymboleHelpString(Properties.Resources.HilfeSymbole);
             Interactor.ReadEigenschaftenDistinctAsync();
 
