@@ -23,7 +23,7 @@ namespace DataService.Tests
         [Fact]
         public void Reads_SubGroupsEnglishPropertiesAndProductsWithTheirProducer()
         {
-            // The module's start-up reads (families, producers, top groups, product IDs) run in its J0 and J10 tests.
+            // The module's start-up reads (families, producers, top groups, product IDs) run in its start-up and demo tests (ProductListTests).
             var subGroup = Assert.Single(_ds.ReadPropertyGroups(1));
             Assert.True(File.Exists(_fixture.DatabaseFile));
             Assert.Equal("Zugversuch", subGroup.Name);
@@ -82,7 +82,7 @@ namespace DataService.Tests
         [Fact]
         public void ImageSearch_InEnglish_FiltersByFamily()
         {
-            // The search in German without families runs in the module's J6 test.
+            // The search in German without families runs in the module's diagram search test (DiagramSearchTests).
             var pp = Assert.Single(_ds.ReadProductImagesByDescription("STRESS-STRAIN", "PP", "en", null));
             Assert.Equal(3, pp.Product.Id);
             Assert.Equal("Stress-strain", pp.Description);

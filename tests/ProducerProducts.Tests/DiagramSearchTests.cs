@@ -7,7 +7,7 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J6 diagram search by description, the demo's diagrams of usable products only, and the
+    /// The diagram search by description, the demo's diagrams of usable products only, and the
     /// question asked above 200 diagrams (own class: it adds diagrams to its database).
     /// </summary>
     public class DiagramSearchTests : IClassFixture<SampleDatabaseFixture>
@@ -21,7 +21,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J6_SearchDiagrams_ByDescription_AskingAbove200()
+        public void SearchDiagrams_ByDescription_AskingAbove200()
         {
             var viewModel = new SearchChartsViewModel("de");
             viewModel.Init(_host, _host.GetBaseData(), false);

@@ -12,15 +12,15 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// The main view's jobs: J0 start-up, J1 product filter, J2 polymer families, J3 details, J9
-    /// symbols help, J10 demo notice and demo rule, J11 language change, with the demo licence.
+    /// The main view's jobs: start-up, product filter, polymer families, details, symbols help,
+    /// demo notice and demo rule, language change, with the demo licence.
     /// </summary>
     public class ProductListTests : IClassFixture<SampleDatabaseFixture>
     {
         private readonly ModuleHost _host = new ModuleHost();
 
         [Fact]
-        public void J0_StartUp_PreloadsFamiliesProducersGroupsAndProperties()
+        public void StartUp_PreloadsFamiliesProducersGroupsAndProperties()
         {
             var baseData = _host.GetBaseData();
 
@@ -34,7 +34,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J1_Filter_ByNameProducerAndUsable()
+        public void Filter_ByNameProducerAndUsable()
         {
             var producer = _host.Interactor.GetProducers().Single(m => m.Name == "Acme Polymers");
             var filter = new DexFilter { HandelsnameSuchtext = "ACMAMID", Producer = producer, UseableProductIDs = _host.UseableProductIDs };
@@ -46,7 +46,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J2_PolymerFamilies_FilterListValuesAndSearch()
+        public void PolymerFamilies_FilterListValuesAndSearch()
         {
             _host.OnPolymerFamiliesSelected(new List<string> { "PP" });
 
@@ -58,7 +58,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J3_Details_ValuesDataSheetAndCache()
+        public void Details_ValuesDataSheetAndCache()
         {
             var product = _host.AllProducts.Single(m => m.Id == 1);
 
@@ -72,7 +72,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J9_SymbolsHelp_FromTheModuleTexts()
+        public void SymbolsHelp_FromTheModuleTexts()
         {
             var help = _host.GetSpezielleSymboleHelpString();
 
@@ -81,7 +81,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J10_Demo_OnlyIdsDivisibleBy20Usable_NoticeAndLimitedData()
+        public void Demo_OnlyIdsDivisibleBy20Usable_NoticeAndLimitedData()
         {
             // registered and initialised as the program's start does with the licence result
             var demoVersionProvider = new ProducerProductsDemoVersionProvider();
@@ -103,7 +103,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J11_LanguageChange_ModuleViewModelKeepsTwoLetters()
+        public void LanguageChange_ModuleViewModelKeepsTwoLetters()
         {
             var viewModel = new HpMainViewModel("de", false);
 

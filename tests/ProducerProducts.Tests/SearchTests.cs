@@ -11,7 +11,7 @@ using Xunit;
 namespace ProducerProducts.Tests
 {
     /// <summary>
-    /// J4 compare, J5 distribution chart data, J7 values by property name, J8 range search and the
+    /// The compare matrix, the distribution chart data, the values by property name, the range search and the
     /// rules of its property list and ranges, with the demo licence (usable: products 20, 40, 60). The parts of the view models' commands that
     /// need no WPF type (busy indicator, message boxes) are called as the commands call them.
     /// </summary>
@@ -30,7 +30,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J4_Compare_MatrixRowsPerPropertyAndGroupFilter()
+        public void Compare_MatrixRowsPerPropertyAndGroupFilter()
         {
             var physik = new ItemPropertyGroupViewModel(ItemPropertyGroupViewModel.EContext.ProductDetails, "de")
             {
@@ -57,7 +57,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J5_DistributionChart_SortedPointsOfUsableProducts_UnparsableValuesLeftOut()
+        public void DistributionChart_SortedPointsOfUsableProducts_UnparsableValuesLeftOut()
         {
             var viewModel = new EigenschaftsWerteVerteilungViewModel("de");
             viewModel.Init(_host);
@@ -79,7 +79,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J7_ValuesByPropertyName_OfUsableProducts()
+        public void ValuesByPropertyName_OfUsableProducts()
         {
             // resolves the module's IHpModulInteractorUi as in the program
             var viewModel = new EigenschaftenUndWerteMainViewModel();
@@ -96,7 +96,7 @@ namespace ProducerProducts.Tests
         }
 
         [Fact]
-        public void J8_RangeSearch_PropertiesWithNumbersMinMaxAndUsableResults()
+        public void RangeSearch_PropertiesWithNumbersMinMaxAndUsableResults()
         {
             var main = new EigenschaftenUndWerteMainViewModel();
             main.SetMembersAndCreatePossiblePropertyItems(_host.GetBaseData(), false);
