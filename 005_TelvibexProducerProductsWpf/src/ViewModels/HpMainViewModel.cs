@@ -130,13 +130,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdCompareTable;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdCompareTable_Execute, CmdCompareTable_CanExecute);
-				_cmdCompareTable = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdCompareTable ?? (_cmdCompareTable = new RelayCommand(CmdCompareTable_Execute, CmdCompareTable_CanExecute));
 		}
 	}
 
@@ -144,13 +138,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdPropertieChart;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdPropertieChart_Execute, CmdPropertieChart_CanExecute);
-				_cmdPropertieChart = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdPropertieChart ?? (_cmdPropertieChart = new RelayCommand(CmdPropertieChart_Execute, CmdPropertieChart_CanExecute));
 		}
 	}
 
@@ -158,13 +146,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdSearchHerstellerProdukte;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdSearchHerstellerProdukte_Execute, CmdSearchHerstellerProdukte_CanExecute);
-				_cmdSearchHerstellerProdukte = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdSearchHerstellerProdukte ?? (_cmdSearchHerstellerProdukte = new RelayCommand(CmdSearchHerstellerProdukte_Execute, CmdSearchHerstellerProdukte_CanExecute));
 		}
 	}
 
@@ -172,13 +154,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdSelectForCompare;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdSelectForCompare_Execute, CmdSelectForCompare_CanExecute);
-				_cmdSelectForCompare = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdSelectForCompare ?? (_cmdSelectForCompare = new RelayCommand(CmdSelectForCompare_Execute, CmdSelectForCompare_CanExecute));
 		}
 	}
 
@@ -186,13 +162,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdSelectPolymerFamilies;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdSelectPolymerFamilies_Execute, CmdSelectPolymerFamilies_CanExecute);
-				_cmdSelectPolymerFamilies = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdSelectPolymerFamilies ?? (_cmdSelectPolymerFamilies = new RelayCommand(CmdSelectPolymerFamilies_Execute, CmdSelectPolymerFamilies_CanExecute));
 		}
 	}
 
@@ -200,13 +170,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		get
 		{
-			object orCreate = _cmdShowSymboleBezeichnungenWindow;
-			if (orCreate == null)
-			{
-				orCreate = new RelayCommand(CmdShowSymboleBezeichnungenWindow_Execute, CmdShowSymboleBezeichnungenWindow_CanExecute);
-				_cmdShowSymboleBezeichnungenWindow = (ICommand)orCreate;
-			}
-			return (ICommand)orCreate;
+			return _cmdShowSymboleBezeichnungenWindow ?? (_cmdShowSymboleBezeichnungenWindow = new RelayCommand(CmdShowSymboleBezeichnungenWindow_Execute, CmdShowSymboleBezeichnungenWindow_CanExecute));
 		}
 	}
 
