@@ -515,15 +515,14 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 		}
 		item.PropertyValueItems.Clear();
 		item.PropertyValueItems.AddRange(ReadAndCreatePropertyItems(ItemPropertyGroupViewModel.EContext.VergleichsMatrix));
-		BusyIndicator busyIndicator = BusyIndicator.Start((string)null);
+		BusyIndicator busyIndicator = BusyIndicator.Start();
 		_eventAggregator.GetEvent<ItemAddedForCompareEvent>().Publish(new Tuple<bool, ProductDataSheet>(item.Nutzbar, ProductDataSheet));
 		busyIndicator?.Close();
 	}
 
 	public void SelectProduct(long productId)
 	{
-		ItemHerstellerProduktViewModel itemHerstellerProduktViewModel = _herstellerProduktItems.SingleOrDefault((ItemHerstellerProduktViewModel m) => m.RefObject.Id == productId);
-		SelectedHerstellerProduktItem = itemHerstellerProduktViewModel;
+		SelectedHerstellerProduktItem = _herstellerProduktItems.SingleOrDefault((ItemHerstellerProduktViewModel m) => m.RefObject.Id == productId);
 	}
 
 	/// <summary>
@@ -670,12 +669,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	{
 		if (_wndSymboleBezeichnungen != null)
 		{
-			System.Windows.UIElement wndSymboleBezeichnungen = _wndSymboleBezeichnungen;
-			if (wndSymboleBezeichnungen == null)
-			{
-				return false;
-			}
-			return wndSymboleBezeichnungen.Visibility == Visibility.Hidden;
+			return _wndSymboleBezeichnungen.Visibility == Visibility.Hidden;
 		}
 		return true;
 	}
