@@ -119,8 +119,8 @@ namespace Telvibex.Common.Wpf.Converter
         public BoolNullableToBoolConverter()
         {
             base.TrueValue = true;
-            bool? rv = FalseValue = false;
-            NullValue = rv;
+            FalseValue = false;
+            NullValue = false;
         }
     }
 }

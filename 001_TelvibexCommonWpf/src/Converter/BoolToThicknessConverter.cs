@@ -28,9 +28,8 @@ namespace Telvibex.Common.Wpf.Converter
                     var thi0 = new Thickness(System.Convert.ToDouble(paras[0]));
                     var thi1 = new Thickness(System.Convert.ToDouble(paras[1]));
 
-                    var thickness = new Thickness[2] { thi0, thi1 };
                     // Null or false selects the second thickness.
-                    return value != null && (bool)value ? thickness[0] : thickness[1];
+                    return value != null && (bool)value ? thi0 : thi1;
                 }
                 else
                 {
