@@ -32,7 +32,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
             {
                 // State 1 selects the coral brush. Every other state, including zero, gets the
                 // green one.
-                if (this._refObject.State != 1)
+                if (this._refObject.State != (int)CampusProduct.EState.WasInProductionOrIsNew)
                 {
                     return this._availableBrush;
                 }
@@ -50,9 +50,9 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
             get
             {
                 if (this.Nutzbar)
-                    return new SolidColorBrush(Color.FromArgb(127, (byte)50, (byte)205, (byte)50));
+                    return new SolidColorBrush(Color.FromArgb(127, 50, 205, 50));
 
-                return new SolidColorBrush(Color.FromArgb(127, (byte)255, (byte)165, (byte)0));
+                return new SolidColorBrush(Color.FromArgb(127, 255, 165, 0));
             }
         }
 

@@ -32,7 +32,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
         public ItemPropertyViewModel(string language, CampusProperty property)
             : base(language)
         {
-            this._domainObject = property as CampusProperty;
+            this._domainObject = property;
         }
 
         #endregion Constructors
@@ -69,7 +69,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
                     if (!this.MaxForSearch.HasValue && this.WerteBereichBisValue.HasValue &&
                          this._domainObject.TypeOfProperty == CampusProperty.ETypeOfProperty.Value)
                     {
-                        MaxForSearch = Convert.ToDouble(WerteBereichBisValue);
+                        MaxForSearch = WerteBereichBisValue.Value;
                     }
                     else if (this.MaxForSearch.HasValue && !this.WerteBereichBisValue.HasValue)
                     {
@@ -99,7 +99,7 @@ namespace Telvibex.ProducerProducts.Wpf.ItemViewModels
                     {
                         // Setting MinForSearch here runs its own validation and raises Step before
                         // this setter validates again.
-                        MinForSearch = Convert.ToDouble(this.WerteBereichVonValue);
+                        MinForSearch = this.WerteBereichVonValue.Value;
                     }
                     else if (this.MinForSearch.HasValue && !this.WerteBereichVonValue.HasValue)
                     {
