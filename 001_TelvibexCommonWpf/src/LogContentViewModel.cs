@@ -140,8 +140,7 @@ namespace Telvibex.Common.Wpf
         if (_filteredLines == null || !_filteredLines.Any())
           return null;
         // Example: 42 lines gives "L: 42". Null when there are no lines.
-        return string.Format("L: " + _filteredLines.Count(),
-          Array.Empty<object>());
+        return "L: " + _filteredLines.Count();
       }
     }
 

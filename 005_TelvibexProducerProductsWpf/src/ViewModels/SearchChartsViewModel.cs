@@ -148,7 +148,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                 // Only non-German languages get translated diagram text; if translation yields
                 // nothing, the untranslated SVG is rendered instead.
                 if (Language != "de")
-                    converterResult = SvgImageHelper.CreateImageWithEnglishText((ILoggingService)null, svgConverter, image, _svgTextTranslator);
+                    converterResult = SvgImageHelper.CreateImageWithEnglishText(null, svgConverter, image, _svgTextTranslator);
                 // Covers both German and a failed translation, so every image gets one rendering
                 // attempt from its raw SVG bytes.
                 if (converterResult == null)
