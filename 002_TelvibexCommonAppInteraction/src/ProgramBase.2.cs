@@ -357,10 +357,7 @@ public abstract class ProgramBase
         {
             viewModel.OnTheNoteWasShown += () =>
             {
-                // The cast assumes GetValue<bool> returns a value for this key; if it returns
-                // null, the cast throws when the view model invokes the handler, outside this try
-                // block.
-                return (bool)UserSettingsProvider.GetValue<bool>("Hinweis.Handelsprodukte.WurdeGezeigt");
+                return UserSettingsProvider.GetValue<bool>("Hinweis.Handelsprodukte.WurdeGezeigt");
             };
             viewModel.OnSetTheNoteWasShown += (wasShown) =>
             {
