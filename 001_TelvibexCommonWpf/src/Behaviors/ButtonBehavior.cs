@@ -59,7 +59,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
         private static object GetOriginalContent(System.Windows.DependencyObject obj)
         {
-            return (object)obj.GetValue(OriginalContentProperty);
+            return obj.GetValue(OriginalContentProperty);
         }
 
         private static void SetOriginalContent(System.Windows.DependencyObject obj, object value)

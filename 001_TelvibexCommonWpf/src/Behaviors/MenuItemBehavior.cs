@@ -58,7 +58,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
         private static object GetOriginalHeader(System.Windows.DependencyObject obj)
         {
-            return (object)obj.GetValue(OriginalHeaderProperty);
+            return obj.GetValue(OriginalHeaderProperty);
         }
 
         private static void SetOriginalHeader(System.Windows.DependencyObject obj, object value)

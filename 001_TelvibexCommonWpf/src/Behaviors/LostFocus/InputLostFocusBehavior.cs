@@ -29,7 +29,7 @@ namespace Telvibex.Common.Wpf.Behaviors.LostFocus
 
         public object Value
         {
-            get => (object) GetValue(ValueProperty);
+            get => GetValue(ValueProperty);
             set => SetValue(ValueProperty, value);
         }
     }
