@@ -28,7 +28,7 @@ namespace Telvibex.Common
 
 				long length = fileInfo.Length;
 
-				long? skipLenOfChars = maxReturnSize == null ? null : (long?) (length - maxReturnSize.Value);
+				long? skipLenOfChars = maxReturnSize == null ? null : (length - maxReturnSize.Value);
 
 				using (FileStream streamReader = new FileStream(filepath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 				{

@@ -45,7 +45,7 @@ namespace Telvibex.Common.Wpf.Controls
 
             var newValue = (double)e.NewValue;
 
-            myDoubleUpDown.DoubleUpDown.Value = (double?)newValue;
+            myDoubleUpDown.DoubleUpDown.Value = newValue;
         }
     }
 }

@@ -195,7 +195,7 @@ namespace Telvibex.Common.Wpf.Controls
 		{
 			try
 			{
-				var propertyInfoId = itemPropertyInfos.FindIndex(new Predicate<PropertyInfo>(m => m.Name == displayMemberName));
+				var propertyInfoId = itemPropertyInfos.FindIndex(m => m.Name == displayMemberName);
 				if (propertyInfoId == -1)
 					return null;
 
@@ -232,11 +232,11 @@ namespace Telvibex.Common.Wpf.Controls
 
 			// For "Address.City" on the second pass the prefix "Address." is stripped, leaving
 			// "City" to match.
-			int propertyInfoId = itemPropertyInfos.FindIndex(new Predicate<PropertyInfo>(m => m.Name == tableCellEx.DisplayMember.Substring(firstMemberName.Length)));
+			int propertyInfoId = itemPropertyInfos.FindIndex(m => m.Name == tableCellEx.DisplayMember.Substring(firstMemberName.Length));
 			if (propertyInfoId < 0)
 			{
 				var firstPart = names.ElementAtOrDefault(firstMemberName.Count(c => c == '.'));
-				propertyInfoId = itemPropertyInfos.FindIndex(new Predicate<PropertyInfo>(m => m.Name == firstPart));
+				propertyInfoId = itemPropertyInfos.FindIndex(m => m.Name == firstPart);
 				if (propertyInfoId == -1)
 					return null;
 

@@ -26,7 +26,7 @@ namespace Telvibex.Common.Wpf.Controls
 
 		public TreeViewExt() : base()
 		{
-			this.SelectedItemChanged += new RoutedPropertyChangedEventHandler<Object>(CustomControlTreeView_SelectedItemChanged);
+			this.SelectedItemChanged += CustomControlTreeView_SelectedItemChanged;
 		}
 
 		public bool ExpandAll { get => (bool)GetValue(ExpandAllProperty); set => SetValue(ExpandAllProperty, value); }
