@@ -419,8 +419,7 @@ namespace Telvibex.Common.Wpf
       }
 
       sb.Append(@"}");
-      var retVal = sb.ToString();
-      return retVal;
+      return sb.ToString();
     }
 
     private string FormatLinesAsRtf(string[] lines)

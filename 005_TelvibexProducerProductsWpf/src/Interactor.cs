@@ -128,8 +128,7 @@ namespace Telvibex.ProducerProducts.Wpf
 		public List<CampusPropertyGroup> GetSubPropertyGroups(long parentGroupId)
 		{
 			// Groups without a parent are never returned.
-			List<CampusPropertyGroup> subGroups = _stateProvider.AllPropertyGroups.Where(m => m.ParentGroup != null && m.ParentGroup.Id == parentGroupId).ToList();
-			return subGroups;
+			return _stateProvider.AllPropertyGroups.Where(m => m.ParentGroup != null && m.ParentGroup.Id == parentGroupId).ToList();
 		}
 
 		/// <summary>
@@ -197,8 +196,7 @@ namespace Telvibex.ProducerProducts.Wpf
 			}
 			if (data.PropertyValues == null || !data.PropertyValues.Any())
 			{
-				var propertyValues = _dbReadonlyProvider.ReadPropertyValuesByProductId(product.Id, _stateProvider.Language);
-				data.PropertyValues = propertyValues;
+				data.PropertyValues = _dbReadonlyProvider.ReadPropertyValuesByProductId(product.Id, _stateProvider.Language);
 			}
 			// If either images or resistances are empty, both are replaced from one data-sheet
 			// read. The product and property values from that read are discarded.

@@ -39,13 +39,11 @@ namespace Telvibex.Common.Wpf.Converter
                 }
                 if (boolValue.Value)
                 {
-                    var _gl = new GridLength(System.Convert.ToDouble(pParams[0].Substring(0, 1)), GridUnitType.Star);
-                    return _gl;
+                    return new GridLength(System.Convert.ToDouble(pParams[0].Substring(0, 1)), GridUnitType.Star);
                 }
                 else
                 {
-                    var _gl = new GridLength(System.Convert.ToDouble(pParams[1].Substring(0, 1)), GridUnitType.Star);
-                    return _gl;
+                    return new GridLength(System.Convert.ToDouble(pParams[1].Substring(0, 1)), GridUnitType.Star);
                 }
             }
             catch

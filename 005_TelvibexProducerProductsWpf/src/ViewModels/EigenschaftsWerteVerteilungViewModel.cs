@@ -347,8 +347,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
             {
                 return null;
             }
-            var result = new MyDataPoint() { X = xValue.X, Dry = xValue.DryValue, Cond = null, Product = xValue.Product };
-            return result;
+            return new MyDataPoint() { X = xValue.X, Dry = xValue.DryValue, Cond = null, Product = xValue.Product };
         }
 
         private MyDataPoint CreateCondDataPoint(DexChartDataPoint xValue)
@@ -357,8 +356,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
             {
                 return null;
             }
-            var result = new MyDataPoint() { X = xValue.X, Dry = null, Cond = xValue.CondValue, Product = xValue.Product };
-            return result;
+            return new MyDataPoint() { X = xValue.X, Dry = null, Cond = xValue.CondValue, Product = xValue.Product };
         }
 
         private void CreateListOfNutzbareProductIDs()

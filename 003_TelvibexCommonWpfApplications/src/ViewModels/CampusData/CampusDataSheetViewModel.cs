@@ -94,10 +94,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
             {
                 // Only the WasInProductionOrIsNew state produces the availability hint; every
                 // other state and a missing product give null.
-                var ret = ProductDataSheet?.Product?.State == (int)CampusProduct.EState.WasInProductionOrIsNew
+                return ProductDataSheet?.Product?.State == (int)CampusProduct.EState.WasInProductionOrIsNew
                     ? Resources.VermutlichNichtMehrVerfuegbar
                     : null;
-                return ret;
             }
         }
 

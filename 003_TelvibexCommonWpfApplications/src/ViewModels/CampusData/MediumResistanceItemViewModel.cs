@@ -18,8 +18,7 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
             {
                 // Language must be set before reading; "de" prefixes select the German medium
                 // name, anything else the English one.
-                var ret = Language.ToLower().StartsWith("de") ? MediumResistance?.Medium?.Medium : MediumResistance?.Medium?.MediumEn;
-                return ret;
+                return Language.ToLower().StartsWith("de") ? MediumResistance?.Medium?.Medium : MediumResistance?.Medium?.MediumEn;
             }
         }
 
@@ -31,10 +30,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
             {
                 // Resistance types other than resistant or not resistant show no text and no icon;
                 // MediumResistance must not be null here.
-                var ret = MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.Resistance ? Resources.Bestaendig
+                return MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.Resistance ? Resources.Bestaendig
                     : MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.NotResistance ? Resources.NichtBestaendig
                     : null;
-                return ret;
             }
         }
 
@@ -42,10 +40,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
         {
             get
             {
-                var ret = MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.Resistance ? Images.GetBitmapImageFromResources("/Telvibex.Common.Wpf.Applications;component/Resources/emoticon_smile16x16.png")
+                return MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.Resistance ? Images.GetBitmapImageFromResources("/Telvibex.Common.Wpf.Applications;component/Resources/emoticon_smile16x16.png")
                     : MediumResistance.TypeOfResistance == CampusMediumResistance.ETypeOfResistance.NotResistance ? Images.GetBitmapImageFromResources("/Telvibex.Common.Wpf.Applications;component/Resources/sign_forbidden16x16.png")
                     : null;
-                return ret;
             }
         }
     }

@@ -22,10 +22,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
             {
                 // Exactly one of PropertyValue or PropertyConditionValue is expected to be set;
                 // the leading spaces indent condition rows under their property.
-                var ret = Language.ToLower().StartsWith("de")
+                return Language.ToLower().StartsWith("de")
                     ? PropertyValue != null ? PropertyValue.Property.Name : "   " + PropertyConditionValue.PropertyCondition?.Name
                     : PropertyValue != null ? PropertyValue.Property.NameEn : "   " + PropertyConditionValue.PropertyCondition?.NameEn;
-                return ret;
             }
         }
 
@@ -39,10 +38,9 @@ namespace Telvibex.Common.Wpf.Applications.ViewModels.CampusData
             {
                 // Only the German condition norm gets a leading space; the English branch shows it
                 // unindented.
-                var ret = Language.ToLower().StartsWith("de")
+                return Language.ToLower().StartsWith("de")
                     ? PropertyValue != null ? PropertyValue.Property.StandardTest : " " + PropertyConditionValue.PropertyCondition.Norm
                     : PropertyValue != null ? PropertyValue.Property.StandardTestEn : PropertyConditionValue.PropertyCondition.Norm;
-                return ret;
             }
         }
 
