@@ -1043,13 +1043,10 @@ namespace Telvibex.ProducerProducts.DataService
 
                 using (var dbContext = new ProducerProductsDbContext())
                 {
-                    var properties =
+                    return
                         dbContext.CampusProperties.Where(m => names.Contains(m.Name))
                             .Select(x => x.Id)
                             .ToList();
-
-
-                    return properties;
                 }
             }
             catch (Exception exc)
@@ -1210,12 +1207,10 @@ namespace Telvibex.ProducerProducts.DataService
                 // parallel, and WaitAll blocks until all of them finish.
                 foreach ((CampusProperty property, double? minForSearch, double? maxForSearch) in searchData)
                 {
-                    var t = SearchForPropertyAsync(property, minForSearch, maxForSearch, dry);
-                    tasks.Add(t);
+                    tasks.Add(SearchForPropertyAsync(property, minForSearch, maxForSearch, dry));
                 }
 
-                var arr = tasks.ToArray();
-                Task.WaitAll(arr);
+                Task.WaitAll(tasks.ToArray());
 
                 // Seeds the intersection with the result of one task, the one with the most
                 // product ids. Each other task's ids are then intersected in, so a product is
@@ -1510,7 +1505,6 @@ namespace Telvibex.ProducerProducts.DataService
                     IEnumerable<CampusPropertyValue> values =
                         dbContext.CampusPropertyValues.Include(nameof(CampusPropertyValue.Property))
                             .Include(nameof(CampusPropertyValue.Product))
-                            .Where(m => m.Property.Id == property.Id)
                             .Where(m => m.Property.Id == property.Id);
 
                     if (dry)
