@@ -54,8 +54,7 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                 _loggingService = PrismServiceManager.Instance.Resolve<ILoggingService>();
                 _eventAggregator = PrismServiceManager.Instance.Resolve<IEventAggregator>();
                 _hpInteractorUi = PrismServiceManager.Instance.Resolve<IHpModulInteractorUi>();
-                var language = _hpInteractorUi.GetCurrentLanguage();
-                Language = language;
+                Language = _hpInteractorUi.GetCurrentLanguage();
             }
             catch (System.Exception e)
             {

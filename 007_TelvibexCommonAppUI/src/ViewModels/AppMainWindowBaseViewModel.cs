@@ -23,8 +23,7 @@ namespace Telvibex.Common.App.UI.ViewModels
         public ImageSource FlagImage
         {
             get { return _flagImage; }
-            // SetField already stores the value; the extra assignment leaves the same value.
-            set { SetField(ref _flagImage, value); _flagImage = value; }
+            set { SetField(ref _flagImage, value); }
         }
 
         public string NutzungInfo
@@ -72,9 +71,8 @@ namespace Telvibex.Common.App.UI.ViewModels
         #region OnMethods
         public void LanguageChanged(string newValue)
         {
-            // With no handler attached, proceed is false and the flag stays unchanged.
-            bool proceed = OnLanguageChanged?.Invoke(newValue) == true;
-            if (proceed) SetFlagImage(newValue);
+            // With no handler attached, the flag stays unchanged.
+            if (OnLanguageChanged?.Invoke(newValue) == true) SetFlagImage(newValue);
         }
         public void UpdateServiceConnectionState(bool available)
         {

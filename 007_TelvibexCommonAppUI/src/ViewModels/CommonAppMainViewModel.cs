@@ -278,8 +278,7 @@ namespace Telvibex.Common.App.UI.ViewModels
 
 			string lastWriteTimeUtc = null;
 			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-			var ret = TextFileHelper.ReadCurrentLinesFromTextfile(path, null, Encoding.GetEncoding(1252), ref lastWriteTimeUtc);
-			traces = ret;
+			traces = TextFileHelper.ReadCurrentLinesFromTextfile(path, null, Encoding.GetEncoding(1252), ref lastWriteTimeUtc);
 			return 0;
 		}
 		
