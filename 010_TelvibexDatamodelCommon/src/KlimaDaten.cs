@@ -120,8 +120,7 @@ namespace Telvibex.Datamodel.Common
                 return null;
             }
 
-            string kuerzelLst = this.KoeppenKlassifikationen;
-            var lst = kuerzelLst?.Split(';').ToList();
+            var lst = this.KoeppenKlassifikationen?.Split(';').ToList();
 
             string k = lst?.SingleOrDefault(m => m == koeppenKuerzel);
             if (k == null)

@@ -20,11 +20,10 @@ namespace Telvibex.Common.Wpf.Helper
                     return Colors.Transparent;
                 }
 
-                var hex = hexString;
-                var a = Convert.ToByte(hex.Substring(1, 2), 16);
-                var r = Convert.ToByte(hex.Substring(3, 2), 16);
-                var g = Convert.ToByte(hex.Substring(5, 2), 16);
-                var b = Convert.ToByte(hex.Substring(7, 2), 16);
+                var a = Convert.ToByte(hexString.Substring(1, 2), 16);
+                var r = Convert.ToByte(hexString.Substring(3, 2), 16);
+                var g = Convert.ToByte(hexString.Substring(5, 2), 16);
+                var b = Convert.ToByte(hexString.Substring(7, 2), 16);
 
                 return Color.FromArgb(a, r, g, b);
             }
