@@ -190,7 +190,7 @@ namespace Telvibex.Common.App.Startup
                 // Only the first two characters decide: a language starting with "de" gets no
                 // suffix, anything else gets "_en". Null or a one-character language throws here
                 // and the method returns null.
-                string langFile = language.Substring(0, 2).ToLower().ToLower().StartsWith("de") ? string.Empty : "_en";
+                string langFile = language.Substring(0, 2).ToLower().StartsWith("de") ? string.Empty : "_en";
                 return Environment.CurrentDirectory + @"\" + helpFilePrefix + langFile + ".chm";
             }
             catch (Exception ex)
@@ -236,8 +236,7 @@ namespace Telvibex.Common.App.Startup
         {
             try
             {
-                var value = (string)_appSettingsReader.GetValue("TelvibexServices.https", typeof(string));
-                return value;
+                return (string)_appSettingsReader.GetValue("TelvibexServices.https", typeof(string));
             }
             catch (Exception)
             {
