@@ -57,7 +57,7 @@ namespace Telvibex.Common.Wpf.Behaviors
         {
             try
             {
-                if (sender is Control control && e.Key == Key.Return && e.Key == Key.Return)
+                if (sender is Control control && e.Key == Key.Return)
                 {
                     // Raises the routed LostFocus event while keyboard focus stays on the control,
                     // so LostFocus handlers run as if the user had left.
