@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Telvibex.Constants;
 
 namespace Telvibex.Common
 {
@@ -29,7 +30,7 @@ namespace Telvibex.Common
                     return false;
                 }
 
-                Regex emailRegex = new Regex(@"^([a-zA-Z0-9._%+-]{1,})@([a-zA-Z0-9.-]{1,})\.([a-zA-Z]{2,})$");
+                Regex emailRegex = new Regex(Sonst.PATTERN_EMAIL_VALIDIERUNG);
                 return emailRegex.IsMatch(eMail.ToLower());
             }
             catch
