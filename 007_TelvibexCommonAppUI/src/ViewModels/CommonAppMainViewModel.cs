@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Telvibex.Common.App.UI.Views;
 using Telvibex.Common.Language.Properties;
+using Telvibex.Constants;
 using Telvibex.Datamodel.Common;
 using Telvibex.Datamodel.CustomerRelation;
 using Telvibex.Interfaces;
@@ -162,31 +163,31 @@ namespace Telvibex.Common.App.UI.ViewModels
 		{
 			get
 			{
-				if (_softwareName == @"PolSelec")
+				if (_softwareName == Apps.SoftwareNamePolSelec)
 				{
 					var decoder = new PngBitmapDecoder(new Uri(@"pack://application:,,,/PolSelec.Ui;component/Resources/PolSelec64x64.png"), BitmapCreateOptions.None, BitmapCacheOption.None);
 					return decoder.Frames[0];
 				}
 
-				if (_softwareName == @"PolTolerances")
+				if (_softwareName == Apps.SoftwareNamePolTolerances)
 				{
 					var decoder = new PngBitmapDecoder(new Uri(@"pack://application:,,,/PolTolerances.Ui;component/Resources/PolTolerances64x64.png"), BitmapCreateOptions.None, BitmapCacheOption.None);
 					return decoder.Frames[0];
 				}
 
-				if (_softwareName == @"PolTolerances-AC")
+				if (_softwareName == Apps.SoftwareNamePolTolerancesAC)
 				{
 					var decoder = new PngBitmapDecoder(new Uri(@"pack://application:,,,/Telvibex.PolTolerancesAc.Ui;component/Resources/PolTolerancesAC64x64.png"), BitmapCreateOptions.None, BitmapCacheOption.None);
 					return decoder.Frames[0];
 				}
 
-				if (_softwareName == @"PolCycleTime")
+				if (_softwareName == Apps.SoftwareNamePolCycleTime)
 				{
 					var decoder = new PngBitmapDecoder(new Uri(@"pack://application:,,,/PolCycleTime.Ui;component/Resources/PolCycleTime64x64.png"), BitmapCreateOptions.None, BitmapCacheOption.None);
 					return decoder.Frames[0];
 				}
 
-				if (_softwareName == @"PolPartDesign")
+				if (_softwareName == Apps.SoftwareNamePolPartDesign)
 				{
 					var decoder = new PngBitmapDecoder(new Uri(@"pack://application:,,,/PolPartDesign.Wpf.Resources;component/Resources/PolPartDesign64x64.png"), BitmapCreateOptions.None, BitmapCacheOption.None);
 					return decoder.Frames[0];
@@ -202,17 +203,17 @@ namespace Telvibex.Common.App.UI.ViewModels
 	    {
 	        get
 	        {
-                if (_softwareName == @"PolSelec")
+                if (_softwareName == Apps.SoftwareNamePolSelec)
                     return Resources.TitelPolSelec;
-                if (_softwareName == @"PolTolerances")
+                if (_softwareName == Apps.SoftwareNamePolTolerances)
                     return Resources.TitelPolTolerances;
-                if (_softwareName == @"PolTolerances-AC")
+                if (_softwareName == Apps.SoftwareNamePolTolerancesAC)
                     return Resources.TitelPolTolerancesAC;
-                if (_softwareName == @"PolCycleTime")
+                if (_softwareName == Apps.SoftwareNamePolCycleTime)
                     return Resources.TitelPolCycleTime;
-                if (_softwareName == @"PolPartDesign")
+                if (_softwareName == Apps.SoftwareNamePolPartDesign)
                     return Resources.TitelPolPartDesign;
-                if (_softwareName == @"PolPlastics")
+                if (_softwareName == Apps.SoftwareNamePolPlastics)
                     return Resources.TitelPolPlastics;
                 return null;
             }
