@@ -1,5 +1,5 @@
 // Stand-in for the program's web service (the real service cannot be had): a small local server on
-// ASP.NET Core's Kestrel that answers every route the REST client of 006 calls
+// ASP.NET Core's Kestrel that answers every route the REST client of Telvibex.Web.RestFulServices calls
 // (RestFulServiceProvider.2.cs, Provider/CustomerWebAppApiProvider.cs), in the shapes that client reads.
 //
 // Start:  dotnet run --project stubs/WebServiceStandIn -- --port 5087 [--password PW] [--work DIR]
