@@ -503,9 +503,8 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 	}
 
 	/// <summary>
-	/// Rebuilds the item's property rows for the compare matrix. It then publishes the usable flag
-	/// together with the current data sheet, which belongs to the selected product and not
-	/// necessarily to this item.
+	/// Selects the item, so that its property rows for the compare matrix and the published data
+	/// sheet are those of this product, then publishes the usable flag together with the sheet.
 	/// </summary>
 	public void SelectForCompare(ItemHerstellerProduktViewModel item)
 	{
@@ -513,6 +512,7 @@ public class HpMainViewModel : BaseViewmodel, IHerstellerProdukteViewModel
 		{
 			return;
 		}
+		SelectedHerstellerProduktItem = item;
 		item.PropertyValueItems.Clear();
 		item.PropertyValueItems.AddRange(ReadAndCreatePropertyItems(ItemPropertyGroupViewModel.EContext.VergleichsMatrix));
 		BusyIndicator busyIndicator = BusyIndicator.Start();
