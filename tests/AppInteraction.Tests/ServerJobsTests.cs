@@ -89,6 +89,12 @@ namespace AppInteraction.Tests
 
                 Assert.Equal("setup.txt", Path.GetFileName(setup));
                 Assert.True(File.Exists(setup));
+
+                // a setup that lies in a folder of the archive
+                File.Delete(zip);
+                using (var archive = System.IO.Compression.ZipFile.Open(zip, System.IO.Compression.ZipArchiveMode.Create))
+                    archive.CreateEntry("Setup/setup.exe");
+                Assert.True(File.Exists(new UpdatesProvider("PolSelec").ExtractTheZipFile(zip)));
             }
             finally
             {

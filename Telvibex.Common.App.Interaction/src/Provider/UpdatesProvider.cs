@@ -131,7 +131,7 @@ public class UpdatesProvider : IDisposable
             string foldername;
             using (var archive = ZipFile.Open(zipFilePath, ZipArchiveMode.Read))
             {
-                foldername = archive.Entries.First().Name;
+                foldername = archive.Entries.First().FullName;
                 archive.ExtractToDirectory(folder);
             }
 
