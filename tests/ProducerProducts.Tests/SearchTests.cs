@@ -93,6 +93,12 @@ namespace ProducerProducts.Tests
             Assert.Equal(new long[] { 20, 40, 60 }, viewModel.PropertyValueItems.Select(m => m.CampusPropertyValue.Product.Id).OrderBy(m => m));
             var item60 = viewModel.PropertyValueItems.Single(m => m.CampusPropertyValue.Product.Id == 60);
             Assert.Equal((110d, 85d), (item60.TrockenValue, item60.KonditioniertValue));
+
+            // base data without the list of properties that have no values
+            var baseData = _host.GetBaseData();
+            baseData.PropertiesWithoutValues = null;
+            viewModel.SetMembersAndCreatePossiblePropertyItems(baseData, false);
+            Assert.Contains("Zugfestigkeit", viewModel.AllPropertyItemsDistinctByName.Select(m => m.DomainObject.Name));
         }
 
         [Fact]

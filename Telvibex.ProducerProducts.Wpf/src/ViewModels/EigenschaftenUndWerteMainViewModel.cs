@@ -235,10 +235,20 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
                     MinValue: x.MinForSearch,
                     MaxValue: x.MaxForSearch));
 
-            var results = await Task.Run(() =>
+            List<CampusProduct> results;
+            try
             {
-                return _hpInteractorUi.OnSearchByValues?.Invoke(dexSeachByValues);
-            });
+                results = await Task.Run(() =>
+                {
+                    return _hpInteractorUi.OnSearchByValues?.Invoke(dexSeachByValues);
+                });
+            }
+            catch
+            {
+                // A search that throws on the worker thread closes the busy indicator too.
+                busyIndicator?.Close();
+                throw;
+            }
 
             if (results == null)
             {
@@ -307,10 +317,10 @@ namespace Telvibex.ProducerProducts.Wpf.ViewModels
             var list = _baseData?.PropertiesDistinctByName;
             var propertyIDsWithoutValues = _baseData?.PropertiesWithoutValues?.Select(x => x.Id).ToList();
 
-            // If PropertiesWithoutValues is null, the lifted comparison gives null == false, which
-            // is false for every property, and the list stays empty.
+            // If PropertiesWithoutValues is null, no property is known to be without values, so
+            // every property is kept.
             var orderedList = list?
-                .Where(x => propertyIDsWithoutValues?.Contains(x.Id) == false)
+                .Where(x => propertyIDsWithoutValues?.Contains(x.Id) != true)
                 .OrderBy(m => m.GetName(Language))
                 .ToList();
 
