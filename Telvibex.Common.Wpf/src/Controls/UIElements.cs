@@ -5,14 +5,16 @@ using System.Windows.Media;
 namespace Telvibex.Common.Wpf.Controls
 {
 	/// <summary>
-	/// Visual tree search helpers; every search follows visual, not logical, children.
+	/// Visual tree search helpers; every search follows visual, not logical, children (FindParent
+	/// leaves a content element through its logical parent).
 	/// </summary>
 	public abstract class UIElements
 	{
 		public static T FindParent<T>(DependencyObject child) where T : DependencyObject
 		{
-			// Starts at the parent, so the child itself is never returned even when it is a T.
-			var parentObject = VisualTreeHelper.GetParent(child);
+			// Starts at the parent, so the child itself is never returned even when it is a T. A
+			// content element such as a Run is not in the visual tree; its logical parent is used.
+			var parentObject = child is ContentElement ? LogicalTreeHelper.GetParent(child) : VisualTreeHelper.GetParent(child);
 
 			if (parentObject == null)
 				return null;
