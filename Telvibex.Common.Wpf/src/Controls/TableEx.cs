@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Markup;
 using System.Windows.Media;
 using Shapes = System.Windows.Shapes;
 
@@ -172,9 +173,10 @@ namespace Telvibex.Common.Wpf.Controls
 					}
 					else if (!string.IsNullOrEmpty(tableCellEx.TableResourceName))
 					{
-						// The resource table fills its own rows from the item's collection
-						// property and is placed inside this cell.
-						tableCell = (FindResource(tableCellEx.TableResourceName) as TableEx)?.CreateTableAsTableCell(itemPropertyInfos, tableCellEx.DisplayMember, tableCellEx.TextAlignment, tableCellEx.FontWeight, item);
+						// A copy of the resource table fills its own rows from the item's
+						// collection property and is placed inside this cell, so each item gets a
+						// table of its own even from a shared resource.
+						tableCell = (FindResource(tableCellEx.TableResourceName) is TableEx resourceTable ? (TableEx)XamlReader.Parse(XamlWriter.Save(resourceTable)) : null)?.CreateTableAsTableCell(itemPropertyInfos, tableCellEx.DisplayMember, tableCellEx.TextAlignment, tableCellEx.FontWeight, item);
 					}
 
 					if (tableCell != null)
@@ -201,8 +203,7 @@ namespace Telvibex.Common.Wpf.Controls
 
 				var tableItemsSource = itemPropertyInfos[propertyInfoId].GetValue(item, null);
 
-				// Fills this resource table in place, replacing the rows of any earlier call, so a
-				// shared resource (not x:Shared="False") keeps only the last item's rows.
+				// Fills this table (a copy of the resource, one per item) in place.
 				AddTheTableRows(tableItemsSource as IEnumerable);
 
 				return new TableCell()
