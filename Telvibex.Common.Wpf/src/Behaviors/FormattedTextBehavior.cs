@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,11 +23,12 @@ namespace Telvibex.Common.Wpf.Behaviors
                 new PropertyMetadata(null, UnFormatedTextChanged));
 
         /// <summary>
-        /// Keyed by TextBlock reference. Entries are only ever added, never removed, so the first
-        /// text stored for a block stays its original text for as long as the process runs.
+        /// Keyed by TextBlock reference. Entries are only ever added, never replaced, so the first
+        /// text stored for a block stays its original text for as long as the block lives; the
+        /// table holds the blocks weakly, so closed views are collected.
         /// </summary>
-        private static readonly List<KeyValuePairExt<TextBlock, string>> _originalTextes =
-            new List<KeyValuePairExt<TextBlock, string>>();
+        private static readonly ConditionalWeakTable<TextBlock, string> _originalTextes =
+            new ConditionalWeakTable<TextBlock, string>();
 
         public static readonly DependencyProperty FormattedTextProperty =
             DependencyProperty.RegisterAttached(
@@ -137,11 +139,7 @@ namespace Telvibex.Common.Wpf.Behaviors
         /// </summary>
         private static void AddNewOriginalTextIfNotExist(TextBlock textBlock, string text)
         {
-            var keyValuePair = _originalTextes?.SingleOrDefault(m => m.Key == textBlock);
-            if (keyValuePair == null)
-            {
-                _originalTextes?.Add(new KeyValuePairExt<TextBlock, string>(textBlock, text));
-            }
+            _originalTextes.TryAdd(textBlock, text);
         }
 
         private static void FirstInlineTextChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -227,7 +225,7 @@ namespace Telvibex.Common.Wpf.Behaviors
 
         private static string GetOriginalText(TextBlock textBlock)
         {
-            return _originalTextes.SingleOrDefault(m => m.Key == textBlock)?.Value;
+            return _originalTextes.TryGetValue(textBlock, out var text) ? text : null;
         }
 
         /// <summary>
