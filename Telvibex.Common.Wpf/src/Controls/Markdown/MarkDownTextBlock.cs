@@ -11,7 +11,8 @@ namespace Telvibex.Common.Wpf.Controls.Markdown
 
     /// <summary>
     /// Renders a limited Markdown subset as inlines: paragraphs, lists and quotes, with emphasis,
-    /// line breaks and links inside them. Any other block kind produces no text.
+    /// strikethrough, code spans, entities, line breaks and links inside them. Any other block kind
+    /// produces no text.
     /// </summary>
     public class MarkDownTextBlock : TextBlock
     {
@@ -206,6 +207,27 @@ namespace Telvibex.Common.Wpf.Controls.Markdown
                     };
 
                     inlines.Add(span);
+                }
+                else if (inline is EmphasisInline otherEmphasis)
+                {
+                    // Other delimiters keep their text: ~~x~~ is struck through, the rest is plain.
+                    var span = new Span();
+                    if (otherEmphasis.DelimiterChar == '~' && otherEmphasis.DelimiterCount >= 2)
+                    {
+                        span.TextDecorations = System.Windows.TextDecorations.Strikethrough;
+                    }
+
+                    this.RenderInline(otherEmphasis, span.Inlines);
+
+                    inlines.Add(span);
+                }
+                else if (inline is CodeInline code)
+                {
+                    inlines.Add(new Run(code.Content));
+                }
+                else if (inline is HtmlEntityInline entity)
+                {
+                    inlines.Add(new Run(entity.Transcoded.ToString()));
                 }
                 else if (inline is LineBreakInline)
                 {
